@@ -1,0 +1,9 @@
+/// <summary>
+/// Total is 2, the count of buff kinds before it.
+/// </summary>
+public enum BuffType
+{
+	Powerup,
+	Artifact,
+	Total
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The only named value is success at 0; any other number has no name here.
+/// </summary>
+public enum DataResultCode
+{
+	DataResultCodeSuccess
+}

@@ -1,0 +1,7 @@
+namespace IxdaRen.DynamicWaterSystem
+{
+    public interface IDynamicWaterFieldState
+    {
+        float GetWaterLevel(float x, float z);
+    }
+}

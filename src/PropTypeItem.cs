@@ -1,0 +1,48 @@
+/// <summary>
+/// Nothing is 0, so LetterA_prefab to LetterZ_prefab are 1 to 26 and LetterSpecial_prefab is 27.
+/// Max is 41, one more than the last prop, prop_MissilePrefab at 40.
+/// </summary>
+public enum PropTypeItem
+{
+	Nothing,
+	LetterA_prefab,
+	LetterB_prefab,
+	LetterC_prefab,
+	LetterD_prefab,
+	LetterE_prefab,
+	LetterF_prefab,
+	LetterG_prefab,
+	LetterH_prefab,
+	LetterI_prefab,
+	LetterJ_prefab,
+	LetterK_prefab,
+	LetterL_prefab,
+	LetterM_prefab,
+	LetterN_prefab,
+	LetterO_prefab,
+	LetterP_prefab,
+	LetterQ_prefab,
+	LetterR_prefab,
+	LetterS_prefab,
+	LetterT_prefab,
+	LetterU_prefab,
+	LetterV_prefab,
+	LetterW_prefab,
+	LetterX_prefab,
+	LetterY_prefab,
+	LetterZ_prefab,
+	LetterSpecial_prefab,
+	Prop_Boost2Prefab,
+	Prop_BoostPrefab,
+	Prop_Physical2Prefab,
+	Prop_PhysicalPrefab,
+	Prop_ShieldPrefab,
+	Prop_ShoePrefab,
+	Prop_Star2Prefab,
+	Prop_StarPrefab,
+	Prop_VacuumPrefab,
+	prop_CoinPrefab,
+	prop_DiamondPrefab,
+	prop_MissilePrefab,
+	Max
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// nEnemyPelriMex and nEnemyNums are null until assigned.
+/// </summary>
+public class TrackAppearEnemyData
+{
+	public int[] nEnemyPelriMex;
+	public int[] nEnemyNums;
+	public int nAppearInterval;
+}
