@@ -219,6 +219,15 @@ public class AchievementData
 
         return ret;
     }
+
+    /// <summary>
+    /// Message codes sent as the reason of a coin or diamond award.
+    /// </summary>
+    public enum GameMsg
+    {
+        Game_Money = 1,
+        Game_Diamond = 2,
+    }
 }
 
 /// <summary>

@@ -52,5 +52,7 @@ public enum BonusItemType
 	DropR,
 	Missile,
 	Jump2,
-	GiftBag
+	GiftBag,
+	A = Letter_A,
+	Z_Second = Letter_Z
 }

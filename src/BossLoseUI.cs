@@ -1,5 +1,4 @@
 using UnityEngine;
-using FenraLor;
 
 public class BossLoseUI : MonoBehaviour {
 	public GameObject mCloseBtn;

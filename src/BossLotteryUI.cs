@@ -1,5 +1,4 @@
 using UnityEngine;
-using FenraLor;
 using System.Collections.Generic;
 
 public class BossLotteryUI : MonoBehaviour {

@@ -1,5 +1,4 @@
 using System.Collections;
-using FenraLor;
 using System.Collections.Generic;
 using UnityEngine;
 

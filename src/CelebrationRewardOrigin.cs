@@ -3,5 +3,6 @@
 /// </summary>
 public enum CelebrationRewardOrigin
 {
-	MysteryBox
+	MysteryBox,
+	Random
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArabicSupport;
 using System.Collections.Generic;
 
 public class CharacterStore : MonoBehaviour

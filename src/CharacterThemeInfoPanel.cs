@@ -1,4 +1,3 @@
-using EvlaTix;
 using UnityEngine;
 
 

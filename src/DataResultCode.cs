@@ -3,5 +3,6 @@
 /// </summary>
 public enum DataResultCode
 {
-	DataResultCodeSuccess
+	DataResultCodeSuccess,
+	ERR_OK = DataResultCodeSuccess
 }

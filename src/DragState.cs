@@ -5,5 +5,8 @@ internal enum DragState
 {
 	eStop,
 	eUp,
-	eDown
+	eDown,
+	eDragState_None,
+	eDragState_Left,
+	eDragState_Right
 }

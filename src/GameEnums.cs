@@ -90,6 +90,7 @@ public enum eCrashEnemyState
     DoCalculatePos = 2,
     outScreen = 3,
     outScene = 4,
+    Null = wait,
 }
 
 /// <summary>
@@ -103,6 +104,10 @@ public enum eCrashEnemyType
     max = 3,
 }
 
+/// <summary>
+/// Values index mDurTime and mDurBossTime, and Update advances by adding 1, so the order Show,
+/// Wait, Out must stay.
+/// </summary>
 public enum eCullPanelUIState
 {
     eCullPanelUIState_Show = 0,
@@ -228,6 +233,9 @@ public enum eFingerTipState
     eFingerTipState_LeftBottom = 5,
     eFingerTipState_Left = 6,
     eFingerTipState_LeftUp = 7,
+    TearUpMove = 8,
+    TearDownMove = 9,
+    eFingerTipState_Top = eFingerTipState_Up,
 }
 
 public enum eFubenType
@@ -274,6 +282,8 @@ public enum eGameLeveState
     eGameLeveState_WinQTE = 4,
     eGameLeveState_WinTriggerQTE = 5,
     eGameLeveState_WinEnd = 6,
+    eGameLeveState_WareEndY = 7,
+    eGameLeveState_WareEnd04 = 8,
 }
 
 public enum eGameScoreState
@@ -281,6 +291,7 @@ public enum eGameScoreState
     eGameScoreState_AddHp = 0,
     eGameScoreState_SubHp = 1,
     eGameScoreState_AddScore = 2,
+    eGameScoreState_AddSubScore = eGameScoreState_AddHp,
 }
 
 public enum eGuideCircleState
@@ -313,6 +324,8 @@ public enum ePELRIMEXShopDataState
     ePELRIMEXShopMainUIState_Coin = 3,
     ePELRIMEXShopMainUIState_Diamond = 4,
     ePELRIMEXShopMainUIState_SuperGift = 5,
+    SHOP_LEVLE_UP_PLAYER_BUY_COIN = 6,
+    SHOP_LEVLE_UP_PLAYER_BUY_DIAMOND = 7,
 }
 
 /// <summary>
@@ -331,6 +344,11 @@ public enum eItemType
     ItemType_Package = 6,
     ItemType_Award = 9,
     ItemType_BaseItem = 10,
+    ItemType_LevelUpProp = 11,
+    eItemType_Gold = ItemType_Coin,
+    eItemType_Diamond = ItemType_Diamond,
+    PropType_Coin = ItemType_Coin,
+    PropType_Diamond = ItemType_Diamond,
 }
 
 /// <summary>
@@ -397,6 +415,14 @@ public enum eLoadDialog
     eLoadDialog_GuideCommonDilogMgr = 55,
     eLoadDialog_ImageCommonDialog = 56,
     eLoadDialog_WndLevelMapMgr = 57,
+    eLoadDialog_WndMemberAncientItemUIMgr = 58,
+    eLoadDialog_WndMemberDressUpUIMgr = 59,
+    eLoadDialog_WndRoleNickNameEditUIMgr = 60,
+    eLoadDialog_WndSocialActionUIMgr = 61,
+    eLoadDialog_WndFlyTextUIMgr = 62,
+    eLoadDialog_WndTipUIMgr = 63,
+    eLoadDialog_WndSkipPropMgr = 64,
+    eLoadDialog_WndNewbieGuildMgr = 65,
 }
 
 public enum eMoveForPlayer
@@ -410,6 +436,7 @@ public enum eNewBulletState
 {
     eNewBulletState_StraightLine = 0,
     eNewBulletState_Parabolic = 1,
+    eNewBulletState_Fire = 2,
 }
 
 /// <summary>
@@ -455,6 +482,7 @@ public enum ePlayGameMode
     ePlayGameMode_Fuben = 2,
     ePlayGameMode_PvP = 3,
     ePlayGameMode_Boss = 4,
+    ePlayGameMode_PVP = ePlayGameMode_PvP,
 }
 
 public enum ePlayerGunState
@@ -517,6 +545,8 @@ public enum eSaveRoadState
     eSaveRoadState_Prop = 3,
     eSaveRoadState_SpecialPrefab = 4,
     eSaveRoadState_Max = 5,
+    eSaveRoadState_None = eSaveRoadState_Nor,
+    eSaveRoadState_nothing = eSaveRoadState_Nor,
 }
 
 public enum eSelectPageState
@@ -544,6 +574,7 @@ public enum eSpecialTip
     eSpecialTip_EndSprint = 2,
     StartQuickness_Sprint = 3,
     EndQuickness_Sprint = 4,
+    eSpecialTip_Combo = 5,
 }
 
 public enum eStartRunningManAnination
@@ -554,6 +585,11 @@ public enum eStartRunningManAnination
     eStartRunningManAnination_Right = 3,
     eStartRunningManAnination_Up = 4,
     eStartRunningManAnination_Max = 5,
+    eStartRunningManAnination_Scrammble = 6,
+    eStartRunningManAnination_Worry = 7,
+    eStartRunningManAnination_Fear = 8,
+    eStartRunningManAnination_Disgust = 9,
+    eStartRunningManAnination_End = 10,
 }
 
 public enum eThrowObj

@@ -1,6 +1,5 @@
 using EMTools.UI.Reward;
 
-using SimpleJSON;
 
 using System;
 using System.Collections;

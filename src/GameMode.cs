@@ -4,5 +4,6 @@
 public enum GameMode
 {
 	TempleRun,
-	Subway
+	Subway,
+	Normal
 }

@@ -77,9 +77,16 @@ public partial class GamePlayer : MonoBehaviour
 		kMyFailDown,	// 失败倒地
 		kMyFailFight,	// 失败对峙
 		kMyPushRun,		// 推小车
+		kMyGoLook,
+		kMyGoSpinRun,
+		kMyGoRun,
+		kMyGoDoubleJump,
+		kMyIKongShenDian,
+		kMyReadyRun,
 		
 		// 总数
 		kAnimTypeTotal,
+		kAnimNames_Max = kAnimTypeTotal,
 	};
 	
 	/// <summary>

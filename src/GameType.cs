@@ -5,5 +5,6 @@ public enum GameType
 {
 	GameType_Nomal = 1,
 	GameType_FastSpeed,
-	GameType_Diff
+	GameType_Diff,
+	GameType_Fast = GameType_FastSpeed
 }

@@ -1,12 +1,5 @@
 using UnityEngine;
 
-// 使用场景：前置声明一个枚举
-public enum NvShenType
-{
-    YiDongJiDe,
-    YiDongMM,
-}
-
 public class GlobalConfig 
 {	
 	// 区分基地版和女神版
@@ -32,7 +25,7 @@ public class GlobalConfig
 		}
 	}
 
-    public static string SERVER_URL = "http://game-server.example/";
+    public static string SERVER_URL = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game-server.example/";
 
     public const bool skipGuide = false;
 

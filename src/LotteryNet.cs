@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using com.net.u11;
 
 //自定义服务器回调消息
 public class LotteryNet

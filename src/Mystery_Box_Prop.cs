@@ -5,6 +5,7 @@ public class Mystery_Box_Prop
 	{
 		cached_normal_box = 0,
 		bought_box = 1,
+		cached_noraml_fuben = 2,
 	}
 	
 	/// <summary>

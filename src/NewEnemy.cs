@@ -1,16 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum NewEnemyState
-{
-	Wait,
-	CalculateRunOut,
-	startRunOut,
-	Started,
-	Out,
-	outPlayer,
-}
-
 [RequireComponent(typeof(Renderer))]
 public class NewEnemy : MonoBehaviour
 {

@@ -100,5 +100,6 @@ public enum ObstacleGroupTypeItem
 	Bull_group_same_Obstacle,
 	Bull_group_reverse_Obstacle,
 	Bull_single_same_Obstacle,
-	Bull_single_reverse_Obstacle
+	Bull_single_reverse_Obstacle,
+	none = Nothing
 }

@@ -98,5 +98,6 @@ public enum ObstacleTypeItem
 	pelrimex_bull_group_same_prefab,
 	pelrimex_bull_group_reverse_prefab,
 	pelrimex_bull_single_same_prefab,
-	pelrimex_bull_single_reverse_prefab
+	pelrimex_bull_single_reverse_prefab,
+	ObstacleTypeItem_Empty = Nothing
 }

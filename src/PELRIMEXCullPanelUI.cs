@@ -1,17 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Values index mDurTime and mDurBossTime, and Update advances by adding 1, so the order Show,
-/// Wait, Out must stay.
-/// </summary>
-enum eCullPanelUIState
-{
-	eCullPanelUIState_Show = 0,
-	eCullPanelUIState_Wait = 1,
-	eCullPanelUIState_Out = 2,
-}
-
 public class PELRIMEXCullPanelUI : MonoBehaviour 
 {
 	public UISprite mHeidiSprite;

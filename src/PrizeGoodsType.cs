@@ -10,5 +10,9 @@ public enum PrizeGoodsType
 	PrizeGoods_NameTag,
 	PrizeGoods_Award,
 	PrizeGoods_Character_Theme,
-	PrizeGoods_Max
+	PrizeGoods_Max,
+	PrizeGoods_Card,
+	PrizeGoods_Character,
+	PrizeGoods_Level,
+	PrizeGoods_Weapon
 }

@@ -23,6 +23,12 @@ public class RankingInfoNetwork
             return instance;
         }
     }
+    // With GAME_SERVER_URL set, the rank service is reached under it, e.g. <GAME_SERVER_URL>dev/score/submit.
+    private static string RankURL(string url)
+    {
+        string server = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        return server == null ? url : server + new System.Uri(url).AbsolutePath.TrimStart('/');
+    }
     //发送排行榜数据
     public void SendRankData()
     {
@@ -32,7 +38,7 @@ public class RankingInfoNetwork
         ht.Add("nickname", "1122");
         ht.Add("avatar", "1");
         // No callback is passed, so the submission response is not handled.
-        DatacontrollerMgr.shareInstance().PostMessage(SendURL, null, ht, true);
+        DatacontrollerMgr.shareInstance().PostMessage(RankURL(SendURL), null, ht, true);
     }
     //接收排行榜数据
     public void ReceiveRankData()
@@ -40,7 +46,7 @@ public class RankingInfoNetwork
         Hashtable ht = new Hashtable();
         ht.Add("udid", UnityEngine.SystemInfo.deviceUniqueIdentifier);
         ht.Add("score", GameProfile.SharedInstance.Player.bestScore);
-        DatacontrollerMgr.shareInstance().PostMessage(ReceiveURL, new DelegatePesponse(DelegatePlayerInfoData), ht, true);
+        DatacontrollerMgr.shareInstance().PostMessage(RankURL(ReceiveURL), new DelegatePesponse(DelegatePlayerInfoData), ht, true);
     }
 
     void DelegatePlayerInfoData(Hashtable ht)

@@ -1,24 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Values index mAnimationClips, so the clip list order must follow this enum order.
-/// </summary>
-public enum eRoadblockAinmationState
-{
-	eRoadblockAinmationState_Nor,
-	eRoadblockAinmationState_Distance,
-	eRoadblockAinmationState_Site,
-	eRoadblockAinmationState_Collision,
-}
-
-public enum eMoveForPlayer
-{
-	eMoveForPlayer_Nor,
-	eMoveForPlayer_Same,
-	eMoveForPlayer_Reverse,
-}
-
 // 动画控制
 [RequireComponent(typeof(Animation))]
 public class RoadblockAinmationControl : MonoBehaviour {

@@ -51,7 +51,7 @@ public class SerializeUtil
     }
 
 
-    public static T[] GetListBySplit<T>(string text, char[] splitFlag)
+    public static T[] GetListBySplit<T>(string text, params char[] splitFlag)
     {
         if (!string.IsNullOrEmpty(text) )
         {

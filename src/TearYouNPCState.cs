@@ -8,5 +8,7 @@ public enum TearYouNPCState
 	SameSpeedFollow,
 	Qte,
 	TearFailed,
-	TearDown
+	TearDown,
+	TearWin,
+	TearWinDead
 }

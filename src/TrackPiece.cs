@@ -17,13 +17,10 @@ public partial class TrackPiece : DynamicElement
 	public delegate void SegmentChangedHandler( ref float iDistance, ref Transform iTrack );
     public static event SegmentChangedHandler onNextSegment = null;
 
-    public delegate void DoTurnHandler();
     public static event DoTurnHandler onDoTurn = null;
 
-    public delegate void DoZipLineGrabHandler( EasingValue easingValue );
     public static event DoZipLineGrabHandler onDoZipLineGrab = null;
 
-    public delegate void DoZipLineHangHandler();
     public static event DoZipLineHangHandler onDoZipLineHang = null;
 	
 #endregion
@@ -110,13 +107,6 @@ public partial class TrackPiece : DynamicElement
 
 #region -- SPRINGBOARD -- 
 
-    public enum CoinPlacement
-    {
-        Left,
-        Right,
-        Center
-    }
-    
     private bool mIsCreateSpringBoardTrans = false;
     public CoinPlacement coinAllowPlacementChoice;
 

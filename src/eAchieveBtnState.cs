@@ -5,5 +5,6 @@ public enum eAchieveBtnState
 {
 	eAchieveBtnState_Claimed,
 	eAchieveBtnState_NotClaimed,
-	eAchieveBtnState_FinishClaimed
+	eAchieveBtnState_FinishClaimed,
+	eAchieveBtnState_UnComplete
 }

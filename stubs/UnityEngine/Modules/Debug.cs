@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine: Debug, logging to standard error.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { Console.Error.WriteLine(message); }
+        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+
+        // Pauses the editor in Unity; a player goes on.
+        public static void Break() { }
+    }
+}
