@@ -49,6 +49,15 @@ public class GlobalConfig
 	public static bool g_First_Req_Rank_Info = true;
 	
 	public static bool g_First_Req_Rank_Range_Info = true;
+
+	// The drop event's switches, set from the server's drop config (user/dropConfig):
+	// drop_switch (1 = drops on), and the show switches jump_complete and jump_amount.
+	public static int g_DropEnable;
+	public static int g_showOn;
+	public static int g_showOndropSwitch;
+	// The mode the home screen picks while the drop event is on: the endless run.
+	public const ePlayGameMode INFINITY_MODE = ePlayGameMode.ePlayGameMode_Endless;
+
     public static bool IsLevelGuidTip(int levelID)
     {
         // 300002 is listed as a literal next to the named level pelrimex.

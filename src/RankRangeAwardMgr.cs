@@ -23,6 +23,9 @@ public class RankRangeAwardMgr
 
 	public string timeStamp = string.Empty;
 
+    // The drop config's golden_num_switch (1 = on).
+    public int isOpenDouble;
+
     public static RankRangeAwardMgr s_Instance
     {
         get

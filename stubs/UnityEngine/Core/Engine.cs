@@ -78,7 +78,7 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(dt);
         }
 
-        /// <summary>One frame: Start, FixedUpdate, Update, invokes and coroutines, LateUpdate, end of frame, destroys, scene loads.</summary>
+        /// <summary>One frame: Start, FixedUpdate, trigger contacts, Update, invokes and coroutines, LateUpdate, end of frame, destroys, scene loads, input reset.</summary>
         public static void Step(float dt)
         {
             Time.Advance(dt);
@@ -91,6 +91,7 @@ namespace UnityEngine
                 Messages.CallLifecycle(mb, "Start");
             }
             CallAll("FixedUpdate");
+            Triggers.Step();
             if (Tick != null)
             {
                 try { Tick(Time.deltaTime); }
@@ -110,6 +111,7 @@ namespace UnityEngine
             RunDestroys();
             if (s_PendingScene != null) LoadPendingScene();
             s_Objects.RemoveAll(o => o.m_Destroyed);
+            Input.EndFrame();
         }
 
         /// <summary>Forgets everything at once (no callbacks): objects, scenes, time, PlayerPrefs and Resources caches.</summary>
