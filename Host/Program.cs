@@ -3,9 +3,11 @@
 // from standard input, one a line (see Help).
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -17,20 +19,16 @@ public static class Program
     /// <summary>Game time of one frame.</summary>
     public const float Dt = 1f / 30f;
 
-    const string Help =
-        "commands, one a line:\n" +
-        "  wait SECONDS              run game time (frames of 1/30 s)\n" +
-        "  tap NAME                  tap an active object, by name or path (e.g. tap UI Root/Camera/Start)\n" +
-        "  swipe left|right|up|down  a finger moving across the screen\n" +
-        "  key NAME                  press and release a key (e.g. key Escape)\n" +
-        "  show                      print the active screen\n" +
-        "  quit                      end (so does the end of input)";
+    const string Help = "commands, one a line: wait SECONDS | tap NAME-OR-PATH | swipe left|right|up|down | key NAME (e.g. Escape) | show | quit";
 
     public static int Main(string[] args)
     {
         RegisterScenes();
+        // The scene loads at the end of the first frame; the second runs its Start and first Update, as the first
+        // frame a phone shows.
         Application.LoadLevel(FirstScene);
-        Engine.Step(Dt);
+        Frame();
+        Frame();
 
         bool prompt = !Console.IsInputRedirected;
         string line;
@@ -223,15 +221,24 @@ public static class Program
         }
     }
 
+    // Frames keep pace with the clock, as on a phone, so that replies over the network come at the game time they would.
+    static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+    static TimeSpan s_NextFrame;
+
     static void Frame()
     {
-        if (!Engine.QuitRequested) Engine.Step(Dt);
+        if (Engine.QuitRequested) return;
+        TimeSpan now = s_Clock.Elapsed;
+        if (s_NextFrame > now) Thread.Sleep(s_NextFrame - now);
+        else s_NextFrame = now;
+        s_NextFrame += TimeSpan.FromSeconds(Dt);
+        Engine.Step(Dt);
     }
 
     static void Wait(float seconds)
     {
         int frames = (int)Math.Round(seconds / Dt);
-        for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.Step(Dt);
+        for (int i = 0; i < frames; i++) Frame();
     }
 
     static void Tap(string name)
@@ -292,7 +299,6 @@ public static class Program
     static bool ShowTree(Transform t, int depth, StringBuilder text)
     {
         string what = Describe(t.gameObject);
-        int at = text.Length;
         bool below = false;
         var children = new StringBuilder();
         for (int i = 0; i < t.childCount; i++)

@@ -375,7 +375,7 @@ public class BossNetWork : ISingleton<BossNetWork>
         }
         else
         {
-            foreach (var item in this.mCurrentUsedLevelInfo.skill_info)     // 编辑boss技能
+            foreach (NetBossSkillInfo item in this.mCurrentUsedLevelInfo.skill_info)     // 编辑boss技能
             {
                 returnList.Add(item);
             }

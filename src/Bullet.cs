@@ -19,19 +19,15 @@ public class Bullet : MonoBehaviour
 
     private float mSpeed;
     private float mLifeTime;
-    private BulletPoolType mPoolType;
 
-    public BulletPoolType PoolType
-    {
-        get { return mPoolType; }
-    }
-
+    /// <summary>
+    /// poolType names the prefab the shot was spawned from; the pool finds that itself on despawn.
+    /// </summary>
     public void Init(float speed, float lifeTime, float damage, BulletPoolType poolType, BulletOwner owner)
     {
         mSpeed = speed;
         mLifeTime = lifeTime;
         Damage = damage;
-        mPoolType = poolType;
         Owner = owner;
     }
 

@@ -194,7 +194,7 @@ public class CharacterPackageInfoPanelController : MonoBehaviour
     private System.Action closeAction;
     private int giftPush;
 
-    public void showByAwardId(int awardId, System.Action successAction, System.Action failedAction, System.Action closeAction)
+    public void showByAwardId(int awardId, System.Action successAction, System.Action failedAction = null, System.Action closeAction = null)
     {
 
         // Every matching character entry calls show(). With several matches, only the last one's

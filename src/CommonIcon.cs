@@ -31,7 +31,7 @@ public class CommonIcon : MonoBehaviour {
         }
     }
 
-    public void OpenCommonIcon(PrizeGoodsType goodsType, int goodsID, string numLabel, bool isMakePixel, string nameLabel = "") {
+    public void OpenCommonIcon(PrizeGoodsType goodsType, int goodsID, string numLabel, bool isMakePixel = false, string nameLabel = "") {
         NGUITools.SetActive(gameObject, true);
 
         if (mItemIcon != null) {

@@ -12,8 +12,8 @@ public class DynamicElement : MonoBehaviour
     /// </summary>
     public static Dictionary<string, PrefabPool> loaded_prefabs = new Dictionary<string, PrefabPool>();
 
-    public SpawnPool Pool;
-    public PrefabPool prefabPool;
+    [System.NonSerialized] public SpawnPool Pool;
+    [System.NonSerialized] public PrefabPool prefabPool;
 
     /// <summary>
     /// The pool of the track meshes ("TrackMesh"), created on first use.
@@ -50,12 +50,6 @@ public class DynamicElement : MonoBehaviour
     /// </summary>
     public void Despawn()
     {
-        SpawnPool pool = Pool;
-        if (pool == null || prefabPool == null)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        pool.Despawn(transform, prefabPool, true, true);
+        Pool.Despawn(transform, prefabPool, true, true);
     }
 }

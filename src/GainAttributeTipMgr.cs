@@ -58,7 +58,7 @@ public class GainAttributeTipMgr : MonoBehaviour {
         return gainTipItem;
     }
 
-    public void GainAttributeTip(eGainType gainType,int num,bool isAdd)
+    public void GainAttributeTip(eGainType gainType,int num,bool isAdd = true)
     {
 
         GainTipItem gainTipItem = null;

@@ -479,7 +479,7 @@ public class LevelRewardUI : MonoBehaviour {
 	{
 		GameController.SharedInstance.mPlayGameMode = ePlayGameMode.ePlayGameMode_Fuben;
 		GameController.SharedInstance.CurrentGameMode = GameMode.Subway;
-		GameController.SharedInstance.NewStartGame(GameCore.GameType.GameType_Nomal, true);
+		GameController.SharedInstance.NewStartGame(GameType.GameType_Nomal, true);
 		AudioManager.SharedInstance.PlayBackgroundMusic(AudioManager.Sound_List.Bg_InGame, 0.3f, 1.0f);
 		
 	}

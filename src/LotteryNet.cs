@@ -153,10 +153,10 @@ public class LotteryNet
         ArrayList button3 = (ArrayList)data["button3"];
         ArrayList button4 = (ArrayList)data["button4"];
         
-        info.button1 = (LotteryButton[])Hashtable2Bean.toBeanArray(button1, typeof(LotteryButton));
-        info.button2 = (LotteryButton[])Hashtable2Bean.toBeanArray(button2, typeof(LotteryButton));
-        info.button3 = (LotteryButton[])Hashtable2Bean.toBeanArray(button3, typeof(LotteryButton));
-        info.button4 = (LotteryButton[])Hashtable2Bean.toBeanArray(button4, typeof(LotteryButton));
+        info.button1 = (LotteryButton[])Hashtable2Bean.toBeanArray(button1, typeof(LotteryButton)).ToArray(typeof(LotteryButton));
+        info.button2 = (LotteryButton[])Hashtable2Bean.toBeanArray(button2, typeof(LotteryButton)).ToArray(typeof(LotteryButton));
+        info.button3 = (LotteryButton[])Hashtable2Bean.toBeanArray(button3, typeof(LotteryButton)).ToArray(typeof(LotteryButton));
+        info.button4 = (LotteryButton[])Hashtable2Bean.toBeanArray(button4, typeof(LotteryButton)).ToArray(typeof(LotteryButton));
         // The pool items are not parsed here; the raw "lottery" value is passed on as text in
         // json.
         info.lottery = null;

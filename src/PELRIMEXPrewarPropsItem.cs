@@ -49,7 +49,7 @@ public class PELRIMEXPrewarPropsItem : MonoBehaviour
                 }
                 else
                 {
-                    PlayerStats tPlayerStatsData = GameProfile.SharedInstance.Player;
+                    tPlayerStatsData = GameProfile.SharedInstance.Player;
                     if (tPlayerStatsData != null)
                     {
                         tPlayerStatsData.ChangePropsCount(mPrewarPropData.nPropsID, 1);

@@ -89,7 +89,7 @@ public class PVPPlayUI : MonoBehaviour {
 	void OnApplicationQuit()
 	{
 		// Quitting reports an exit to PVPLogic with -1.
-		ISingleton<PVPLogic>.Instance.OnExitGame (-1);
+		ISingleton<PVPLogic>.Instance.OnExitGame (-1, 0);
 		Debug.Log ("OnApplicationQuit");
 	}
 	

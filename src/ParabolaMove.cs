@@ -15,6 +15,7 @@ public class ParabolaMove : MonoBehaviour
     private bool mFlying = false;
     private float mStartY;
     private float mVelocityY;
+    private float mTime;
 
     void OnEnable()
     {
@@ -34,14 +35,16 @@ public class ParabolaMove : MonoBehaviour
             // Upward speed that just reaches the apex: v = sqrt(2 * g * h).
             mFlying = true;
             mStartY = pos.y;
-            mVelocityY = Mathf.Sqrt(2f * mGravity * Mathf.Max(0f, mMaxY - mStartY));
+            mVelocityY = (float)System.Math.Sqrt(2f * mGravity * Mathf.Max(0f, mMaxY - mStartY));
+            mTime = 0f;
         }
 
+        // Height from the flight time: y = y0 + v*t - g*t*t/2.
+        mTime += Time.deltaTime;
         pos += transform.forward * mSpeed * Time.deltaTime;
-        pos.y += mVelocityY * Time.deltaTime;
-        mVelocityY -= mGravity * Time.deltaTime;
+        pos.y = mStartY + mVelocityY * mTime - 0.5f * mGravity * mTime * mTime;
 
-        if (mVelocityY < 0f && pos.y <= mStartY)
+        if (mTime * mGravity >= 2f * mVelocityY)
         {
             pos.y = mStartY;
             transform.position = pos;

@@ -421,7 +421,7 @@ public class PushGiftManager : ISingleton<PushGiftManager>
     /// <param name="act"></param>
     /// <param name="onCloseWindow"></param>
     /// <returns></returns>
-    public bool ExcutePushActionByActionId(Push_Action act, Action onCloseWindow)
+    public bool ExcutePushActionByActionId(Push_Action act, Action onCloseWindow = null)
     {
         // The first entry matching the action wins. Repeating the same action advances to its next
         // gift. A different action restarts at index 0 and rechecks the date rule.

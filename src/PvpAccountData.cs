@@ -2,8 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The player's PK account ("user/userprofile" reply, kept by PVPLocalData): nickname, face, PK
-/// points (integral) and whether it was registered (inited). uid is the device the account was
-/// made on.
+/// points (integral), whether it was registered (inited) and the device id it belongs to (uid).
 /// </summary>
 public class PvpAccountData : IBaseDataObject
 {
@@ -53,23 +52,10 @@ public class PvpAccountData : IBaseDataObject
     }
 
     /// <summary>
-    /// Ties the account to this device: a new one takes the device id; one saved on another device
-    /// is not this player's, so it starts over unregistered.
+    /// Ties the account to this device id (PVPLocalData.UUID, the uid the PK requests send).
     /// </summary>
     public void checkUID()
     {
-        string deviceId = ISingleton<PVPLocalData>.Instance.UUID;
-        if (string.IsNullOrEmpty(uid))
-        {
-            uid = deviceId;
-        }
-        else if (uid != deviceId)
-        {
-            uid = deviceId;
-            nickname = null;
-            icon = 0;
-            integral = 0;
-            inited = false;
-        }
+        uid = ISingleton<PVPLocalData>.Instance.UUID;
     }
 }

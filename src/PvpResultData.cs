@@ -7,11 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 public class PvpResultData : PvpMatchData
 {
-    public static int RESULT_WIN = 0;
-    public static int RESULT_LOSE = 1;
-    public static int RESULT_DRAW = 2;
-    public static int RESULT_UNKNOW = 3;
-    public static int RESULT_INVALID = 4;
+    public const int RESULT_WIN = 0;
+    public const int RESULT_LOSE = 1;
+    public const int RESULT_DRAW = 2;
+    public const int RESULT_UNKNOW = 3;
+    public const int RESULT_INVALID = 4;
 
     public int score { get; set; }
     public int status { get; set; }

@@ -88,7 +88,7 @@ public partial class TrackPiece : DynamicElement
     }
 
     /// <summary>
-    /// World position where the next piece starts (the last path point).
+    /// World position where the next piece starts.
     /// </summary>
     public Vector3 EndPosition
     {
@@ -222,7 +222,7 @@ public partial class TrackPiece : DynamicElement
 
     /// <summary>
     /// Spawns the mesh of trackType from the preloaded road pool (PreLoadTrackBuilder), at the
-    /// origin and without a parent.
+    /// origin and without a parent. Null for a kind the road list does not name.
     /// </summary>
     private static GameObject NewSetTrackMesh(PieceType trackType, out PrefabPool prefabPool)
     {
@@ -233,8 +233,7 @@ public partial class TrackPiece : DynamicElement
         {
             return null;
         }
-        Transform trans = PreLoadTrackBuilder.OnSwapPrefab(eSaveRoadState.eSaveRoadState_Road, index, null, ref prefabPool);
-        return trans == null ? null : trans.gameObject;
+        return PreLoadTrackBuilder.OnSwapPrefab(eSaveRoadState.eSaveRoadState_Road, index, null, ref prefabPool).gameObject;
     }
 
     /// <summary>
@@ -255,7 +254,7 @@ public partial class TrackPiece : DynamicElement
             trackPieceData = new TrackPieceData();
         }
         trackPieceData.Definition = definition;
-        trackPieceData.EndLocalPosition = definition.PathLocations[definition.PathLocations.Count - 1];
+        trackPieceData.EndLocalPosition = definition.EndPosition;
         trackPieceData.EndYaw = definition.EndYaw;
     }
 }

@@ -492,7 +492,7 @@ public class UIDialogMgr : MonoBehaviour {
     /// <summary>
     /// Goods types not listed here leave the sprite unchanged.
     /// </summary>
-    public void SetGoodsItemSprite(PrizeGoodsType goodsType, UISprite sprite, int goodsID, bool isMakePixel, bool isPackage = false)
+    public void SetGoodsItemSprite(PrizeGoodsType goodsType, UISprite sprite, int goodsID, bool isMakePixel = false, bool isPackage = false)
     {
         if (goodsType == PrizeGoodsType.PrizeGoods_Item)
         {

@@ -204,7 +204,7 @@ public class WndCharacterSelectUI : UIBase
         }
         else
         {
-            ShowDialogToBuyCharacter(mCharacterRootHandle.getCurrentCharacterStas(), GotoWorldMap);
+            ShowDialogToBuyCharacter(mCharacterRootHandle.getCurrentCharacterStas(), () => GotoWorldMap(true));
         }
     }
 

@@ -223,7 +223,7 @@ public class WndCharacterSelectUIMgr : MonoBehaviour
         }
     }
 
-    public void OpenBg(bool isOpen)
+    public void OpenBg(bool isOpen = true)
     {
         if (mPlayBgMgr != null)
         {

@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine: Instantiate, a deep copy of an object tree with its components, where
-// references into the copied tree point at the copies (fields copied as Unity serializes them).
+// references into the copied tree point at the copies (fields copied as Unity serializes them); and the defaults
+// Unity's serializer gives a new or copied script (empty arrays and lists, new [Serializable] class instances).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -45,7 +47,7 @@ namespace UnityEngine
 
         private static GameObject CopyObject(GameObject source, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var copy = new GameObject(source.name, false, source.m_Lenient);
+            var copy = new GameObject(source.name, Engine.s_BuildingPrefab, source.m_Lenient);
             copy.m_ActiveSelf = source.m_ActiveSelf;
             copy.tag = source.tag;
             copy.layer = source.layer;
@@ -84,6 +86,36 @@ namespace UnityEngine
             FieldInfo[] fields = type.Assembly == typeof(Object).Assembly ? AllFields(type) : SerializedFields(type);
             bool engine = type.Assembly == typeof(Object).Assembly;
             foreach (FieldInfo f in fields) f.SetValue(copy, CloneValue(f.GetValue(source), map, engine));
+            SetDefaults(copy);
+        }
+
+        // As Unity creates or deserializes a script: its null serialized arrays and lists become empty and its null
+        // fields of a [Serializable] class get a new instance, filled the same way (to Unity's depth limit of 7).
+        internal static void SetDefaults(Component component)
+        {
+            if (component.GetType().Assembly != typeof(Object).Assembly) SetDefaults(component, 0);
+        }
+
+        private static void SetDefaults(object target, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type ft = f.FieldType;
+                object value = f.GetValue(target);
+                if (ft.IsArray) { if (value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0)); }
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { if (value == null) f.SetValue(target, Activator.CreateInstance(ft)); }
+                else if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && depth < 7)
+                {
+                    if (value == null)
+                    {
+                        try { value = Activator.CreateInstance(ft, true); }
+                        catch (MissingMethodException) { value = RuntimeHelpers.GetUninitializedObject(ft); }
+                        catch (TargetInvocationException e) { Engine.LogException(e); continue; }
+                        f.SetValue(target, value);
+                    }
+                    SetDefaults(value, depth + 1);
+                }
+            }
         }
 
         private static FieldInfo[] AllFields(Type type)

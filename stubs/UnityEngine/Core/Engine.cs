@@ -35,6 +35,9 @@ namespace UnityEngine
         internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         private static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
         private static readonly List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
+        private static readonly Dictionary<string, Func<GameObject>> s_Prefabs = new Dictionary<string, Func<GameObject>>();
+        // True while a registered prefab is being built: the objects made meanwhile are part of the asset.
+        internal static bool s_BuildingPrefab;
         private static string s_PendingScene;
         private static AsyncOperation s_PendingSceneOperation;
         internal static int s_EndOfFramePhase;
@@ -59,6 +62,25 @@ namespace UnityEngine
             else s_Scenes.Add(new KeyValuePair<string, Action>(name, builder));
         }
 
+        /// <summary>Registers the builder of the prefab at Resources path `path`: Resources.Load runs it once and keeps
+        /// what it returns as an asset (strict, outside the scene), which Instantiate copies into the scene.</summary>
+        public static void RegisterPrefab(string path, Func<GameObject> build)
+        {
+            s_Prefabs[Resources.Key(path)] = build;
+        }
+
+        // The registered prefab at `key`, built now (its objects made as assets); null when none is registered or it failed.
+        internal static GameObject BuildPrefab(string key, out bool registered)
+        {
+            registered = s_Prefabs.TryGetValue(key, out Func<GameObject> build);
+            if (!registered) return null;
+            bool outer = s_BuildingPrefab;
+            s_BuildingPrefab = true;
+            try { return build(); }
+            catch (Exception e) { LogException(e); return null; }
+            finally { s_BuildingPrefab = outer; }
+        }
+
         /// <summary>Root objects in the scene, in creation order.</summary>
         public static IEnumerable<GameObject> Roots
         {
@@ -78,7 +100,7 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(dt);
         }
 
-        /// <summary>One frame: Start, FixedUpdate, trigger contacts, Update, invokes and coroutines, LateUpdate, end of frame, destroys, scene loads, input reset.</summary>
+        /// <summary>One frame: Start, FixedUpdate, trigger contacts, Update, invokes and coroutines, LateUpdate, visibility, end of frame, destroys, scene loads, input reset.</summary>
         public static void Step(float dt)
         {
             Time.Advance(dt);
@@ -102,6 +124,7 @@ namespace UnityEngine
             foreach (Coroutine co in s_Coroutines.ToArray())
                 if (co.Ready()) co.Resume();
             CallAll("LateUpdate");
+            Visibility.Step();
 
             int phase = ++s_EndOfFramePhase;
             foreach (Coroutine co in s_Coroutines.ToArray())
@@ -114,7 +137,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Forgets everything at once (no callbacks): objects, scenes, time, PlayerPrefs and Resources caches.</summary>
+        /// <summary>Forgets everything at once (no callbacks): objects, scenes, registered prefabs, time, PlayerPrefs and Resources caches.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_Objects)
@@ -128,6 +151,8 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_Destroys.Clear();
             s_Scenes.Clear();
+            s_Prefabs.Clear();
+            s_BuildingPrefab = false;
             s_PendingScene = null;
             s_PendingSceneOperation = null;
             s_EndOfFramePhase = 0;

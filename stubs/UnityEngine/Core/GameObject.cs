@@ -19,9 +19,10 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, false, false) { }
+        // Made while a registered prefab is built, it is part of that asset.
+        public GameObject(string name) : this(name, Engine.s_BuildingPrefab, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false, false)
+        public GameObject(string name, params Type[] components) : this(name, Engine.s_BuildingPrefab, false)
         {
             foreach (Type t in components) AddComponent(t);
         }
@@ -118,6 +119,7 @@ namespace UnityEngine
             foreach (Type required in Lenient.RequiredComponents(componentType))
                 if (GetComponentStrict(required) == null) AddComponent(Lenient.Concrete(required) ?? required);
             Component c = AddComponentInternal(componentType);
+            Cloner.SetDefaults(c);
             if (m_Lenient) Lenient.FillFields(c);
             if (c is MonoBehaviour mb) Engine.RefreshBehaviour(mb);
             return c;

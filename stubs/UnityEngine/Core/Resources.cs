@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources.Load. A file under the Resources folder comes back as a TextAsset;
-// an asset the project does not ship comes back as a blank placeholder (a lenient prefab, or a blank asset).
+// a prefab the host registered is built once; an asset the project does not ship comes back as a blank placeholder
+// (a lenient prefab, or a blank asset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,7 +26,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
-            string key = path.Replace('\\', '/').Trim('/');
+            string key = Key(path);
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
                 if (s_Cache.TryGetValue("text:" + key, out Object cached) && cached) return cached;
@@ -36,7 +37,7 @@ namespace UnityEngine
             if (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object) || typeof(Component).IsAssignableFrom(systemTypeInstance))
             {
                 GameObject prefab = Prefab(key);
-                if (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object)) return prefab;
+                if (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object) || prefab == null) return prefab;
                 return prefab.GetComponent(systemTypeInstance);
             }
             if (!typeof(Object).IsAssignableFrom(systemTypeInstance) || systemTypeInstance.IsAbstract) return null;
@@ -52,10 +53,18 @@ namespace UnityEngine
 
         internal static void ResetCache() { s_Cache.Clear(); }
 
+        internal static string Key(string path) { return path.Replace('\\', '/').Trim('/'); }
+
         private static GameObject Prefab(string key)
         {
             if (s_Cache.TryGetValue("prefab:" + key, out Object cached) && cached) return (GameObject)cached;
-            var prefab = new GameObject(LastPart(key), true, true);
+            GameObject prefab = Engine.BuildPrefab(key, out bool registered);
+            if (registered)
+            {
+                if (prefab != null) s_Cache["prefab:" + key] = prefab;
+                return prefab;
+            }
+            prefab = new GameObject(LastPart(key), true, true);
             s_Cache["prefab:" + key] = prefab;
             return prefab;
         }

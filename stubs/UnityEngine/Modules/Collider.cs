@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Collider and its kinds (BoxCollider, MeshCollider, TerrainCollider),
-// each a box placed by its transform; rays hit the box's world-aligned bounds.
+// Stand-in for the Unity engine: Collider and its kinds (BoxCollider, SphereCollider, MeshCollider, TerrainCollider),
+// each a box placed by its transform (a sphere's box encloses it); rays hit the box's world-aligned bounds.
 using System;
 
 namespace UnityEngine
@@ -52,6 +52,15 @@ namespace UnityEngine
 
         internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => size;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+
+        internal override Vector3 LocalCenter => center;
+        internal override Vector3 LocalSize => Vector3.one * (radius * 2f);
     }
 
     public class MeshCollider : Collider

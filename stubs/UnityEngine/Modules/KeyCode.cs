@@ -4,6 +4,13 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
+        Backspace = 8,
+        Return = 13,
         Escape = 27,
+        Space = 32,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
     }
 }
