@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Hands a game message to whoever subscribed to its ID. Publishing an ID nobody listens to does
+/// Hands a game message to whoever listens to its ID. Publishing an ID nobody listens to does
 /// nothing.
 /// </summary>
 public class MessageCenter
@@ -24,22 +24,6 @@ public class MessageCenter
     }
 
     private Dictionary<ID, Action> mHandlers = new Dictionary<ID, Action>();
-
-    public void Subscribe(ID id, Action handler)
-    {
-        Action current;
-        mHandlers.TryGetValue(id, out current);
-        mHandlers[id] = current + handler;
-    }
-
-    public void Unsubscribe(ID id, Action handler)
-    {
-        Action current;
-        if (mHandlers.TryGetValue(id, out current))
-        {
-            mHandlers[id] = current - handler;
-        }
-    }
 
     public void Publish(ID id)
     {
