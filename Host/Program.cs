@@ -52,6 +52,8 @@ public static class Program
     {
         Engine.RegisterScene(FirstScene, BuildFirstScene);
         Engine.RegisterScene(GameScene, BuildTheGame);
+        RegisterWorldPrefabs();
+        RegisterRunScreens();
     }
 
     // ---- the first scene: logos, then the loading screen while PreLoadController preloads and loads "TheGame"
@@ -128,6 +130,243 @@ public static class Program
         UIDialogMgr dialogMgr = dialogMgrObject.AddComponent<UIDialogMgr>();
         dialogMgr.mUICamer = uiCamera;
         dialogMgr.mUIRoot = uiCamera.transform;
+
+        // The run's world; its GameController's Start opens the main menu.
+        BuildRunWorld(dialogMgr);
+    }
+
+    // ---- "TheGame": the run's world (the objects of the scene that the run's code finds or is given)
+
+    /// <summary>Height the runner runs at (NewStartingTemple puts it there at the end of the intro).</summary>
+    const float RunHeight = -1.4f;
+
+    /// <summary>
+    /// The run's objects in scene order: GameController first (its Update runs before the player's), the managers
+    /// the code finds, the track builder at the temple's exit, the main camera at the temple view, the player, the
+    /// start temple that the controller and UIDialogMgr are given, and the pools that the code spawns from.
+    /// </summary>
+    static void BuildRunWorld(UIDialogMgr dialogMgr)
+    {
+        GameController controller = new GameObject("GameController").AddComponent<GameController>();
+        new GameObject("AssetMgr").AddComponent<AssetMgr>();
+        new GameObject("GameLevelManager 1").AddComponent<GameLevelMgr>();
+        new GameObject("MovingBoxMgr").AddComponent<MovingBoxMgr>();
+        WorldObject("TrackBuilder", null, new Vector3(0f, RunHeight, 6f)).AddComponent<TrackBuilder>();
+
+        GameObject cameraObject = WorldObject("Main Camera", null, new Vector3(0f, 2f, -8f));
+        cameraObject.tag = "MainCamera";
+        cameraObject.AddComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI") | 1 << LayerMask.NameToLayer("ui2"));
+        cameraObject.AddComponent<GameCamera>();
+
+        WorldObject("Player", null, new Vector3(0f, RunHeight, 0f)).AddComponent<GamePlayer>();
+
+        // The temple: the runner waits at its root, runs out past the start point to the track; the camera turns
+        // to the look-at point halfway through the intro.
+        GameObject templeObject = new GameObject("StartingTemple");
+        Transform temple = templeObject.transform;
+        NewStartingTemple startingTemple = templeObject.AddComponent<NewStartingTemple>();
+        startingTemple.mStartingPlayerRoot = WorldObject("PlayerRoot", temple, new Vector3(0f, RunHeight, 0f)).transform;
+        startingTemple.mLookAtPos = WorldObject("LookAtPos", temple, new Vector3(0f, 1f, 3f)).transform;
+        startingTemple.mStartMovePosList = new List<Transform> { WorldObject("StartMovePos", temple, new Vector3(0f, RunHeight, 3f)).transform };
+        startingTemple.mCommonOpenPelrimex = WorldObject("CommonOpen", temple, Vector3.zero);
+        startingTemple.mBossOpenPelrimex = WorldObject("BossOpen", temple, Vector3.zero);
+        controller.mStartingTemple = startingTemple;
+        SetField(dialogMgr, "mStartTemple", startingTemple);
+
+        BuildRunPools();
+    }
+
+    /// <summary>
+    /// The pools that the code spawns from or gives back to by name but that no code creates (the scene holds them),
+    /// with the prefabs that their callers take by position: the bulls (BullMgr) and the spell's missile (NewBullet).
+    /// Effects load their own prefabs and get a prefab pool on first spawn; enemies, boxes, drops and bullets come
+    /// from prefabs that no run places.
+    /// </summary>
+    static void BuildRunPools()
+    {
+        foreach (string name in new[] { "EffectItems", "DropItems", "MysteryBoxPool", "NewEnemy", "CrashEnemy", "Bullet" })
+            PoolManager.Pools.Create(name);
+        RunPool("BullPool", Bull());
+        RunPool("MisssilePool", Missile());
+    }
+
+    static void RunPool(string poolName, GameObject prefab)
+    {
+        SpawnPool pool = PoolManager.Pools.Create(poolName);
+        var prefabPool = new PrefabPool(prefab.transform);
+        pool._perPrefabPoolOptions.Add(prefabPool);
+        pool.CreatePrefabPool(prefabPool);
+    }
+
+    /// <summary>A new object placed at a local position under its parent (or in the world).</summary>
+    static GameObject WorldObject(string name, Transform parent, Vector3 localPosition)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.parent = parent;
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    // ---- the run's prefabs: built by code at the Resources paths the preload loads them from (no prefab files)
+
+    /// <summary>The folders of the preload's lists, by eSaveRoadState (as PreLoadTrackBuilder's strDatePath).</summary>
+    static readonly string[] s_WorldPrefabFolders = { "Prefabs/Temple/environments/machu/", "NonPathModels/NewPickItem/", "Prefabs/Temple/environments/machu/", "NonPathModels/NewPickItem/", "Prefabs/SpecialPrefab/" };
+
+    /// <summary>
+    /// Registers, before the preload loads them, the prefabs of the preload's lists (Resources/NewConfigs), each at
+    /// the path the preload reads it from: track pieces (a bare object: TrackBuilder gives a piece its path by its
+    /// kind), coins, gems and props, obstacles, and the special prefabs (bare objects).
+    /// </summary>
+    public static void RegisterWorldPrefabs()
+    {
+        for (eSaveRoadState state = eSaveRoadState.eSaveRoadState_Road; state < eSaveRoadState.eSaveRoadState_Max; state++)
+        {
+            foreach (RoadBaseDate entry in PreLoadTrackBuilder.LoadRoadData(state))
+            {
+                string name = entry.strLoadName;
+                Func<GameObject> build;
+                if (state == eSaveRoadState.eSaveRoadState_Coin || state == eSaveRoadState.eSaveRoadState_Prop) build = () => Pickup(name);
+                else if (state == eSaveRoadState.eSaveRoadState_Obstacle) build = () => ObstaclePrefab(name);
+                else build = () => new GameObject(name);
+                Engine.RegisterPrefab(s_WorldPrefabFolders[(int)state] + name, build);
+            }
+        }
+    }
+
+    /// <summary>Pickups whose name is not their BonusItemType's.</summary>
+    static readonly Dictionary<string, BonusItemType> s_PickupTypes = new Dictionary<string, BonusItemType>
+    {
+        { "Magnet", BonusItemType.Vacuum }, { "SuperShoe", BonusItemType.Shoe },
+    };
+
+    /// <summary>The prop (Item.csv) each pickup counts as; the rest have none.</summary>
+    static readonly Dictionary<string, int> s_PickupPropIds = new Dictionary<string, int>
+    {
+        { "Magnet", 2001 }, { "Coin", 2002 }, { "Star1", 2003 }, { "Boost", 2004 }, { "SuperShoe", 2005 }, { "Shield", 2006 },
+        { "Physical1", 2007 }, { "Physical2", 2008 },
+    };
+
+    /// <summary>A pickup: MyBonusItem of the type and prop its name says (the runner picks it up by distance).</summary>
+    static GameObject Pickup(string name)
+    {
+        GameObject go = new GameObject(name);
+        MyBonusItem item = go.AddComponent<MyBonusItem>();
+        BonusItemType type;
+        if (!s_PickupTypes.TryGetValue(name, out type)) Enum.TryParse(name, out type);
+        item.BonusType = type;
+        s_PickupPropIds.TryGetValue(name, out item.nPropID);
+        return go;
+    }
+
+    /// <summary>
+    /// How an obstacle stands in the way, by name: what gets the runner past it (EnemyColliderType: jump over, slide
+    /// under, or turnToLeft/Right for one to leave the lane for, aimed again by ObstacleDection) and its box, from
+    /// the ground up, across a lane. Unlisted ones are walls to go round.
+    /// </summary>
+    static readonly Dictionary<string, (ColliderType pass, float bottom, float height)> s_Obstacles = new Dictionary<string, (ColliderType, float, float)>
+    {
+        { "pelrimex_guangc_daoju01_prefab", (ColliderType.jump, 0f, 0.9f) },     // a low barrier: jump it
+        { "pelrimex_guangc_daoju02_prefab", (ColliderType.slide, 0.8f, 1.6f) },  // a high bar: slide under it
+        { "pelrimex_guangc_daoju03_prefab", (ColliderType.jump, 0.7f, 0.6f) },   // a bar at the waist: jump it or slide under
+        { "pelrimex_tong_prefab", (ColliderType.turnToLeft, 0f, 1.5f) },         // a barrel: change lane
+    };
+
+    /// <summary>
+    /// An obstacle: a child trigger box on the enemy collider layer that says how to get past (TrackPiece adds the
+    /// Obstacle when it places it); the bull obstacle instead drives a group of bulls (BullDriver).
+    /// </summary>
+    static GameObject ObstaclePrefab(string name)
+    {
+        GameObject go = new GameObject(name);
+        if (name == "pelrimex_bull_prefab")
+        {
+            go.AddComponent<BullDriver>();
+            return go;
+        }
+        (ColliderType pass, float bottom, float height) shape;
+        if (!s_Obstacles.TryGetValue(name, out shape)) shape = (ColliderType.turnToLeft, 0f, 2.5f);
+        GameObject box = WorldObject("Collider", go.transform, new Vector3(0f, shape.bottom + shape.height * 0.5f, 0f));
+        box.layer = LayerMask.NameToLayer("EnemyCollider");
+        BoxCollider collider = box.AddComponent<BoxCollider>();
+        collider.isTrigger = true;
+        collider.size = new Vector3(1.4f, shape.height, 0.6f);
+        box.AddComponent<EnemyColliderType>().colliderType = shape.pass;
+        return go;
+    }
+
+    /// <summary>
+    /// A bull: BullObstacle with a trigger box (the runner crashes into it or jumps from its back), seen by the
+    /// camera through its renderer (BullAutoRecycle gives it back once unseen). Kept inactive, as a prefab.
+    /// </summary>
+    static GameObject Bull()
+    {
+        GameObject go = new GameObject("Bull");
+        BullObstacle bull = go.AddComponent<BullObstacle>();
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.center = new Vector3(0f, 0.8f, 0f);
+        box.size = new Vector3(1.2f, 1.6f, 2.4f);
+        go.AddComponent<MeshRenderer>();
+        SetField(go.AddComponent<BullAutoRecycle>(), "DespwanChacheTran", bull);
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>The spell's missile: NewBullet with a trigger sphere that knocks away what is on the enemy collider layer.</summary>
+    static GameObject Missile()
+    {
+        GameObject go = new GameObject("Missile");
+        go.layer = LayerMask.NameToLayer("Bullet");
+        go.AddComponent<NewBullet>().mObsLayer = 1 << LayerMask.NameToLayer("EnemyCollider");
+        SphereCollider sphere = go.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 0.5f;
+        go.SetActive(false);
+        return go;
+    }
+
+    // ---- the run's screens: the placeholders of UI prefabs not shipped, with what a placeholder cannot know
+
+    /// <summary>Where the blank placeholders that the run's screens start from are loaded (no asset is there).</summary>
+    const string PlaceholderPath = "Host/Placeholders/";
+
+    /// <summary>
+    /// The run's screens that UIDialogMgr.LoadDialog loads: blank placeholders, as any UI prefab not shipped, given
+    /// what the prefab holds and a placeholder cannot know: the windows that start closed (the code opens them, and
+    /// LevelResultMainUI.OpenResultUI does nothing while its window is open), and the guide tip's panels, one for
+    /// each eSpecialTip (GuidTipUI takes them by the enum's value).
+    /// </summary>
+    static void RegisterRunScreens()
+    {
+        Engine.RegisterPrefab("UI/IngameUIMgr", () => RunScreen<IngameUIMgr>("UI/IngameUIMgr", ui =>
+        {
+            foreach (string tip in Enum.GetNames(typeof(eSpecialTip)))
+            {
+                GameObject panel = WorldObject(tip, ui.mGuidTipUI.transform, Vector3.zero);
+                panel.SetActive(false);
+                ui.mGuidTipUI.SpecialTipPanels.Add(panel);
+            }
+        }));
+        Engine.RegisterPrefab("UI/WndResurrectUIMgr", () => RunScreen<WndResurrectUIMgr>("UI/WndResurrectUIMgr",
+            ui => Closed(ui.mWndResurrectUI, ui.mWndFreeResurrectUI)));
+        Engine.RegisterPrefab("UI/LevelResultUIMgr", () => RunScreen<LevelResultUIMgr>("UI/LevelResultUIMgr",
+            ui => Closed(ui.mLevelResultUI, ui.mLevelWinUI, ui.mLevelRewardUI, ui.mLevelLoseUI)));
+        Engine.RegisterPrefab("UI/PELRIMEXNewbieGuideMgr", () => RunScreen<PELRIMEXNewbieGuideMgr>("UI/PELRIMEXNewbieGuideMgr",
+            ui => Closed(ui.mPELRIMEXNewbieGuideUI)));
+    }
+
+    /// <summary>The placeholder of the UI prefab at `path` with its manager T, completed.</summary>
+    static GameObject RunScreen<T>(string path, Action<T> complete) where T : Component
+    {
+        GameObject prefab = (GameObject)Resources.Load(PlaceholderPath + path, typeof(GameObject));
+        prefab.name = path.Substring(path.LastIndexOf('/') + 1);
+        complete(prefab.GetComponent<T>());
+        return prefab;
+    }
+
+    static void Closed(params Component[] windows)
+    {
+        foreach (Component window in windows) window.gameObject.SetActive(false);
     }
 
     // ---- scene building helpers

@@ -105,6 +105,11 @@ public class GameController : MonoBehaviour
             }
         }
         Player = GamePlayer.SharedInstance;
+        // The menu's character pages come from the list (server order, else the profile's); prize packs refresh it.
+        ISingleton<CharacterListNetWork>.Instance.UpdateCharacterList();
+        // The unlock gates per mode, from the save (or the config for a new player).
+        PELRIMEXLevelOpenActionDataMgr.Instance.DeserializeOpenActionData();
+        PlayerInfoNetwork.Instance.LoadPrizeActivityData();
         WndCharacterSelectUIMgr.Instance.OpenWndCharacterSelectUI();
     }
 

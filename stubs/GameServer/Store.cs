@@ -79,7 +79,7 @@ namespace GameServer
         // ---- what the requests sent ----
         /// <summary>CD key → used. Three random keys are made at start.</summary>
         public readonly Dictionary<string, bool> CdKeys = new Dictionary<string, bool>();
-        public List<Prize> CdKeyPrizes = new List<Prize> { new Prize(1, 1001, 2000), new Prize(1, 1002, 20), new Prize(2, 2006, 2) };
+        public List<Prize> CdKeyPrizes = new List<Prize> { new Prize(1, 1001, 2000), new Prize(1, 1002, 20), new Prize(2, 1004, 2) };
         public readonly List<Mail> Mails = new List<Mail>();
         public readonly Dictionary<uint, Match> Matches = new Dictionary<uint, Match>();
         public uint NextPid = 1;
@@ -114,17 +114,17 @@ namespace GameServer
             new LotteryPrize { Id = 2, Name = "金币x3000", CostBy = "123", Level = 2, Type = 1, AwardId = 1001, Count = 3000, Probability = 800 },
             new LotteryPrize { Id = 3, Name = "钻石x10", CostBy = "123", Level = 2, Type = 1, AwardId = 1002, Count = 10, Probability = 1000 },
             new LotteryPrize { Id = 4, Name = "钻石x100", CostBy = "12", Level = 3, Type = 1, AwardId = 1002, Count = 100, Probability = 100 },
-            new LotteryPrize { Id = 5, Name = "磁铁x1", CostBy = "123", Level = 1, Type = 2, AwardId = 2001, Count = 1, Probability = 1500 },
-            new LotteryPrize { Id = 6, Name = "冲刺x1", CostBy = "123", Level = 1, Type = 2, AwardId = 2004, Count = 1, Probability = 1500 },
-            new LotteryPrize { Id = 7, Name = "超级跑鞋x1", CostBy = "123", Level = 1, Type = 2, AwardId = 2005, Count = 1, Probability = 1000 },
-            new LotteryPrize { Id = 8, Name = "护盾x1", CostBy = "123", Level = 1, Type = 2, AwardId = 2006, Count = 1, Probability = 1000 },
-            new LotteryPrize { Id = 9, Name = "奖券x1", CostBy = "123", Level = 2, Type = 1, AwardId = 9001, Count = 1, Probability = 100 },
+            new LotteryPrize { Id = 5, Name = "神秘召唤x1", CostBy = "123", Level = 1, Type = 2, AwardId = 1001, Count = 1, Probability = 1500 },
+            new LotteryPrize { Id = 6, Name = "开局冲刺x1", CostBy = "123", Level = 1, Type = 2, AwardId = 1004, Count = 1, Probability = 1500 },
+            new LotteryPrize { Id = 7, Name = "终点冲刺x1", CostBy = "123", Level = 1, Type = 2, AwardId = 1003, Count = 1, Probability = 1000 },
+            new LotteryPrize { Id = 8, Name = "强壮药水x1", CostBy = "123", Level = 1, Type = 2, AwardId = 1002, Count = 1, Probability = 1000 },
+            new LotteryPrize { Id = 9, Name = "奖券x1", CostBy = "123", Level = 2, Type = 1, AwardId = 1021, Count = 1, Probability = 100 },
             new LotteryPrize { Id = 10, Name = "充电宝", CostBy = "4", Level = 6, Type = 6, AwardId = 1, Count = 1, Probability = 50, Img = "entity1.png" },
             new LotteryPrize { Id = 11, Name = "蓝牙耳机", CostBy = "4", Level = 7, Type = 6, AwardId = 2, Count = 1, Probability = 20, Img = "entity2.png" },
             new LotteryPrize { Id = 12, Name = "平板电脑", CostBy = "4", Level = 8, Type = 6, AwardId = 3, Count = 1, Probability = 5, Img = "entity3.png" },
             new LotteryPrize { Id = 13, Name = "金币x1000", CostBy = "4", Level = 1, Type = 1, AwardId = 1001, Count = 1000, Probability = 5000 },
             new LotteryPrize { Id = 14, Name = "钻石x20", CostBy = "4", Level = 2, Type = 1, AwardId = 1002, Count = 20, Probability = 2000 },
-            new LotteryPrize { Id = 15, Name = "护盾x2", CostBy = "4", Level = 1, Type = 2, AwardId = 2006, Count = 2, Probability = 2925 },
+            new LotteryPrize { Id = 15, Name = "强壮药水x2", CostBy = "4", Level = 1, Type = 2, AwardId = 1002, Count = 2, Probability = 2925 },
         };
         /// <summary>Per pool (button1..button4) the single and the 12-draw button: {times, cost_count}.</summary>
         public int[][] LotteryButtons = { new[] { 1, 100, 12, 1000 }, new[] { 1, 30, 12, 300 }, new[] { 1, 3000, 12, 30000 }, new[] { 1, 1, 12, 10 } };

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
         private static readonly Dictionary<Type, Type> s_Concrete = new Dictionary<Type, Type>();
-        private static int s_FillDepth;
+        private static readonly List<Type> s_Filling = new List<Type>();
 
         // A component type by its class name, from every loaded assembly.
         internal static Type FindComponentType(string className)
@@ -63,32 +63,53 @@ namespace UnityEngine
         }
 
         // Gives the null serialized GameObject/Transform/component fields of a component added to a placeholder
-        // a blank placeholder child named after the field (one level deep).
+        // a blank placeholder child named after the field (and the empty slots of an array made with a length, children
+        // field/0, field/1, ...); the components so added are filled the same way, except a type already being filled
+        // further up (no endless nesting).
         internal static void FillFields(Component component)
         {
-            if (s_FillDepth > 0) return;
-            s_FillDepth++;
+            Type own = component.GetType();
+            if (s_Filling.Contains(own)) return;
+            s_Filling.Add(own);
             try
             {
-                Type own = component.GetType();
                 Transform parent = component.m_GameObject.m_Transform;
                 foreach (FieldInfo f in Cloner.SerializedFields(own))
                 {
                     Type ft = f.FieldType;
-                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-                    if (ft.IsAssignableFrom(own) || own.IsAssignableFrom(ft)) continue;
+                    // An array that the code makes with its length (new T[4]) gets a blank child for each empty slot.
+                    if (ft.IsArray && f.GetValue(component) is Array slots)
+                    {
+                        Type item = ft.GetElementType();
+                        if (item != typeof(GameObject) && !typeof(Component).IsAssignableFrom(item)) continue;
+                        for (int i = 0; i < slots.Length; i++)
+                            if (slots.GetValue(i) == null)
+                            {
+                                Transform list = parent.FindDirect(f.Name) ?? CreateChild(parent, f.Name);
+                                slots.SetValue(Blank(list, i.ToString(), item, own), i);
+                            }
+                        continue;
+                    }
                     if (f.GetValue(component) != null) continue;
-                    Type concrete = ft == typeof(GameObject) ? ft : Concrete(ft);
-                    if (concrete == null) continue;
-                    Transform child = parent.FindDirect(f.Name) ?? CreateChild(parent, f.Name);
-                    object value;
-                    if (ft == typeof(GameObject)) value = child.m_GameObject;
-                    else if (ft == typeof(Transform)) value = child;
-                    else value = child.m_GameObject.GetComponentStrict(ft) ?? child.m_GameObject.AddComponent(concrete);
-                    f.SetValue(component, value);
+                    object value = Blank(parent, f.Name, ft, own);
+                    if (value != null) f.SetValue(component, value);
                 }
             }
-            finally { s_FillDepth--; }
+            finally { s_Filling.RemoveAt(s_Filling.Count - 1); }
+        }
+
+        // The child `name` of `parent` (made when absent) as a `type` (GameObject, Transform or a component, added);
+        // null for any other type or one that `own` could hold itself.
+        private static object Blank(Transform parent, string name, Type type, Type own)
+        {
+            if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return null;
+            if (type.IsAssignableFrom(own) || own.IsAssignableFrom(type)) return null;
+            Type concrete = type == typeof(GameObject) ? type : Concrete(type);
+            if (concrete == null) return null;
+            Transform child = parent.FindDirect(name) ?? CreateChild(parent, name);
+            if (type == typeof(GameObject)) return child.m_GameObject;
+            if (type == typeof(Transform)) return child;
+            return child.m_GameObject.GetComponentStrict(type) ?? child.m_GameObject.AddComponent(concrete);
         }
     }
 }

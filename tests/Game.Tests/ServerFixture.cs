@@ -1,0 +1,87 @@
+// The game-server stand-in shared by every test of the run (h20). API:
+//   ServerFixture.Server      the one in-process GameServer.Server, started on first use; never Stop it.
+//                             Change its Store only inside lock (ServerFixture.Server.Store), as requests do.
+//   ServerFixture.Offline()   until disposed, GlobalConfig.SERVER_URL names a port where nothing listens
+//                             (the failure paths); objects that read the address meanwhile keep it.
+//   ServerFixture.RunUntil(done, seconds = 10)  steps the engine, with short real sleeps while WWW replies
+//                             arrive, until done() holds or the real time is up; returns done().
+// GAME_SERVER_URL is set when this assembly loads (a free port chosen then), before GlobalConfig reads it; no other
+// test code may set it. The device id is one for the run, so the store's player of PlayerInfoDataMgr.g_Udid carries
+// over from test to test.
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    public static class ServerFixture
+    {
+        static int s_Port;
+        static GameServer.Server s_Server;
+
+        [ModuleInitializer]
+        internal static void PointTheGameAtTheServer()
+        {
+            s_Port = FreePort();
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + s_Port + "/");
+        }
+
+        public static GameServer.Server Server
+        {
+            get
+            {
+                lock (typeof(ServerFixture))
+                {
+                    if (s_Server == null)
+                    {
+                        if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") != "http://127.0.0.1:" + s_Port + "/")
+                            throw new InvalidOperationException("GAME_SERVER_URL was changed after ServerFixture set it: use ServerFixture.Server only.");
+                        GameServer.Server server = new GameServer.Server();
+                        server.Start(s_Port);
+                        s_Server = server;
+                    }
+                    return s_Server;
+                }
+            }
+        }
+
+        public static IDisposable Offline()
+        {
+            return new UrlSwap("http://127.0.0.1:" + FreePort() + "/");
+        }
+
+        public static bool RunUntil(Func<bool> done, float seconds = 10f)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds) return false;
+                Engine.Step(1f / 30f);
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+
+        static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        sealed class UrlSwap : IDisposable
+        {
+            readonly string saved = GlobalConfig.SERVER_URL;
+
+            public UrlSwap(string url) { GlobalConfig.SERVER_URL = url; }
+
+            public void Dispose() { GlobalConfig.SERVER_URL = saved; }
+        }
+    }
+}
