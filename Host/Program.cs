@@ -54,6 +54,7 @@ public static class Program
         Engine.RegisterScene(GameScene, BuildTheGame);
         RegisterWorldPrefabs();
         RegisterRunScreens();
+        RegisterMenuScreens();
     }
 
     // ---- the first scene: logos, then the loading screen while PreLoadController preloads and loads "TheGame"
@@ -118,7 +119,7 @@ public static class Program
         logoMgr.controller = controllers;
     }
 
-    // ---- "TheGame": what of that scene compiles so far. Later issues add their objects here, in this method.
+    // ---- "TheGame": the UI root with the dialog manager, then the run's world (whose GameController opens the menu).
 
     public static void BuildTheGame()
     {
@@ -217,7 +218,7 @@ public static class Program
     /// the path the preload reads it from: track pieces (a bare object: TrackBuilder gives a piece its path by its
     /// kind), coins, gems and props, obstacles, and the special prefabs (bare objects).
     /// </summary>
-    public static void RegisterWorldPrefabs()
+    static void RegisterWorldPrefabs()
     {
         for (eSaveRoadState state = eSaveRoadState.eSaveRoadState_Road; state < eSaveRoadState.eSaveRoadState_Max; state++)
         {
@@ -332,9 +333,11 @@ public static class Program
 
     /// <summary>
     /// The run's screens that UIDialogMgr.LoadDialog loads: blank placeholders, as any UI prefab not shipped, given
-    /// what the prefab holds and a placeholder cannot know: the windows that start closed (the code opens them, and
-    /// LevelResultMainUI.OpenResultUI does nothing while its window is open), and the guide tip's panels, one for
-    /// each eSpecialTip (GuidTipUI takes them by the enum's value).
+    /// what the prefab holds and a placeholder cannot know. The windows that the code opens start closed:
+    /// LevelResultMainUI.OpenResultUI does nothing while its window is open, UIDialogMgr takes a touch while the
+    /// newbie guide is open as closing it, and the level's goals and start tip show only in level runs. The HUD
+    /// holds the guide tip's panels, one for each eSpecialTip (GuidTipUI takes them by the enum's value), and a
+    /// row for each goal of a level.
     /// </summary>
     static void RegisterRunScreens()
     {
@@ -346,6 +349,8 @@ public static class Program
                 panel.SetActive(false);
                 ui.mGuidTipUI.SpecialTipPanels.Add(panel);
             }
+            Items(ui.mTargetProgressUI, "mTargetItems", 3);   // the most goals a level has (LevelTaskConfigData)
+            Closed(ui.mTargetProgressUI, ui.mLevelStartTipUI);
         }));
         Engine.RegisterPrefab("UI/WndResurrectUIMgr", () => RunScreen<WndResurrectUIMgr>("UI/WndResurrectUIMgr",
             ui => Closed(ui.mWndResurrectUI, ui.mWndFreeResurrectUI)));
@@ -367,6 +372,133 @@ public static class Program
     static void Closed(params Component[] windows)
     {
         foreach (Component window in windows) window.gameObject.SetActive(false);
+    }
+
+    // ---- the menu's screens (h18): the placeholders of the UI prefabs that UIDialogMgr.LoadDialog and the screens
+    // load, given what such a prefab holds and a placeholder cannot know: the windows that start closed (each field of
+    // the root script that holds a script with an Open... method: the code shows them with SetActive, and some open
+    // only from closed), the items of the serialized lists that the code indexes by position (field/0, field/1, ...),
+    // and the objects that two fields share.
+
+    static void RegisterMenuScreens()
+    {
+        MenuScreen<WndMainUIMgr>("UI/WndMainUIMgr");
+        MenuScreen<WndCharacterSelectUIMgr>("UI/WndCharacterSelectUIMgr", ui => Items(ui.mWndCharacterSelectUI, "mCircleTips", 3)); // boss, lottery, real prize
+        MenuScreen<CharactHudMgr>("UI/CharactHudMgr");
+        MenuScreen<WndStoreUIMgr>("UI/WndStoreUIMgr");
+        MenuScreen<PlayerBagMgr>("UI/PlayerBagMgr");
+        MenuScreen<AchieveUIMgr>("UI/AchieveUIMgr");
+        MenuScreen<WndPropUIMgr>("UI/WndPropUIMgr");
+        MenuScreen<DayAwardMgr>("UI/PELRIMEXDayAwardMgr");
+        MenuScreen<DayTaskMgr>("UI/DayTaskMgr");
+        MenuScreen<ShopMgr>("UI/ShopMgr");
+        MenuScreen<WndNickNameUIMgr>("UI/WndNickNameUIMgr");
+        MenuScreen<WorldMapUIMgr>("UI/WorldMapUIMgr", ui =>
+        {
+            Items(ui.mChooseLevelUI, "TargetLabelLst", 3);      // the most goals a level has (LevelTaskConfigData)
+            Items(ui.mChooseLevelUI, "LevelAwardItemLst", 4);   // its prizeItemPos rows
+        });
+        MenuScreen<GainAttributeTipMgr>("UI/GainAttributeTipMgr");
+        MenuScreen<PELRIMEXLevelMapMgr>("UI/PELRIMEXLevelMapMgr");
+        MenuScreen<PELRIMEXGoodyBagMgr>("UI/PELRIMEXGoodyBagMgr");
+        MenuScreen<PELRIMEXRewardDialogMgr>("UI/PELRIMEXRewardDialogMgr");
+        MenuScreen<PELRIMEXShopMgr>("UI/PELRIMEXShopMgr");
+        MenuScreen<LotteryPanelUI>("UI/Lottery/LotteryPanelUI");
+        MenuScreen<LotteryRewardPanelUI>("UI/Lottery/LotteryRewardPanelUI");
+        MenuScreen<CommonDialogMgr>("UI/CommonDilalogMgr");
+        MenuScreen<WndSettlementUIMgr>("UI/WndSettlementUIMgr");
+        MenuScreen<ShareManager>("UI/PELRIMEXShareUI");
+        MenuScreen<LotteryMgr>("UI/PELRIMEXLottery", ui =>
+        {
+            Items(ui, "mTableCicles", 3);                        // LotteryType 1 to 3
+            Items(ui, "mButtonCicles", 2);                       // one draw, more draws
+            Items(ui.mEntityLotteryMainUI, "mCircles", 2);
+        });
+        MenuScreen<CatchedMysteryBoxWindow>("UI/CatchedMysteryBoxWindow");
+        MenuScreen<PELRIMEXSettingMgr>("UI/PELRIMEXSettingMgr");
+        MenuScreen<PELRIMEXPrewarPropsMgr>("UI/PELRIMEXPrewarPropsMgr");
+        MenuScreen<FingerTipMgr>("UI/PELRIMEXFingerTipMgr");
+        MenuScreen<AnnouncementImageWindow>("UI/AnnouncementImageWindow");
+        MenuScreen<AnnouncementTextWindow>("UI/AnnouncementTextWindow");
+        MenuScreen<PELRIMEXUpgradePanelMgr>("UI/PELRIMEXUpgradePanelMgr");
+        MenuScreen<PELRIMEXGameOverAchievementUIMgr>("UI/PELRIMEXGameOverAchievementUIMgr");
+        MenuScreen<PELRIMEXCullPanelMgr>("UI/PELRIMEXCullPanleMgr");
+        MenuScreen<PELRIMEXSignInMgr>("UI/PELRIMEXSignInMgr");
+        MenuScreen<CharacterLevelUpPropItemInfoPanelController>("UI/CharacterLevelUpPropItemInfoPanel");
+        MenuScreen<LimitCharacterOutOfDataInfoPanelController>("UI/LimitCharacterOutOfDataInfoPanel");
+        MenuScreen<SuperWelfarePanelController>("UI/SuperWelfarePanel");
+        MenuScreen<CharacterPackageInfoPanelController>("UI/CharacterPackageInfoPanel");
+        MenuScreen<CustomServiceController>("UI/CustomServiceWindow");
+        MenuScreen<CDKeyRedeemMgr>("UI/CDkeyRedeemWindow");
+        MenuScreen<PELRIMEXTutorialHandClick>("UI/PELRIMEXHandClick");
+        MenuScreen<EmailUIMgr>("UI/Email");
+        MenuScreen<EndlessRankMgr>("UI/EndLessRank");
+        MenuScreen<SkillBtnMgr>("UI/SkillBtnMgr");
+        MenuScreen<PELRIMEXChallengeChooseMgr>("UI/PELRIMEXChallengeChooseMgr");
+        MenuScreen<TearCardDailyPrizeMgr>("UI/TearCardDailyPrizeMgr");
+        MenuScreen<NewSuperWelfarePanel>("UI/NewSuperWelfarePanel");
+        MenuScreen<PELRIMEXCharacterInfoMgr>("UI/PELRIMEXCharacterInfoMgr");
+        MenuScreen<PELRIMEXGuideCommonDilalogMgr>("UI/PELRIMEXGuideCommonDilalogMgr");
+        MenuScreen<ImageCommonDialog>("UI/ImageCommonDialog");
+        MenuScreen<PkPage>("UI/PKPanel", ui =>
+        {
+            // Each page is one object with its script; ShowSubPage shows one page at a time.
+            ui.setNamePage = Shared(ui.setNamePage, ui.setNamePageCS);
+            ui.selectRoomPage = Shared(ui.selectRoomPage, ui.selectRoomPageCS);
+            ui.searchPage = Shared(ui.searchPage, ui.searchPageCS);
+            ui.selectFacePage.GetComponent<SelectFacePageCS>();
+            ui.rankPage.GetComponent<RankPage>();
+            Closed(ui.setNamePage.GetComponent<SetNamePage>(), ui.selectRoomPageCS, ui.searchPageCS, ui.selectFacePage.transform, ui.rankPage.transform);
+        });
+        // The page of one character in the character screen (PELRIMEXUpgradePanelMainUI makes two).
+        MenuScreen<CharacterStore>("UI/CharacterStore", ui =>
+        {
+            Items(ui, "mCharacterThemeList", 3);                   // the default look and two themes
+            Items(ui.mLockStateUI, "mSpellsDesItems", 2);          // the most spells a character has (CharacterInitData)
+            Items(ui.mUnLockStateUI, "mSpellsDesItems", 2);
+            Items(ui.mUnLockStateUI, "mUpPropertyItems", 4);       // ePropertyState 11 to 14
+            Items(ui.mUnLockStateUI, "levelUpPropItems", 2);       // two material slots
+        });
+    }
+
+    /// <summary>Registers the placeholder of the screen at `path` with its script T on the root, its windows closed.</summary>
+    static void MenuScreen<T>(string path, Action<T> complete = null) where T : Component
+    {
+        Engine.RegisterPrefab(path, () => RunScreen<T>(path, ui =>
+        {
+            foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (f.GetValue(ui) is MonoBehaviour window && window.gameObject != ui.gameObject && Opens(window.GetType()))
+                    window.gameObject.SetActive(false);
+            if (complete != null) complete(ui);
+        }));
+    }
+
+    static bool Opens(Type script)
+    {
+        foreach (MethodInfo m in script.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            if (m.Name.StartsWith("Open", StringComparison.Ordinal)) return true;
+        return false;
+    }
+
+    /// <summary>The object of `script`, which the prefab's GameObject field `blank` names too: the blank goes.</summary>
+    static GameObject Shared(GameObject blank, Component script)
+    {
+        UnityEngine.Object.DestroyImmediate(blank);
+        return script.gameObject;
+    }
+
+    /// <summary>Fills the list or array `field` of a placeholder's script with `count` blank items, children field/0, field/1, ...</summary>
+    static void Items(Component owner, string field, int count)
+    {
+        FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+        Array items = Array.CreateInstance(item, count);
+        for (int i = 0; i < count; i++)
+        {
+            Transform child = owner.transform.Find(field + "/" + i);
+            items.SetValue(item == typeof(GameObject) ? child.gameObject : item == typeof(Transform) ? (object)child : child.GetComponent(item), i);
+        }
+        f.SetValue(owner, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
     }
 
     // ---- scene building helpers

@@ -1,0 +1,152 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RunTests : EngineTest
+    {
+        const string Coin = "NonPathModels/NewPickItem/Coin";
+        static readonly Vector2 Left = new Vector2(-1f, 0f), Right = new Vector2(1f, 0f), Up = new Vector2(0f, 1f), Down = new Vector2(0f, -1f);
+
+        public override void Dispose()
+        {
+            TrackBuilder.DoStraightTrackPiece = false;
+            base.Dispose();
+        }
+
+        [Fact]
+        public void AnEndlessRunFromTheMenuRunsOnTheTrackAndEndsThroughTheResurrectOfferInItsResultAndBackAtTheMenu()
+        {
+            GamePlayer player = RunKit.StartEndlessRun();
+            GameController game = GameController.SharedInstance;
+
+            // The start piece's coins lie in the runner's lane; then a swipe changes lane and one jumps.
+            Run(0.5f);
+            Assert.True(player.CoinCountTotal > 0);
+            RunKit.Swipe(Left);
+            Assert.Equal(GameModeSubwayRoad.Left, game.CurrentPlayerAimLocation);
+            RunKit.Swipe(Up);
+            Assert.True(player.IsJumping);
+
+            // Distance and score grow while the track is kept built ahead of the runner and cleared behind it.
+            Run(2f);
+            Assert.True(game.DistanceTraveled > 40f, "distance " + game.DistanceTraveled);
+            Assert.True(player.Score > 0);
+            int ahead = 0, behind = 0;
+            for (TrackPiece piece = player.OnTrackPiece.NextTrackPiece; piece != null; piece = piece.NextTrackPiece) ahead++;
+            for (TrackPiece piece = player.OnTrackPiece.PreviousTrackPiece; piece != null; piece = piece.PreviousTrackPiece) behind++;
+            Assert.Equal(TrackBuilder.SharedInstance.PiecesAhead, ahead);
+            Assert.InRange(behind, 0, TrackBuilder.SharedInstance.PiecesBehind);
+
+            // HP runs out as the runner runs and hits what is in its way; death brings the resurrect offer.
+            Assert.True(player.mPlayerCurrentBlood < player.mPlayerMaxBlood);
+            Assert.True(RunKit.Frames(() => player.IsDead, 150f), "still alive with " + player.mPlayerCurrentBlood + " HP");
+            WndResurrectUI offer = WndResurrectUIMgr.Instance.mWndResurrectUI;
+            Assert.True(RunKit.Frames(() => offer.gameObject.activeSelf, player.DeathShowTime + 0.5f));
+
+            // Refused, it leads to the result: the run's score with the character's bonus, the new best score.
+            int score = player.Score;
+            int total = LevelResultMainUI.GetTotalScore(LevelResultMainUI.AddScorePercent(), score);
+            Assert.True(total > score);
+            Run(0.1f);
+            Assert.True(UICamera.Tap(offer.mCloseBtn));
+            LevelResultMainUI result = LevelResultUIMgr.Instance.mLevelResultUI;
+            Assert.True(RunKit.Frames(() => result.totalScoreLabel.text == total.ToString(), 3f), "result shows " + result.totalScoreLabel.text);
+            Assert.False(offer.gameObject.activeSelf);
+            Assert.False(game.IsGameStarted);
+            Assert.Equal(total, GameProfile.SharedInstance.Player.endlessBestScore);
+
+            // Back at the menu, which shows it.
+            Assert.True(UICamera.Tap(result.BackBtn));
+            Run(0.5f);
+            WndCharacterSelectUI menu = WndCharacterSelectUIMgr.Instance.mWndCharacterSelectUI;
+            Assert.True(menu.gameObject.activeInHierarchy);
+            Assert.False(result.gameObject.activeSelf);
+            Assert.Equal(total.ToString(), menu.transform.Find("mHighScore").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void SwipesMoveTheRunnerOneLaneAtATimeAndNotPastTheOuterLanes()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            GameController game = GameController.SharedInstance;
+            float middle = player.transform.position.x;
+
+            RunKit.Swipe(Left);
+            RunKit.Swipe(Left);
+            Assert.Equal(GameModeSubwayRoad.Left, game.CurrentPlayerAimLocation);
+            Run(0.5f);
+            Assert.Equal(middle - TrackPiece.MaxHorzOffset, player.transform.position.x, 1);
+
+            RunKit.Swipe(Right);
+            Assert.Equal(GameModeSubwayRoad.Middle, game.CurrentPlayerAimLocation);
+            RunKit.Swipe(Right);
+            RunKit.Swipe(Right);
+            Assert.Equal(GameModeSubwayRoad.Right, game.CurrentPlayerAimLocation);
+            Run(0.5f);
+            Assert.Equal(middle + TrackPiece.MaxHorzOffset, player.transform.position.x, 1);
+        }
+
+        [Fact]
+        public void ACoinInTheRunnersWayCountsOneCoinAndItsValueInTheScore()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            RunKit.Swipe(Left);   // off the middle lane, where the straight pieces' coins lie
+            Run(0.5f);
+            int coins = player.CoinCountTotal, score = player.Score;
+
+            GameObject coin = RunKit.PutAhead(Coin, 4f, 0.5f);
+            Assert.True(RunKit.Frames(() => !coin.activeSelf, 1f));
+            Assert.Equal(coins + 1, player.CoinCountTotal);
+            int value = PropDataMgr.Instance.GetPropBaseData(coin.GetComponent<MyBonusItem>().nPropID).nPropFunctionValue;
+            Assert.Equal(10, value);
+            Assert.InRange(player.Score - score, value, value + 10);   // and the few metres run meanwhile
+        }
+
+        [Fact]
+        public void AnObstacleHitCostsHPAndPushesTheRunnerAsideAndAHitWithTheLastHPEndsTheRunInTheResurrectOffer()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            GameController game = GameController.SharedInstance;
+            int hp = player.mPlayerCurrentBlood, crashes = player.mCrashNum;
+
+            RunKit.ObstacleAhead(ObstacleTypeItem.pelrimex_tong_prefab, 4f);
+            Assert.True(RunKit.Frames(() => player.mCrashNum == crashes + 1, 1f));
+            Assert.InRange(hp - player.mPlayerCurrentBlood, player.ObstacleHurtBase, player.ObstacleHurtBase + 10);
+            Assert.Equal(GameModeSubwayRoad.Left, game.CurrentPlayerAimLocation);
+            Assert.False(player.IsDead);
+
+            // Past the short invincibility after a hit, a runner with less HP than a hit costs dies of the next.
+            Run(2f);
+            player.mPlayerCurrentBlood = player.ObstacleHurtBase / 2;
+            RunKit.ObstacleAhead(ObstacleTypeItem.pelrimex_tong_prefab, 4f);
+            Assert.True(RunKit.Frames(() => player.IsDead, 1f));
+            Assert.Equal(crashes + 2, player.mCrashNum);
+            Assert.Equal(0, player.mPlayerCurrentBlood);
+            Assert.True(RunKit.Frames(() => WndResurrectUIMgr.Instance.GetIsActive(), player.DeathShowTime + 0.5f));
+        }
+
+        [Fact]
+        public void AJumpClearsALowBarrierASlidePassesUnderAHighBarAndRunningOnHitsIt()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            int crashes = player.mCrashNum;
+
+            RunKit.ObstacleAhead(ObstacleTypeItem.pelrimex_guangc_daoju01_prefab, 6f);
+            RunKit.Swipe(Up);
+            Run(1f);
+            Assert.Equal(crashes, player.mCrashNum);
+
+            RunKit.ObstacleAhead(ObstacleTypeItem.pelrimex_guangc_daoju02_prefab, 6f);
+            RunKit.Swipe(Down);
+            Assert.True(player.IsSliding);
+            Run(0.5f);
+            Assert.Equal(crashes, player.mCrashNum);
+
+            Run(1f);
+            RunKit.ObstacleAhead(ObstacleTypeItem.pelrimex_guangc_daoju02_prefab, 6f);
+            Run(0.5f);
+            Assert.Equal(crashes + 1, player.mCrashNum);
+        }
+    }
+}
