@@ -55,6 +55,7 @@ public static class Program
         RegisterWorldPrefabs();
         RegisterRunScreens();
         RegisterMenuScreens();
+        RegisterBoss();
     }
 
     // ---- the first scene: logos, then the loading screen while PreLoadController preloads and loads "TheGame"
@@ -134,6 +135,9 @@ public static class Program
 
         // The run's world; its GameController's Start opens the main menu.
         BuildRunWorld(dialogMgr);
+
+        // The scene's first requests: server time, then the time-limited characters.
+        new GameObject("NetworkDataDriver").AddComponent<NetworkDataDriver>();
     }
 
     // ---- "TheGame": the run's world (the objects of the scene that the run's code finds or is given)
@@ -152,6 +156,7 @@ public static class Program
         new GameObject("AssetMgr").AddComponent<AssetMgr>();
         new GameObject("GameLevelManager 1").AddComponent<GameLevelMgr>();
         new GameObject("MovingBoxMgr").AddComponent<MovingBoxMgr>();
+        new GameObject("PVPEnemyAI").AddComponent<PVPEnemyAI>();   // (h22) the PVP rival's ghost, scoring from the run's start
         WorldObject("TrackBuilder", null, new Vector3(0f, RunHeight, 6f)).AddComponent<TrackBuilder>();
 
         GameObject cameraObject = WorldObject("Main Camera", null, new Vector3(0f, 2f, -8f));
@@ -163,7 +168,7 @@ public static class Program
 
         // The temple: the runner waits at its root, runs out past the start point to the track; the camera turns
         // to the look-at point halfway through the intro.
-        GameObject templeObject = new GameObject("StartingTemple");
+        GameObject templeObject = WorldObject("StartingTemple", null, Vector3.zero);
         Transform temple = templeObject.transform;
         NewStartingTemple startingTemple = templeObject.AddComponent<NewStartingTemple>();
         startingTemple.mStartingPlayerRoot = WorldObject("PlayerRoot", temple, new Vector3(0f, RunHeight, 0f)).transform;
@@ -199,12 +204,19 @@ public static class Program
         pool.CreatePrefabPool(prefabPool);
     }
 
-    /// <summary>A new object placed at a local position under its parent (or in the world).</summary>
+    /// <summary>
+    /// The scene is turned round: its run heads along -z, as BossBehaviour takes it (the boss, and what it throws and
+    /// drops, are placed by world z ahead of the runner at a smaller z).
+    /// </summary>
+    static readonly Quaternion s_SceneTurn = Quaternion.Euler(0f, 180f, 0f);
+
+    /// <summary>A new object placed at a local position under its parent (or in the turned scene).</summary>
     static GameObject WorldObject(string name, Transform parent, Vector3 localPosition)
     {
         GameObject go = new GameObject(name);
         if (parent != null) go.transform.parent = parent;
-        go.transform.localPosition = localPosition;
+        else go.transform.rotation = s_SceneTurn;
+        go.transform.localPosition = parent != null ? localPosition : s_SceneTurn * localPosition;
         return go;
     }
 
@@ -354,8 +366,12 @@ public static class Program
         }));
         Engine.RegisterPrefab("UI/WndResurrectUIMgr", () => RunScreen<WndResurrectUIMgr>("UI/WndResurrectUIMgr",
             ui => Closed(ui.mWndResurrectUI, ui.mWndFreeResurrectUI)));
-        Engine.RegisterPrefab("UI/LevelResultUIMgr", () => RunScreen<LevelResultUIMgr>("UI/LevelResultUIMgr",
-            ui => Closed(ui.mLevelResultUI, ui.mLevelWinUI, ui.mLevelRewardUI, ui.mLevelLoseUI)));
+        Engine.RegisterPrefab("UI/LevelResultUIMgr", () => RunScreen<LevelResultUIMgr>("UI/LevelResultUIMgr", ui =>
+        {
+            Items(ui.mLevelWinUI, "stars", 3);
+            Items(ui.mLevelRewardUI, "mAwardItemLst", 4);   // a level's most prizes (PrizeConfigData) and the coins
+            Closed(ui.mLevelResultUI, ui.mLevelWinUI, ui.mLevelRewardUI, ui.mLevelLoseUI);
+        }));
         Engine.RegisterPrefab("UI/PELRIMEXNewbieGuideMgr", () => RunScreen<PELRIMEXNewbieGuideMgr>("UI/PELRIMEXNewbieGuideMgr",
             ui => Closed(ui.mPELRIMEXNewbieGuideUI)));
     }
@@ -372,6 +388,53 @@ public static class Program
     static void Closed(params Component[] windows)
     {
         foreach (Component window in windows) window.gameObject.SetActive(false);
+    }
+
+    // ---- boss mode (h22): the boss that BossManager.Instance loads and its screens, with what a placeholder cannot know
+
+    const string BossPath = "NonPathModels/Boss/";
+
+    /// <summary>
+    /// The boss: the placeholder (BossManager, its BossBehaviour and parts) with the items that its two factories make
+    /// by id (mItemPrefabList[id - 1]): the weapons, one for each BossSkill, and the props it drops, one for each
+    /// BOSS_PROPS. Its screens: the start tip starts closed (as the result windows, by MenuScreen), the win window
+    /// has a row for each prize (BossResultConfig's BossWinNum, at most 3), the draw one a box for each
+    /// BoxShowQuality (4).
+    /// </summary>
+    static void RegisterBoss()
+    {
+        Engine.RegisterPrefab(BossPath + "Boss", () => RunScreen<BossManager>(BossPath + "Boss", boss =>
+        {
+            boss.dHurtCoefficient = 100f;   // a weapon hurts its skill_damage (1 or 2) times this, as an obstacle 100 a stage
+            BossItems<BossWeaponItem>(boss.GetComponentsInChildren<BossWeaponController>(true)[0], typeof(BossSkill));
+            BossItems<BossPropItem>(boss.GetComponentsInChildren<BossPropController>(true)[0], typeof(BOSS_PROPS));
+        }));
+        MenuScreen<BossGamingUIMgr>("UI/BossGamingUIMgr", ui => ui.transform.Find("mBossStartTips").gameObject.SetActive(false));
+        MenuScreen<BossResultUIMgr>("UI/BossResultUIMgr", ui =>
+        {
+            Items(ui.mBossWinUI, "mItems", 3);
+            Items(ui.mBossLotteryUI, "mItems", 4);
+        });
+    }
+
+    /// <summary>
+    /// The factory's items of script T, one for each value of `ids` in order: placeholders with a trigger box that
+    /// stands on the runner's ground (BossBehaviour places them at y 0, the runner runs at RunHeight) across a lane.
+    /// </summary>
+    static void BossItems<T>(BossFactory factory, Type ids) where T : BossItemBase
+    {
+        string[] names = Enum.GetNames(ids);
+        GameObject[] items = new GameObject[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            items[i] = (GameObject)Resources.Load(PlaceholderPath + BossPath + names[i], typeof(GameObject));
+            items[i].GetComponent<T>();
+            BoxCollider box = items[i].AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, RunHeight * 0.5f, 0f);
+            box.size = new Vector3(1.2f, 3f, 1.2f);
+        }
+        typeof(BossFactory).GetField("mItemPrefabList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(factory, items);
     }
 
     // ---- the menu's screens (h18): the placeholders of the UI prefabs that UIDialogMgr.LoadDialog and the screens
@@ -413,6 +476,15 @@ public static class Program
             Items(ui, "mTableCicles", 3);                        // LotteryType 1 to 3
             Items(ui, "mButtonCicles", 2);                       // one draw, more draws
             Items(ui.mEntityLotteryMainUI, "mCircles", 2);
+            // The tabs: doChangeLotteryPanel tells them by name.
+            foreach (string tab in new[] { "IntegralButton", "DiamondsButton", "GoldButton", "AwardButton" })
+                Button(ui, ui.transform.Find(tab).gameObject, "OnChangeLottery");
+            Button(ui, ui.btn1.gameObject, "OnLottery", ui.btn1);                    // one draw, more draws
+            Button(ui, ui.btn2.gameObject, "OnLottery", ui.btn2);
+            // The draw's prize animation: its items, one for each prize of the biggest draw (12).
+            Transform prizes = ui.transform.Find("LotRewardAnimMgr");
+            prizes.GetComponent<LotRewardAnimMgr>();
+            for (int i = 0; i < 12; i++) prizes.Find("animItem/" + i).GetComponent<LotRewardAnimItem>();
         });
         MenuScreen<CatchedMysteryBoxWindow>("UI/CatchedMysteryBoxWindow");
         MenuScreen<PELRIMEXSettingMgr>("UI/PELRIMEXSettingMgr");
@@ -424,8 +496,12 @@ public static class Program
         MenuScreen<PELRIMEXGameOverAchievementUIMgr>("UI/PELRIMEXGameOverAchievementUIMgr");
         MenuScreen<PELRIMEXCullPanelMgr>("UI/PELRIMEXCullPanleMgr");
         MenuScreen<PELRIMEXSignInMgr>("UI/PELRIMEXSignInMgr");
-        MenuScreen<CharacterLevelUpPropItemInfoPanelController>("UI/CharacterLevelUpPropItemInfoPanel");
-        MenuScreen<LimitCharacterOutOfDataInfoPanelController>("UI/LimitCharacterOutOfDataInfoPanel");
+        MenuScreen<CharacterLevelUpPropItemInfoPanelController>("UI/CharacterLevelUpPropItemInfoPanel", ui =>
+        {
+            Buttons((Component)Field(ui, "mItemInfoPanel").GetValue(ui), "GoCollect", "GoBuy");
+            Buttons((Component)Field(ui, "mBuyPropPanel").GetValue(ui), "OnClickMinus", "OnClickAdd", "OnCancle", "OnBuy");
+        });
+        MenuScreen<LimitCharacterOutOfDataInfoPanelController>("UI/LimitCharacterOutOfDataInfoPanel", ui => Buttons(ui, "OnPurchase", "OnClose"));
         MenuScreen<SuperWelfarePanelController>("UI/SuperWelfarePanel");
         MenuScreen<CharacterPackageInfoPanelController>("UI/CharacterPackageInfoPanel");
         MenuScreen<CustomServiceController>("UI/CustomServiceWindow");
@@ -446,9 +522,17 @@ public static class Program
             ui.setNamePage = Shared(ui.setNamePage, ui.setNamePageCS);
             ui.selectRoomPage = Shared(ui.selectRoomPage, ui.selectRoomPageCS);
             ui.searchPage = Shared(ui.searchPage, ui.searchPageCS);
-            ui.selectFacePage.GetComponent<SelectFacePageCS>();
+            SelectFacePageCS faces = ui.selectFacePage.GetComponent<SelectFacePageCS>();
+            Items(faces, "allFaceBtn", SetNamePage.spriteName.Length);        // named by their index
             ui.rankPage.GetComponent<RankPage>();
             Closed(ui.setNamePage.GetComponent<SetNamePage>(), ui.selectRoomPageCS, ui.searchPageCS, ui.selectFacePage.transform, ui.rankPage.transform);
+            Buttons(ui, "ToRankPage", "Back");
+            Buttons(ui.setNamePageCS, "SetName", "OnRandomName", "CancelSetName", "ToSetName", "ShowFaceSelectPanel");
+            Buttons(faces, "SubmitSelectFace");
+            Buttons(ui.selectRoomPageCS, "OpenList");
+            Button(ui.selectRoomPageCS, ui.selectRoomPageCS.getIntegralBtn.gameObject, "OnClickGetIntegralBtn");
+            Items(ui.selectRoomPageCS, "romms", 3);   // (h22) a room button for each PVPSceneConfig row, by id
+            ui.searchPageCS.tipStr = new[] { "matching", "waiting for the result", "matched" };   // (h22) the search page's tips
         });
         // The page of one character in the character screen (PELRIMEXUpgradePanelMainUI makes two).
         MenuScreen<CharacterStore>("UI/CharacterStore", ui =>
@@ -458,6 +542,8 @@ public static class Program
             Items(ui.mUnLockStateUI, "mSpellsDesItems", 2);
             Items(ui.mUnLockStateUI, "mUpPropertyItems", 4);       // ePropertyState 11 to 14
             Items(ui.mUnLockStateUI, "levelUpPropItems", 2);       // two material slots
+            foreach (Component material in (Component[])Field(ui.mUnLockStateUI, "levelUpPropItems").GetValue(ui.mUnLockStateUI))
+                Buttons(material, "OnClickAddShowInfo");
         });
     }
 
@@ -487,10 +573,15 @@ public static class Program
         return script.gameObject;
     }
 
+    static FieldInfo Field(object owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+    }
+
     /// <summary>Fills the list or array `field` of a placeholder's script with `count` blank items, children field/0, field/1, ...</summary>
     static void Items(Component owner, string field, int count)
     {
-        FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        FieldInfo f = Field(owner, field);
         Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
         Array items = Array.CreateInstance(item, count);
         for (int i = 0; i < count; i++)
@@ -499,6 +590,33 @@ public static class Program
             items.SetValue(item == typeof(GameObject) ? child.gameObject : item == typeof(Transform) ? (object)child : child.GetComponent(item), i);
         }
         f.SetValue(owner, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
+    }
+
+    /// <summary>Buttons of the screen's script that the prefab binds to its handlers (no field names them): children named after the handlers.</summary>
+    static void Buttons(Component screen, params string[] handlers)
+    {
+        foreach (string handler in handlers) Button(screen, screen.transform.Find(handler).gameObject, handler);
+    }
+
+    static void Button(Component screen, GameObject button, string handler, Component argument = null)
+    {
+        PrefabButton binding = button.AddComponent<PrefabButton>();
+        binding.target = (MonoBehaviour)screen;
+        binding.handler = handler;
+        binding.argument = argument;
+    }
+
+    /// <summary>
+    /// What NGUI's inspector binding of a button (UIButton's On Click, UIButtonMessage) does in the prefab: a tap sends
+    /// the handler's name to the screen's script, with the button (or the argument the binding names).
+    /// </summary>
+    public class PrefabButton : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string handler;
+        public Component argument;
+
+        void OnClick() { target.SendMessage(handler, argument != null ? (object)argument : gameObject); }
     }
 
     // ---- scene building helpers

@@ -63,6 +63,14 @@ public class GameController : MonoBehaviour
     public float mBossPlayTime = 0f;
 
     /// <summary>
+    /// Metres past a level's length to the end's place (the wind QTE), the end box, and the stop
+    /// of a runner who missed the QTE.
+    /// </summary>
+    public float LevelEndPlace = 10f;
+    public float LevelEndBox = 20f;
+    public float LevelEndStop = 30f;
+
+    /// <summary>
     /// Server days are counted from this time (2014-01-01 00:00 in UTC+8), so a day begins at
     /// midnight there. refreshDayTastTime counts the seconds to the next day while
     /// IsRefreshDayTime; at zero the daily data refreshes.
@@ -111,6 +119,8 @@ public class GameController : MonoBehaviour
         PELRIMEXLevelOpenActionDataMgr.Instance.DeserializeOpenActionData();
         PlayerInfoNetwork.Instance.LoadPrizeActivityData();
         WndCharacterSelectUIMgr.Instance.OpenWndCharacterSelectUI();
+        // The lottery's prices (PK points spent, the menu's lottery circles) come with the base lottery data.
+        LotteryMgr.Instance.FillLotteryData(WndCharacterSelectUIMgr.Instance.UpdataCircleTip);
     }
 
     void Update()
@@ -149,7 +159,12 @@ public class GameController : MonoBehaviour
         {
             if (mPlayGameMode == ePlayGameMode.ePlayGameMode_Fuben)
             {
-                LevelLimitedTime += Time.deltaTime;
+                // A level's time stops at its length (the time goal counts to there).
+                if (!GameLevelMgr.SharedInstance.IsFinshEnd)
+                {
+                    LevelLimitedTime += Time.deltaTime;
+                }
+                UpdateLevelEnd();
             }
             else if (mPlayGameMode == ePlayGameMode.ePlayGameMode_Boss)
             {
@@ -162,6 +177,37 @@ public class GameController : MonoBehaviour
         {
             TrackBuilder.SharedInstance.BuildAhead(current);
             TrackBuilder.SharedInstance.ClearBehind(current);
+        }
+    }
+
+    /// <summary>
+    /// The end of a level, by the metres run past its length (FubenData LevelLength), over the
+    /// plain track laid after the level's pieces: at the length the level is won; LevelEndPlace
+    /// further the runner is at the end's place and the wind QTE opens (FingerTipMgr, in slow
+    /// motion); at LevelEndBox it winds up and catches the end box if the QTE was done, else it
+    /// misses and stops at LevelEndStop. GameLevelMgr then shows the result.
+    /// </summary>
+    private void UpdateLevelEnd()
+    {
+        GameLevelMgr level = GameLevelMgr.SharedInstance;
+        float past = DistanceTraveled - LoadConfigMgr.Instance.mDicFbConfigData[level.LevelToPlay].nLevelLength;
+        if (level.GameLeveState == eGameLeveState.eGameLeveState_NoCalculate && past >= 0f)
+        {
+            level.IsLevelEnd = true;
+            level.OnCalculateLevelEnd();
+        }
+        else if (level.GameLeveState == eGameLeveState.eGameLeveState_Win && past >= LevelEndPlace)
+        {
+            level.OnWinCoordinate();
+            level.OnIsTriggerWinQte();
+        }
+        else if (level.GameLeveState == eGameLeveState.eGameLeveState_WinQTE && past >= LevelEndBox)
+        {
+            level.OnTriggerQTE();
+        }
+        else if (level.GameLeveState == eGameLeveState.eGameLeveState_WinTriggerQTE && past >= LevelEndStop)
+        {
+            level.OnTriggerWindEnd(false);
         }
     }
 
@@ -383,13 +429,15 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Between runs (behind the loading panel): the old track goes back to its pool and the pools
-    /// drop what they hold beyond their limits.
+    /// drop what they hold beyond their limits; the screens go but the loading panel (and the PK
+    /// panel of a PVP run), so each opens anew from its data when next asked for.
     /// </summary>
     public void ClearCache()
     {
         TrackBuilder.SharedInstance.ClearTrack();
         PreLoadTrackBuilder.ClearExcessPrefabe();
         Resources.UnloadUnusedAssets();
+        UIDialogMgr.Instance.DestroyAllUI();
     }
 
     public bool projectedShadowsEnabled()

@@ -181,6 +181,7 @@ public class IngameMainUI : MonoBehaviour
 
         ShowMoveInItem = 0;
         UIEventListener.Get(mReleaseSkillBtn).onClick += OnClickReleaseSkillBtn;
+        UIEventListener.Get(tearCollider.gameObject).onDrag += OnDragTear;
 
         //初始化新手引导状态
         InitialNewbieGuideState();

@@ -70,13 +70,15 @@ namespace Game.Tests
         {
             GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
             GameController game = GameController.SharedInstance;
-            float middle = player.transform.position.x;
+            // Lanes lie along the runner's right.
+            Vector3 right = player.transform.right;
+            float middle = Vector3.Dot(player.transform.position, right);
 
             RunKit.Swipe(Left);
             RunKit.Swipe(Left);
             Assert.Equal(GameModeSubwayRoad.Left, game.CurrentPlayerAimLocation);
             Run(0.5f);
-            Assert.Equal(middle - TrackPiece.MaxHorzOffset, player.transform.position.x, 1);
+            Assert.Equal(middle - TrackPiece.MaxHorzOffset, Vector3.Dot(player.transform.position, right), 1);
 
             RunKit.Swipe(Right);
             Assert.Equal(GameModeSubwayRoad.Middle, game.CurrentPlayerAimLocation);
@@ -84,7 +86,7 @@ namespace Game.Tests
             RunKit.Swipe(Right);
             Assert.Equal(GameModeSubwayRoad.Right, game.CurrentPlayerAimLocation);
             Run(0.5f);
-            Assert.Equal(middle + TrackPiece.MaxHorzOffset, player.transform.position.x, 1);
+            Assert.Equal(middle + TrackPiece.MaxHorzOffset, Vector3.Dot(player.transform.position, right), 1);
         }
 
         [Fact]

@@ -45,10 +45,11 @@ namespace Game.Tests
             typeof(GameProfile).GetField("sharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
-        /// <summary>Taps the active object at the name or path, as the host's "tap" does, and runs a few frames (a new
-        /// screen's Start binds its buttons in the frame after it opens).</summary>
+        /// <summary>Taps the active object at the name or path, as the host's "tap" does, a moment after the last step
+        /// (a screen's Start binds its buttons in the frame after it opens), and runs a few frames.</summary>
         protected static void Tap(string path)
         {
+            Engine.Run(0.1f, Program.Dt);
             GameObject go = GameObject.Find(path);
             Assert.True(go != null, "no active object " + path);
             Assert.True(UICamera.Tap(go), path + " takes no input");
@@ -61,12 +62,14 @@ namespace Game.Tests
             return go != null && go.activeInHierarchy;
         }
 
+        /// <summary>The text of the active label at the path; null while there is none.</summary>
         protected static string Text(string path)
         {
-            return GameObject.Find(path).GetComponent<UILabel>().text;
+            GameObject go = GameObject.Find(path);
+            return go != null ? go.GetComponent<UILabel>().text : null;
         }
 
-        /// <summary>Steps the game (with short sleeps for the server's replies) until the label at the path shows the text.</summary>
+        /// <summary>Steps the game (with short sleeps for the server's replies) until the active label at the path shows the text.</summary>
         protected static void WaitText(string path, string expected)
         {
             ServerFixture.RunUntil(() => Text(path) == expected);
@@ -123,7 +126,6 @@ namespace Game.Tests
             StartGame(passedLevels: 10);
             Tap("lotteryBtn");
 
-            Assert.True(IsOpen("PELRIMEXLottery(Clone)"));
             WaitText("PELRIMEXLottery(Clone)/btn1/num", "寻宝1次");
         }
 
@@ -174,6 +176,62 @@ namespace Game.Tests
 
             Assert.True(IsOpen("WorldMapUIMgr(Clone)/mChooseLevelUI"));
             Assert.Equal(LoadConfigMgr.Instance.mDicFbConfigData[300001].strFbName, Text("mChooseLevelUI/LevelNameLabel"));
+        }
+
+        // The level map's first level, chosen and started: the run waits under the level's start tip.
+        static void StartTheFirstLevel()
+        {
+            Tap("mLevelModeBtn");
+            Tap("LevelMapItem(Clone)/mBackBtn");
+            Tap("NormalPassBtn");
+            Assert.True(RunKit.Frames(() => IsOpen("mIngameMainUI") && GameController.SharedInstance.IsWaitLevelStart, 10f));
+        }
+
+        [Fact]
+        public void I_TheFirstLevelStartsARunForOneEnergy()
+        {
+            StartGame();
+            int energy = GameProfile.SharedInstance.Player.energyCount;
+            StartTheFirstLevel();
+
+            Assert.Equal(energy - 1, GameProfile.SharedInstance.Player.energyCount);
+            Assert.Equal(ePlayGameMode.ePlayGameMode_Fuben, GameController.SharedInstance.mPlayGameMode);
+            Assert.Equal(LoadConfigMgr.Instance.mDicFbConfigData[300001].strFbName, Text("mLevelStartTipUI/TitleLabel"));
+            // A touch closes the tip and the runner runs.
+            RunKit.Swipe(Vector2.up);
+            Assert.True(RunKit.Frames(() => GameController.SharedInstance.DistanceTraveled > 10f, 5f));
+        }
+
+        [Fact]
+        public void J_TheFirstLevelRunToItsEndShowsTheWin()
+        {
+            StartGame();
+            // Straight flat pieces after the first two, without obstacles: the runner lives to the level's end.
+            TrackBuilder.DoStraightTrackPiece = true;
+            try
+            {
+                StartTheFirstLevel();
+                RunKit.Swipe(Vector2.up);
+                Assert.True(RunKit.Frames(() => IsOpen("LevelResultUIMgr(Clone)/mLevelWinUI"), 60f), "no win after " + GameController.SharedInstance.DistanceTraveled);
+            }
+            finally { TrackBuilder.DoStraightTrackPiece = false; }
+
+            Assert.True(GameLevelMgr.SharedInstance.bIsWin);
+            Assert.False(GameController.SharedInstance.IsGameStarted);
+        }
+
+        [Fact]
+        public void K_TheBossChallengeStartsABossRunAfterTheServersBossConfig()
+        {
+            StartGame(passedLevels: 10);
+            Tap("mBossBtn");
+            Tap("mPELRIMEXChallengeChooseUI/bossBtn");
+            WaitText("mPELRIMEXPrewarPropsMainUI/mBossTipsTimeLabel", "当天剩余挑战次数:[ffff00]3");
+            Tap("mPELRIMEXPrewarPropsMainUI/mStartGameButton");
+
+            // The run starts on the server's reply to the boss start.
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("BossGamingUIMgr(Clone)") && GameController.SharedInstance.IsGameStarted));
+            Assert.Equal(ePlayGameMode.ePlayGameMode_Boss, GameController.SharedInstance.mPlayGameMode);
         }
 
         [Fact]

@@ -1,0 +1,245 @@
+// The boss fight and the PVP match from their start to their results, through the host's scenes and the server
+// stand-in (h22).
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BossPvpTests : EngineTest
+    {
+        readonly Store store = ServerFixture.Server.Store;
+
+        [Fact]
+        public void ABossFightFromTheChooserEndsInItsWinRecordedByTheServer()
+        {
+            Player me = SetUpBoss(200);   // one rattler sent back (200) or one missile (500) brings it down
+            int plays = me.BossPlays, level = me.BossLevel;
+            PELRIMEXPrewarPropsMainUI prewar = OpenBossPrewar();
+            Assert.Equal("当天剩余挑战次数:[ffff00]" + plays, prewar.mBossTipsTimeLabel.text);
+            StartBossRun(prewar);
+
+            // The boss runs ahead and throws; a missile picked up or a rattler slid into flies back at it.
+            BossWinUI win = BossResultUIMgr.Instance.mBossWinUI;
+            int coins = GameProfile.SharedInstance.Player.coinCount;
+            Assert.True(Play(() => win.gameObject.activeSelf, 60f, fight: true), "the boss still has " + BossManager.Instance.GetBossCurrentBlood());
+            Assert.True(BossManager.Instance.IsBossDead());
+            Assert.False(GameController.SharedInstance.IsGameStarted);
+
+            // The win screen: the run, the grade and coins of BossResultConfig for its score; the server opened the next level.
+            GameController game = GameController.SharedInstance;
+            Assert.Equal((int)game.DistanceTraveled + "m", win.mDistanceLabel.text);
+            Assert.Equal((int)game.mBossPlayTime + "s", win.mRunTimeLabel.text);
+            BossResultConfig prize = LoadConfigMgr.Instance.GetBossResultConfigDataByScore(int.Parse(win.mScoreLabel.text));
+            Assert.True(GameProfile.SharedInstance.Player.coinCount >= coins + prize.coinNum);
+            Assert.True(ServerFixture.RunUntil(() => { lock (store) return me.BossLevel == level + 1; }));
+            lock (store) Assert.Equal(plays - 1, me.BossPlays);
+
+            // A score of 5000 and more earns draws: a draw opens one of the boxes (BossResultBox) on its prize (BossResultPrize).
+            BossLotteryUI draw = BossResultUIMgr.Instance.mBossLotteryUI;
+            Assert.True(prize.lotteryNum > 0 && draw.gameObject.activeSelf);
+            Assert.Equal(prize.lotteryNum.ToString(), draw.mLotteryTimeLabel.text);
+            Assert.True(UICamera.Tap(draw.mLotteryBtn));
+            Assert.True(RunKit.Frames(() => draw.mItems.Count(i => i.mItemNum.gameObject.activeSelf) == 1, 5f));
+
+            // Closed, it leads back to the boss's prewar screen.
+            Assert.True(UICamera.Tap(win.mCloseBtn));
+            Assert.True(prewar.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ARunnerWhoFallsInABossFightGetsTheLoseScreenAndTheServerKeepsTheLevel()
+        {
+            Player me = SetUpBoss(100000);
+            int level = me.BossLevel;
+            StartBossRun(OpenBossPrewar());
+
+            GamePlayer player = GamePlayer.SharedInstance;
+            Assert.True(Play(() => player.IsDead, 150f, fight: false), "still alive with " + player.mPlayerCurrentBlood + " HP");
+            WndResurrectUI offer = WndResurrectUIMgr.Instance.mWndResurrectUI;
+            Assert.True(RunKit.Frames(() => offer.gameObject.activeSelf, player.DeathShowTime + 0.5f));
+            Run(0.1f);
+            Assert.True(UICamera.Tap(offer.mCloseBtn));
+
+            BossLoseUI lose = BossResultUIMgr.Instance.mBossLoseUI;
+            Assert.True(lose.gameObject.activeSelf);
+            Assert.False(BossResultUIMgr.Instance.mBossWinUI.gameObject.activeSelf);
+            Assert.Equal(BossConfigData.Instance.mResidueNum.ToString(), lose.mResidueLabel.text);
+            Assert.True(lose.mPlayAgainBtn.activeSelf);
+            Assert.True(ServerFixture.RunUntil(() => { lock (store) return me.BossPlays == BossConfigData.Instance.mResidueNum; }));
+            lock (store) Assert.Equal(level, me.BossLevel);
+        }
+
+        [Fact]
+        public void APvpMatchFromThePkPageIsRunAgainstTheRivalAndItsResultRecorded()
+        {
+            StartGame(eFuctionAction.eFuctionAction_Pk);
+            GameProfile.SharedInstance.Player.coinCount = 1000;
+            PELRIMEXChallengeChooseUI chooser = OpenChooser();
+            Assert.True(UICamera.Tap(chooser.pkBtn));
+            Run(0.1f);
+            // A new player names himself first (user/userprofile), then comes back to the PK page: it shows the rooms,
+            // each from PVPSceneConfig; the first costs 600 coins.
+            Assert.True(PkPage.Instance.setNamePage.activeInHierarchy);
+            Assert.True(UICamera.Tap(GameObject.Find("setNamePageCS/SetName")));
+            Assert.True(ServerFixture.RunUntil(() => ISingleton<PVPLogic>.Instance.HasRegisterAccount));
+            Assert.True(UICamera.Tap(GameObject.Find("PKPanel(Clone)/Back")));
+            Assert.True(UICamera.Tap(OpenChooser().pkBtn));
+            Run(0.1f);
+            Room room = PkPage.Instance.selectRoomPageCS.romms[0];
+            Assert.True(room.gameObject.activeInHierarchy);
+            Assert.Equal("600", room.cost.text);
+            Assert.True(UICamera.Tap(room.bnt));
+            Assert.True(PkPage.Instance.searchPage.activeInHierarchy);
+
+            // Matched (pvp/start), the run starts as a PVP run; the rival's ghost scores while the runner runs.
+            GameController game = GameController.SharedInstance;
+            GamePlayer player = GamePlayer.SharedInstance;
+            Assert.True(ServerFixture.RunUntil(() => game.IsGameStarted && !game.IsPaused && player.mIsMoveStartPiece, 20f));
+            uint pid = ISingleton<PVPLogic>.Instance.mPvpMatchData.pid;
+            Assert.True(player.mIsPVP);
+            Assert.Equal(400, GameProfile.SharedInstance.Player.coinCount);
+            Assert.True(Play(() => player.IsDead, 150f, fight: false), "still alive with " + player.mPlayerCurrentBlood + " HP");
+            Assert.True(ISingleton<PVPEnemyAI>.Instance.CurrentEnemyScore > 0);
+
+            // Death, the offer refused, the result; its back button commits the score (pvp/finish) and the PK page shows it.
+            WndResurrectUI offer = WndResurrectUIMgr.Instance.mWndResurrectUI;
+            Assert.True(RunKit.Frames(() => offer.gameObject.activeSelf, player.DeathShowTime + 0.5f));
+            int total = LevelResultMainUI.GetTotalScore(LevelResultMainUI.AddScorePercent(), player.Score);
+            Run(0.1f);
+            Assert.True(UICamera.Tap(offer.mCloseBtn));
+            LevelResultMainUI result = LevelResultUIMgr.Instance.mLevelResultUI;
+            Assert.True(RunKit.Frames(() => result.totalScoreLabel.text == total.ToString(), 3f));
+            Assert.True(UICamera.Tap(result.BackBtn));
+
+            PvpResultData record = ISingleton<PVPLocalData>.Instance.resultList.Last();
+            Assert.Equal((pid, total), (record.pid, record.score));
+            SearchPageCS search = PkPage.Instance.searchPageCS;
+            Assert.True(search.gameObject.activeInHierarchy);
+            GameObject shown = record.status == PvpResultData.RESULT_UNKNOW ? search.waitResult : record.status == (int)PvpStatus.PVPSTATUS_LOST ? search.failure : search.sucess;
+            Assert.True(shown.activeSelf);
+            Assert.False(player.mIsPVP);
+            Assert.True(ServerFixture.RunUntil(() => { lock (store) return !store.Matches.ContainsKey(pid); }));
+        }
+
+        // ---- helpers
+
+        JsonArray savedLevels;
+        (int plays, int level) savedPlayer;
+
+        /// <summary>Every boss level's blood on the server; returns this device's player there.</summary>
+        Player SetUpBoss(int blood)
+        {
+            lock (store)
+            {
+                savedLevels = (JsonArray)store.BossLevels.DeepClone();
+                Player me = store.Get(PlayerInfoDataMgr.g_Udid);
+                savedPlayer = (me.BossPlays, me.BossLevel);
+                foreach (JsonNode level in store.BossLevels) level["boss_blood"] = blood;
+                return me;
+            }
+        }
+
+        /// <summary>The server's boss levels and this device's player serve every test of the run: they go back.</summary>
+        public override void Dispose()
+        {
+            if (savedLevels != null)
+                lock (store)
+                {
+                    store.BossLevels = savedLevels;
+                    Player me = store.Get(PlayerInfoDataMgr.g_Udid);
+                    (me.BossPlays, me.BossLevel) = savedPlayer;
+                }
+            base.Dispose();
+        }
+
+        /// <summary>From the first scene to the main menu, for a player who has passed the level that opens `mode`.</summary>
+        static void StartGame(eFuctionAction mode)
+        {
+            Program.RegisterScenes();
+            Application.LoadLevel(Program.FirstScene);
+            Assert.True(RunKit.Frames(() => Application.loadedLevelName == Program.GameScene, 30f));
+            Run(0.5f);
+            LevelOpenActionData gate = PELRIMEXLevelOpenActionDataMgr.Instance.GetOpenFuctionValue(mode);
+            GameProfile.SharedInstance.Player.mLevelDataMgr.UpdateLevelStats(gate.configData.openFuctionValue, false);
+        }
+
+        /// <summary>The menu's challenge button opens the chooser (boss or PK).</summary>
+        static PELRIMEXChallengeChooseUI OpenChooser()
+        {
+            Assert.True(UICamera.Tap(WndCharacterSelectUIMgr.Instance.mWndCharacterSelectUI.mBossBtn));
+            Run(0.1f);
+            PELRIMEXChallengeChooseUI chooser = PELRIMEXChallengeChooseMgr.Instance.mPELRIMEXChallengeChooseUI;
+            Assert.True(chooser.gameObject.activeInHierarchy);
+            return chooser;
+        }
+
+        /// <summary>The chooser's boss button asks for the boss config (game/bossGameConfig); the boss's prewar screen opens.</summary>
+        static PELRIMEXPrewarPropsMainUI OpenBossPrewar()
+        {
+            StartGame(eFuctionAction.eFuctionAction_Boss);
+            Assert.True(UICamera.Tap(OpenChooser().bossBtn));
+            PELRIMEXPrewarPropsMainUI prewar = PELRIMEXPrewarPropsMgr.Instance.mPELRIMEXPrewarPropsMainUI;
+            Assert.True(ServerFixture.RunUntil(() => prewar.gameObject.activeInHierarchy));
+            Run(0.1f);
+            return prewar;
+        }
+
+        /// <summary>
+        /// The prewar screen's start (game/bossGameStart): the boss runs out of the temple, then the runner; the start
+        /// tip waits for a touch, after which the runner runs behind the boss.
+        /// </summary>
+        static void StartBossRun(PELRIMEXPrewarPropsMainUI prewar)
+        {
+            Assert.True(UICamera.Tap(prewar.mStartGameButton));
+            GameController game = GameController.SharedInstance;
+            Assert.True(ServerFixture.RunUntil(() => game.IsWaitBossStart, 20f));
+            Assert.Equal(ePlayGameMode.ePlayGameMode_Boss, game.mPlayGameMode);
+            Touch();
+            Assert.True(RunKit.Frames(() => !game.IsPaused && GamePlayer.SharedInstance.mIsMoveStartPiece, 2f));
+        }
+
+        /// <summary>
+        /// Runs the game until done() holds or `seconds` of game time pass, touching away the tips that pause it (the
+        /// boss guide). With fight, the runner goes for the lane of a missile lying ahead or of a rattler rolling at
+        /// it, and slides into the rattler.
+        /// </summary>
+        static bool Play(Func<bool> done, float seconds, bool fight)
+        {
+            GamePlayer player = GamePlayer.SharedInstance;
+            for (int left = (int)(seconds / Program.Dt); !done(); left--)
+            {
+                if (left <= 0) return false;
+                if (GameController.SharedInstance.IsPaused && !player.IsDead) Touch();
+                Transform runner = player.transform;
+                BossItemBase target = fight ? UnityEngine.Object.FindObjectsOfType(typeof(BossItemBase)).Cast<BossItemBase>()
+                    .Where(i => i.gameObject.activeInHierarchy && (i is BossPropItem ? i.id == (int)BOSS_PROPS.Missile : i.id == (int)BossSkill.Rattler && i.transform.position.y < 0.5f))
+                    .Select(i => (item: i, ahead: Vector3.Dot(i.transform.position - runner.position, runner.forward)))
+                    .Where(t => t.ahead > 0f).OrderBy(t => t.ahead).Select(t => t.item).FirstOrDefault() : null;
+                if (target == null)
+                {
+                    Engine.Step(Program.Dt);
+                    continue;
+                }
+                Vector3 to = target.transform.position - runner.position;
+                float side = Vector3.Dot(to, runner.right);
+                if (Mathf.Abs(side) > 0.85f) RunKit.Swipe(new Vector2(side > 0f ? 1f : -1f, 0f));
+                else if (target is BossWeaponItem && Vector3.Dot(to, runner.forward) < 8f && !player.IsSliding) RunKit.Swipe(new Vector2(0f, -1f));
+                else Engine.Step(Program.Dt);
+            }
+            return true;
+        }
+
+        /// <summary>A touch on the screen, as the mouse (UIDialogMgr closes the waiting tips on it).</summary>
+        static void Touch()
+        {
+            Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
+            Engine.Step(Program.Dt);
+            Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), false);
+            Engine.Step(Program.Dt);
+        }
+    }
+}
