@@ -376,12 +376,12 @@ public static class Program
             ui => Closed(ui.mPELRIMEXNewbieGuideUI)));
     }
 
-    /// <summary>The placeholder of the UI prefab at `path` with its manager T, completed.</summary>
-    static GameObject RunScreen<T>(string path, Action<T> complete) where T : Component
+    /// <summary>The placeholder of the UI prefab at `path` with its manager T (on the root, or on its child `at`), completed.</summary>
+    static GameObject RunScreen<T>(string path, Action<T> complete, string at = null) where T : Component
     {
         GameObject prefab = (GameObject)Resources.Load(PlaceholderPath + path, typeof(GameObject));
         prefab.name = path.Substring(path.LastIndexOf('/') + 1);
-        complete(prefab.GetComponent<T>());
+        complete((at == null ? prefab.transform : prefab.transform.Find(at)).GetComponent<T>());
         return prefab;
     }
 
@@ -533,7 +533,9 @@ public static class Program
             Button(ui.selectRoomPageCS, ui.selectRoomPageCS.getIntegralBtn.gameObject, "OnClickGetIntegralBtn");
             Items(ui.selectRoomPageCS, "romms", 3);   // (h22) a room button for each PVPSceneConfig row, by id
             ui.searchPageCS.tipStr = new[] { "matching", "waiting for the result", "matched" };   // (h22) the search page's tips
-        });
+            // (h23) The run's PVP HUD sits beside the pages' object, which Show(false) hides for the run.
+            ui.pvpPlayUI.transform.parent = ui.transform.parent;
+        }, "PkPage");   // (h23) on a child of the root: PkPage.Instance takes it with GetComponentInChildren
         // The page of one character in the character screen (PELRIMEXUpgradePanelMainUI makes two).
         MenuScreen<CharacterStore>("UI/CharacterStore", ui =>
         {
@@ -542,13 +544,15 @@ public static class Program
             Items(ui.mUnLockStateUI, "mSpellsDesItems", 2);
             Items(ui.mUnLockStateUI, "mUpPropertyItems", 4);       // ePropertyState 11 to 14
             Items(ui.mUnLockStateUI, "levelUpPropItems", 2);       // two material slots
+            // (h23) in the object that the page hides when a level needs no material
+            ui.mUnLockStateUI.transform.Find("levelUpPropItems").parent = ((GameObject)Field(ui.mUnLockStateUI, "LevelUpPropObject").GetValue(ui.mUnLockStateUI)).transform;
             foreach (Component material in (Component[])Field(ui.mUnLockStateUI, "levelUpPropItems").GetValue(ui.mUnLockStateUI))
                 Buttons(material, "OnClickAddShowInfo");
         });
     }
 
-    /// <summary>Registers the placeholder of the screen at `path` with its script T on the root, its windows closed.</summary>
-    static void MenuScreen<T>(string path, Action<T> complete = null) where T : Component
+    /// <summary>Registers the placeholder of the screen at `path` with its script T on the root (or on its child `at`), its windows closed.</summary>
+    static void MenuScreen<T>(string path, Action<T> complete = null, string at = null) where T : Component
     {
         Engine.RegisterPrefab(path, () => RunScreen<T>(path, ui =>
         {
@@ -556,7 +560,7 @@ public static class Program
                 if (f.GetValue(ui) is MonoBehaviour window && window.gameObject != ui.gameObject && Opens(window.GetType()))
                     window.gameObject.SetActive(false);
             if (complete != null) complete(ui);
-        }));
+        }, at));
     }
 
     static bool Opens(Type script)

@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.True(PkPage.Instance.setNamePage.activeInHierarchy);
             Assert.True(UICamera.Tap(GameObject.Find("setNamePageCS/SetName")));
             Assert.True(ServerFixture.RunUntil(() => ISingleton<PVPLogic>.Instance.HasRegisterAccount));
-            Assert.True(UICamera.Tap(GameObject.Find("PKPanel(Clone)/Back")));
+            Assert.True(UICamera.Tap(GameObject.Find("PKPanel(Clone)/PkPage/Back")));
             Assert.True(UICamera.Tap(OpenChooser().pkBtn));
             Run(0.1f);
             Room room = PkPage.Instance.selectRoomPageCS.romms[0];
@@ -101,6 +101,7 @@ namespace Game.Tests
             Assert.True(ServerFixture.RunUntil(() => game.IsGameStarted && !game.IsPaused && player.mIsMoveStartPiece, 20f));
             uint pid = ISingleton<PVPLogic>.Instance.mPvpMatchData.pid;
             Assert.True(player.mIsPVP);
+            Assert.True(PVPPlayUI.Instance.gameObject.activeInHierarchy);   // the rival's score beside the run
             Assert.Equal(400, GameProfile.SharedInstance.Player.coinCount);
             Assert.True(Play(() => player.IsDead, 150f, fight: false), "still alive with " + player.mPlayerCurrentBlood + " HP");
             Assert.True(ISingleton<PVPEnemyAI>.Instance.CurrentEnemyScore > 0);

@@ -33,8 +33,8 @@ namespace Game.Tests
             Assert.False(qte.gameObject.activeSelf);
             Assert.Equal(1f, Time.timeScale);
 
-            // At the end box the runner winds up; the run stops and the result follows: the score, then the stars of
-            // the goals met (none of coins 70, score 4500, combo 7: one star), then the first pass's prizes.
+            // At the end box's place the runner winds up; the run stops and the result follows: the score, then the
+            // stars of the goals met (none of coins 70, score 4500, combo 7: one star), then the first pass's prizes.
             Assert.True(RunKit.Frames(() => level.GameLeveState == eGameLeveState.eGameLeveState_WinEnd, 5f));
             Assert.True(RunKit.Frames(() => !game.IsGameStarted, 3f));
             LevelWinUI win = LevelResultUIMgr.Instance.mLevelWinUI;
@@ -101,7 +101,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AReplayCountsAStarForSomeGoalsAndTwoForAllAndPaysThePrizeOfItsStarsNotTheFirstPassAgain()
+        public void AReplayEarnsOneStarForNoGoalTwoForSomeThreeForAllAndThePrizeOfItsStarsWithTheCoinsRun()
         {
             PlayKit.ForgetProfile();
             PlayKit.LoadTheGame();
@@ -109,10 +109,10 @@ namespace Game.Tests
             PlayerStats profile = GameProfile.SharedInstance.Player;
             GameLevelMgr level = GameLevelMgr.SharedInstance;
             Assert.Equal(FirstLevel, level.LevelToPlay);
-            profile.mLevelDataMgr.UpdateLevelStats(FirstLevel, false);
             int coins = profile.coinCount;
 
-            // Two of the three goals (coins 70, score 4500, combo 7): two stars, PrizeConfigData 13001 (500 coins).
+            // Not a first pass: two of the three goals (coins 70, score 4500, combo 7) give two stars and the prize
+            // PassAwardID2 (PrizeConfigData 13001: 500 coins), with the coins run.
             player.CoinCountTotal = 70;
             player.Score = 4500;
             player.MaxComboCount = 6;

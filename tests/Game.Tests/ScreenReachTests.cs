@@ -107,6 +107,7 @@ namespace Game.Tests
             CharacterStats active = GameProfile.SharedInstance.GetActiveCharacter();
             Assert.Equal(active.displayName, Text("mPELRIMEXCharacterInfoMainUI/mUIMoveControl/CharacterStore(Clone)/mCharNameLabel"));
             Assert.Equal("Lv." + active.leve, Text("CharacterStore(Clone)/mUnLockStateUI/mCharCurLeve"));
+            Assert.False(IsOpen("levelUpPropItems/0"));   // level 1 needs no material (UpLeveCharacterProperty)
         }
 
         [Fact]
@@ -161,8 +162,8 @@ namespace Game.Tests
             StartGame(passedLevels: 5);
             Tap("pkBtn");
 
-            Assert.True(IsOpen("PKPanel(Clone)/setNamePageCS"));
-            Assert.False(IsOpen("PKPanel(Clone)/selectRoomPageCS"));
+            Assert.True(IsOpen("PKPanel(Clone)/PkPage/setNamePageCS"));
+            Assert.False(IsOpen("PKPanel(Clone)/PkPage/selectRoomPageCS"));
             Assert.Contains(GameObject.Find("setNamePageCS/nameInput").GetComponent<UIInput>().value, LoadConfigMgr.Instance.mPVPRandomNames.Values);
         }
 
