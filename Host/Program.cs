@@ -156,6 +156,7 @@ public static class Program
         new GameObject("AssetMgr").AddComponent<AssetMgr>();
         new GameObject("GameLevelManager 1").AddComponent<GameLevelMgr>();
         new GameObject("MovingBoxMgr").AddComponent<MovingBoxMgr>();
+        new GameObject("ThreeDUIController").AddComponent<ThreeDUIController>();   // (h25) the mystery box window's 3D prize view
         new GameObject("PVPEnemyAI").AddComponent<PVPEnemyAI>();   // (h22) the PVP rival's ghost, scoring from the run's start
         WorldObject("TrackBuilder", null, new Vector3(0f, RunHeight, 6f)).AddComponent<TrackBuilder>();
 
@@ -481,12 +482,21 @@ public static class Program
                 Button(ui, ui.transform.Find(tab).gameObject, "OnChangeLottery");
             Button(ui, ui.btn1.gameObject, "OnLottery", ui.btn1);                    // one draw, more draws
             Button(ui, ui.btn2.gameObject, "OnLottery", ui.btn2);
+            Buttons(ui, "Back");                                                      // (h24) back to the menu
+            Closed(ui.mEntityLotteryMainUI.mEntityAwardCheckPanel);                  // (h24) the won real prizes: open from their button
             // The draw's prize animation: its items, one for each prize of the biggest draw (12).
             Transform prizes = ui.transform.Find("LotRewardAnimMgr");
             prizes.GetComponent<LotRewardAnimMgr>();
             for (int i = 0; i < 12; i++) prizes.Find("animItem/" + i).GetComponent<LotRewardAnimItem>();
         });
-        MenuScreen<CatchedMysteryBoxWindow>("UI/CatchedMysteryBoxWindow");
+        MenuScreen<CatchedMysteryBoxWindow>("UI/CatchedMysteryBoxWindow", ui =>
+        {
+            // (h25) The box that the window flies in and opens: its model, a child, plays "Fly" and "Open" and holds the opening's particles.
+            Component panel = (Component)Field(ui, "mUIPanel").GetValue(ui);
+            Transform model = ((GameObject)Field(panel, "mysteryBoxPrefab").GetValue(panel)).transform.Find("Model");
+            model.GetComponent<Animation>();
+            model.GetComponent<ParticleSystem>();
+        });
         MenuScreen<PELRIMEXSettingMgr>("UI/PELRIMEXSettingMgr");
         MenuScreen<PELRIMEXPrewarPropsMgr>("UI/PELRIMEXPrewarPropsMgr");
         MenuScreen<FingerTipMgr>("UI/PELRIMEXFingerTipMgr");
@@ -509,7 +519,7 @@ public static class Program
         MenuScreen<PELRIMEXTutorialHandClick>("UI/PELRIMEXHandClick");
         MenuScreen<EmailUIMgr>("UI/Email");
         MenuScreen<EndlessRankMgr>("UI/EndLessRank");
-        MenuScreen<SkillBtnMgr>("UI/SkillBtnMgr");
+        MenuScreen<SkillBtnMgr>("UI/SkillBtnMgr", ui => Items(ui.mIngameBtnMainUI, "mCommonSkillBtnList", 4));   // (h25) a button for each ingameSkillEffectValue row
         MenuScreen<PELRIMEXChallengeChooseMgr>("UI/PELRIMEXChallengeChooseMgr");
         MenuScreen<TearCardDailyPrizeMgr>("UI/TearCardDailyPrizeMgr");
         MenuScreen<NewSuperWelfarePanel>("UI/NewSuperWelfarePanel");
@@ -524,7 +534,12 @@ public static class Program
             ui.searchPage = Shared(ui.searchPage, ui.searchPageCS);
             SelectFacePageCS faces = ui.selectFacePage.GetComponent<SelectFacePageCS>();
             Items(faces, "allFaceBtn", SetNamePage.spriteName.Length);        // named by their index
-            ui.rankPage.GetComponent<RankPage>();
+            RankPage rank = ui.rankPage.GetComponent<RankPage>();
+            Items(rank, "tabBtn", 2);                                   // (h24) the local and the world board
+            rank.templete.GetComponent<PKRankItem>();                   // (h24) a row
+            Button(rank, rank.preBtn, "PrePage");                       // (h24) its paging buttons and the way back
+            Button(rank, rank.nextBtn, "NextPage");
+            Buttons(rank, "Back");
             Closed(ui.setNamePage.GetComponent<SetNamePage>(), ui.selectRoomPageCS, ui.searchPageCS, ui.selectFacePage.transform, ui.rankPage.transform);
             Buttons(ui, "ToRankPage", "Back");
             Buttons(ui.setNamePageCS, "SetName", "OnRandomName", "CancelSetName", "ToSetName", "ShowFaceSelectPanel");
@@ -548,6 +563,7 @@ public static class Program
             ui.mUnLockStateUI.transform.Find("levelUpPropItems").parent = ((GameObject)Field(ui.mUnLockStateUI, "LevelUpPropObject").GetValue(ui.mUnLockStateUI)).transform;
             foreach (Component material in (Component[])Field(ui.mUnLockStateUI, "levelUpPropItems").GetValue(ui.mUnLockStateUI))
                 Buttons(material, "OnClickAddShowInfo");
+            Button(ui.mCharacterThemeInfo, ((Component)Field(ui.mCharacterThemeInfo, "mPurchaseCollider").GetValue(ui.mCharacterThemeInfo)).gameObject, "Purchase");   // (h24) the theme's buy button
         });
     }
 

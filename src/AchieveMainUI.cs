@@ -95,7 +95,7 @@ public class AchieveMainUI : MonoBehaviour
             eAchieveBtnState achieveState = eAchieveBtnState.eAchieveBtnState_NotClaimed;
             for (int i = 0; i < achieveDatas.Count; i++)
             {
-                achieveState = achieveDatas[i].eState == eAchieveState.eAchieveState_Finsh ? eAchieveBtnState.eAchieveBtnState_NotClaimed : eAchieveBtnState.eAchieveBtnState_UnComplete;
+                achieveState = achieveDatas[i].eState == eAchieveState.eAchieveState_Finsh ? eAchieveBtnState.eAchieveBtnState_Claimed : eAchieveBtnState.eAchieveBtnState_NotClaimed;
                 item = index >= mAchieveItems.Count ? InstanceAchieveItem() : mAchieveItems[index];
                 item.OpenAchieveItem(achieveDatas[i], achieveState);
                 index++;

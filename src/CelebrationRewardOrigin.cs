@@ -3,6 +3,5 @@
 /// </summary>
 public enum CelebrationRewardOrigin
 {
-	MysteryBox,
-	Random
+	MysteryBox
 }

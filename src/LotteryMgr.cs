@@ -207,7 +207,7 @@ public class LotteryMgr : UIBaseDialog {
 		}
 		else
 		{
-			lotteryVo = info;
+			lotteryVo = (LotteryVo)Hashtable2Bean.toBean((Hashtable)MiniJSON2.jsonDecode(info.json), typeof(LotteryVo));
 			isLoad = true;
 			EntityAwardCache.deleteAnnouncementImageCache();
 		}
@@ -270,7 +270,7 @@ public class LotteryMgr : UIBaseDialog {
 				lotteryMap.Add(item.id, item);
 				if(isSaveNow)
 				{
-					mEntityCount++;
+					if( item.type == 6) mEntityCount++;
 					if( item.type == 6)
 					{
 						StartCoroutine(downLoadEntityPicture(item.award_id, item.img, WriteImgForLoacal));

@@ -30,10 +30,10 @@ public class RewardManager{
 		}
 
 		//如果是机率盒子掉落的表就转化Mystery_Box_Prop
-		if(data.orgin == CelebrationRewardOrigin.Random)
+		if(data.orgin == CelebrationRewardOrigin.MysteryBox)
 		{
 
-            type = (GameController.SharedInstance.mPlayGameMode == ePlayGameMode.ePlayGameMode_Fuben) ? Mystery_Box_Prop.MYSTERY_BOX_TYPE.cached_noraml_fuben : Mystery_Box_Prop.MYSTERY_BOX_TYPE.cached_normal_box;
+            if (type != Mystery_Box_Prop.MYSTERY_BOX_TYPE.bought_box) type = (GameController.SharedInstance.mPlayGameMode == ePlayGameMode.ePlayGameMode_Fuben) ? Mystery_Box_Prop.MYSTERY_BOX_TYPE.cached_noraml_fuben : Mystery_Box_Prop.MYSTERY_BOX_TYPE.cached_normal_box;
 			// rollMysteryBoxPrize returns null when the box type has no config, so a null entry
 			// can be stored and later returned by getDataByIndex.
 			data = rollMysteryBoxPrize(data ,type);

@@ -1,0 +1,69 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Menu jobs of groups A to F that the audit found broken and mended (h24): each from the main menu as the player
+    /// reaches it, with the server stand-in's replies.
+    /// </summary>
+    public class JobTests : ScreenReachTest
+    {
+        // A draw saves the prize table's version in the profile and LotteryNet keeps it for the process: it is
+        // forgotten (by reflection, LotteryNet offers no reset) so that the next test's fresh profile loads the table anew.
+        public override void Dispose()
+        {
+            typeof(LotteryNet).GetField("lotteryVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LotteryNet.Instance, null);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void TheFirstTreasureDrawOfANewPrizeTableGivesItsPrizeAndTheBackKeyLeadsToTheMenu()
+        {
+            StartGame(passedLevels: 10, player => player.specialCurrencyCount = 100);
+            Tap("lotteryBtn");
+            WaitText("PELRIMEXLottery(Clone)/btn1/num", "寻宝1次");
+            Tap("PELRIMEXLottery(Clone)/btn1");
+
+            // The draw's prize is known from the table of this first open (it was saved only for the next open).
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("PELRIMEXRewardDialogMgr(Clone)/mRewardDialogUI")));
+            Tap("PELRIMEXLottery(Clone)/Back");
+            Assert.True(IsOpen("mWndCharacterSelectUI"));
+        }
+
+        [Fact]
+        public void AFinishedAchievementIsClaimedForItsPoints()
+        {
+            StartGame(player: player => player.AddAchieveCount(eAchievementType.eAchievementType_SingGameDistanceCount, 1000));
+            Tap("mGoodyBagBtn");
+            Tap("mAchieveCheckbox");
+            Tap("AchieveItem(Clone)/mClaimedBtn");   // the finished one sorts first
+
+            Assert.True(GameProfile.SharedInstance.Player.nAchieveScore > 0);
+        }
+
+        [Fact]
+        public void AnUnlockedCharactersThemeIsBoughtWithItsDiamonds()
+        {
+            StartGame(player: player => player.specialCurrencyCount = 150);
+            Tap("mCharBtn");
+            Tap("mCharacterThemeList/1");
+            Tap("mCharacterThemeInfo/mPurchaseCollider");
+
+            Assert.True(CharacterThemeData.Instance.hasCurrentTheme(7011));
+            Assert.Equal(50, GameProfile.SharedInstance.Player.specialCurrencyCount);
+        }
+
+        [Fact]
+        public void ThePkBoardListsTheServersRows()
+        {
+            StartGame(passedLevels: 5);
+            Tap("pkBtn");
+            Tap("PkPage/ToRankPage");
+
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("rankPage/tabPanel/0")));
+            Assert.True(IsOpen("rankPage/Back"));
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs inside a run and around it, as a player reaches them (h25).</summary>
+    public class RunJobTests : ScreenReachTest
+    {
+        public override void Dispose()
+        {
+            TrackBuilder.DoStraightTrackPiece = false;
+            base.Dispose();
+        }
+
+        [Fact]
+        public void TheRunsSkillButtonsGetReadyAfterTheirCooldownAndATapPaysAndFiresTheSkill()
+        {
+            GameProfile.SharedInstance.Player.coinCount = 10000;
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            // A button for each skill of the endless mode (ingameSkillEffectValue); the shield is the first.
+            CommonSkillBtn shield = SkillBtnMgr.Instance.mIngameBtnMainUI.mCommonSkillBtnList[0];
+            Assert.True(shield.gameObject.activeInHierarchy);
+            Assert.False(UICamera.Tap(shield.mSkillBtn));
+
+            Run(11f);   // its cooldown, 10 s
+            int gems = GameProfile.SharedInstance.Player.specialCurrencyCount;
+            GameProfile.SharedInstance.Player.specialCurrencyCount = gems + 2;
+            Assert.True(UICamera.Tap(shield.mSkillBtn));
+            Run(0.2f);
+            Assert.Equal(gems, GameProfile.SharedInstance.Player.specialCurrencyCount);   // its first use costs 2 gems
+            Assert.True(GameController.SharedInstance.IsPowerActive());
+            Assert.False(UICamera.Tap(shield.mSkillBtn));   // cooling down again
+        }
+
+        [Fact]
+        public void ATornNameTagInAnEndlessRunOpensTheDailyPrizeAndGivesItsPrize()
+        {
+            RunKit.StartEndlessRun(straightTrack: true);
+            PlayerStats player = GameProfile.SharedInstance.Player;
+            int coins = player.coinCount, gems = player.specialCurrencyCount;
+
+            // As NPCPlayer does for a tag torn down in an endless run.
+            Assert.True(TearCardDailyPrizeData.AddCharacterId(1002));
+            TearCardDailyPrizeMgr.Instance.Open();
+            Run(0.5f);
+
+            Assert.True(player.coinCount > coins || player.specialCurrencyCount > gems);
+        }
+
+        [Fact]
+        public void TheBlindBoxBoughtBeforeARunGivesOneOfItsPrizes()
+        {
+            StartGame(passedLevels: 10, p => p.specialCurrencyCount = 100);
+            Tap("mStartGameBtn");
+            PELRIMEXPrewarPropsItem box = null;
+            foreach (PELRIMEXPrewarPropsItem item in PELRIMEXPrewarPropsMgr.Instance.mPELRIMEXPrewarPropsMainUI.GetComponentsInChildren<PELRIMEXPrewarPropsItem>())
+                if (item.mNameLabel.text.Contains("超人宝箱")) box = item;
+            PlayerStats player = GameProfile.SharedInstance.Player;
+            int coins = player.coinCount, energy = player.energyCount;
+
+            Assert.True(UICamera.Tap(box.mBuyBtn));
+            Run(3f);
+
+            // 10 gems paid; the prize (MysteryBoxProp's second row): 500 coins, 5 gems or 2 energy, or a start sprint.
+            int gems = player.specialCurrencyCount - 90;
+            Assert.True(player.coinCount - coins == 500 || gems == 5 || player.energyCount - energy == 2 || player.GetItemNum(1004) > 0,
+                "coins " + (player.coinCount - coins) + " gems " + gems + " energy " + (player.energyCount - energy));
+        }
+
+        [Fact]
+        public void MysteryBoxesCaughtInARunAreOpenedOneByOneBeforeTheResult()
+        {
+            TrackBuilder.DoStraightTrackPiece = false;
+            GamePlayer player = RunKit.StartEndlessRun();
+            MovingBoxMgr.ShareInstance.CatchCount = 2;   // as MovingBox counts a catch
+            Assert.True(RunKit.Frames(() => player.IsDead, 150f));
+            WndResurrectUI offer = WndResurrectUIMgr.Instance.mWndResurrectUI;
+            Assert.True(RunKit.Frames(() => offer.gameObject.activeSelf, player.DeathShowTime + 0.5f));
+            Run(0.1f);
+            Assert.True(UICamera.Tap(offer.mCloseBtn));
+            Run(1f);
+
+            // Each box: a tap opens it, a tap after its prize shows brings the next; then the result.
+            LevelResultMainUI result = LevelResultUIMgr.Instance.mLevelResultUI;
+            GameObject finger = GameObject.Find("mFingerListener");
+            Assert.True(finger.activeInHierarchy);
+            for (int taps = 0; taps < 4; taps++)
+            {
+                Assert.False(result.gameObject.activeSelf);
+                Assert.True(UICamera.Tap(finger));
+                Run(2.5f);
+            }
+            Assert.False(finger.activeInHierarchy);
+            Assert.True(result.gameObject.activeSelf);
+            Assert.Equal(0, RewardManager.getPrizeCountById());
+        }
+    }
+}
