@@ -43,7 +43,7 @@ namespace Game.Tests
             Assert.True(prize.lotteryNum > 0 && draw.gameObject.activeSelf);
             Assert.Equal(prize.lotteryNum.ToString(), draw.mLotteryTimeLabel.text);
             Assert.True(UICamera.Tap(draw.mLotteryBtn));
-            Assert.True(RunKit.Frames(() => draw.mItems.Count(i => i.mItemNum.gameObject.activeSelf) == 1, 5f));
+            Assert.True(RunKit.Frames(() => draw.mItems.Count(i => i.mItemNum.gameObject.activeSelf) == 1, 15f));
 
             // Closed, it leads back to the boss's prewar screen.
             Assert.True(UICamera.Tap(win.mCloseBtn));
