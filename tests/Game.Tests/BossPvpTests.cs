@@ -42,6 +42,7 @@ namespace Game.Tests
             BossLotteryUI draw = BossResultUIMgr.Instance.mBossLotteryUI;
             Assert.True(prize.lotteryNum > 0 && draw.gameObject.activeSelf);
             Assert.Equal(prize.lotteryNum.ToString(), draw.mLotteryTimeLabel.text);
+            Run(0.1f);   // a tap comes frames after the screen opens, once its Start has hooked up the button
             Assert.True(UICamera.Tap(draw.mLotteryBtn));
             Assert.True(RunKit.Frames(() => draw.mItems.Count(i => i.mItemNum.gameObject.activeSelf) == 1, 15f));
 
@@ -160,6 +161,7 @@ namespace Game.Tests
         /// <summary>From the first scene to the main menu, for a player who has passed the level that opens `mode`.</summary>
         static void StartGame(eFuctionAction mode)
         {
+            PlayKit.ForgetProfile();   // this test's own save, not the profile the test before left loaded
             Program.RegisterScenes();
             Application.LoadLevel(Program.FirstScene);
             Assert.True(RunKit.Frames(() => Application.loadedLevelName == Program.GameScene, 30f));
