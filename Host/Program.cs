@@ -156,8 +156,8 @@ public static class Program
         new GameObject("AssetMgr").AddComponent<AssetMgr>();
         new GameObject("GameLevelManager 1").AddComponent<GameLevelMgr>();
         new GameObject("MovingBoxMgr").AddComponent<MovingBoxMgr>();
-        new GameObject("ThreeDUIController").AddComponent<ThreeDUIController>();   // (h25) the mystery box window's 3D prize view
-        new GameObject("PVPEnemyAI").AddComponent<PVPEnemyAI>();   // (h22) the PVP rival's ghost, scoring from the run's start
+        new GameObject("ThreeDUIController").AddComponent<ThreeDUIController>();   // the mystery box window's 3D prize view
+        new GameObject("PVPEnemyAI").AddComponent<PVPEnemyAI>();   // the PVP rival's ghost, scoring from the run's start
         WorldObject("TrackBuilder", null, new Vector3(0f, RunHeight, 6f)).AddComponent<TrackBuilder>();
 
         GameObject cameraObject = WorldObject("Main Camera", null, new Vector3(0f, 2f, -8f));
@@ -391,7 +391,7 @@ public static class Program
         foreach (Component window in windows) window.gameObject.SetActive(false);
     }
 
-    // ---- boss mode (h22): the boss that BossManager.Instance loads and its screens, with what a placeholder cannot know
+    // ---- boss mode: the boss that BossManager.Instance loads and its screens, with what a placeholder cannot know
 
     const string BossPath = "NonPathModels/Boss/";
 
@@ -438,7 +438,7 @@ public static class Program
         typeof(BossFactory).GetField("mItemPrefabList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(factory, items);
     }
 
-    // ---- the menu's screens (h18): the placeholders of the UI prefabs that UIDialogMgr.LoadDialog and the screens
+    // ---- the menu's screens: the placeholders of the UI prefabs that UIDialogMgr.LoadDialog and the screens
     // load, given what such a prefab holds and a placeholder cannot know: the windows that start closed (each field of
     // the root script that holds a script with an Open... method: the code shows them with SetActive, and some open
     // only from closed), the items of the serialized lists that the code indexes by position (field/0, field/1, ...),
@@ -482,8 +482,8 @@ public static class Program
                 Button(ui, ui.transform.Find(tab).gameObject, "OnChangeLottery");
             Button(ui, ui.btn1.gameObject, "OnLottery", ui.btn1);                    // one draw, more draws
             Button(ui, ui.btn2.gameObject, "OnLottery", ui.btn2);
-            Buttons(ui, "Back");                                                      // (h24) back to the menu
-            Closed(ui.mEntityLotteryMainUI.mEntityAwardCheckPanel);                  // (h24) the won real prizes: open from their button
+            Buttons(ui, "Back");                                                      // back to the menu
+            Closed(ui.mEntityLotteryMainUI.mEntityAwardCheckPanel);                  // the won real prizes: open from their button
             // The draw's prize animation: its items, one for each prize of the biggest draw (12).
             Transform prizes = ui.transform.Find("LotRewardAnimMgr");
             prizes.GetComponent<LotRewardAnimMgr>();
@@ -491,7 +491,7 @@ public static class Program
         });
         MenuScreen<CatchedMysteryBoxWindow>("UI/CatchedMysteryBoxWindow", ui =>
         {
-            // (h25) The box that the window flies in and opens: its model, a child, plays "Fly" and "Open" and holds the opening's particles.
+            // The box that the window flies in and opens: its model, a child, plays "Fly" and "Open" and holds the opening's particles.
             Component panel = (Component)Field(ui, "mUIPanel").GetValue(ui);
             Transform model = ((GameObject)Field(panel, "mysteryBoxPrefab").GetValue(panel)).transform.Find("Model");
             model.GetComponent<Animation>();
@@ -519,7 +519,7 @@ public static class Program
         MenuScreen<PELRIMEXTutorialHandClick>("UI/PELRIMEXHandClick");
         MenuScreen<EmailUIMgr>("UI/Email");
         MenuScreen<EndlessRankMgr>("UI/EndLessRank");
-        MenuScreen<SkillBtnMgr>("UI/SkillBtnMgr", ui => Items(ui.mIngameBtnMainUI, "mCommonSkillBtnList", 4));   // (h25) a button for each ingameSkillEffectValue row
+        MenuScreen<SkillBtnMgr>("UI/SkillBtnMgr", ui => Items(ui.mIngameBtnMainUI, "mCommonSkillBtnList", 4));   // a button for each ingameSkillEffectValue row
         MenuScreen<PELRIMEXChallengeChooseMgr>("UI/PELRIMEXChallengeChooseMgr");
         MenuScreen<TearCardDailyPrizeMgr>("UI/TearCardDailyPrizeMgr");
         MenuScreen<NewSuperWelfarePanel>("UI/NewSuperWelfarePanel");
@@ -535,9 +535,9 @@ public static class Program
             SelectFacePageCS faces = ui.selectFacePage.GetComponent<SelectFacePageCS>();
             Items(faces, "allFaceBtn", SetNamePage.spriteName.Length);        // named by their index
             RankPage rank = ui.rankPage.GetComponent<RankPage>();
-            Items(rank, "tabBtn", 2);                                   // (h24) the local and the world board
-            rank.templete.GetComponent<PKRankItem>();                   // (h24) a row
-            Button(rank, rank.preBtn, "PrePage");                       // (h24) its paging buttons and the way back
+            Items(rank, "tabBtn", 2);                                   // the local and the world board
+            rank.templete.GetComponent<PKRankItem>();                   // a row
+            Button(rank, rank.preBtn, "PrePage");                       // its paging buttons and the way back
             Button(rank, rank.nextBtn, "NextPage");
             Buttons(rank, "Back");
             Closed(ui.setNamePage.GetComponent<SetNamePage>(), ui.selectRoomPageCS, ui.searchPageCS, ui.selectFacePage.transform, ui.rankPage.transform);
@@ -546,11 +546,11 @@ public static class Program
             Buttons(faces, "SubmitSelectFace");
             Buttons(ui.selectRoomPageCS, "OpenList");
             Button(ui.selectRoomPageCS, ui.selectRoomPageCS.getIntegralBtn.gameObject, "OnClickGetIntegralBtn");
-            Items(ui.selectRoomPageCS, "romms", 3);   // (h22) a room button for each PVPSceneConfig row, by id
-            ui.searchPageCS.tipStr = new[] { "matching", "waiting for the result", "matched" };   // (h22) the search page's tips
-            // (h23) The run's PVP HUD sits beside the pages' object, which Show(false) hides for the run.
+            Items(ui.selectRoomPageCS, "romms", 3);   // a room button for each PVPSceneConfig row, by id
+            ui.searchPageCS.tipStr = new[] { "matching", "waiting for the result", "matched" };   // the search page's tips
+            // The run's PVP HUD sits beside the pages' object, which Show(false) hides for the run.
             ui.pvpPlayUI.transform.parent = ui.transform.parent;
-        }, "PkPage");   // (h23) on a child of the root: PkPage.Instance takes it with GetComponentInChildren
+        }, "PkPage");   // on a child of the root: PkPage.Instance takes it with GetComponentInChildren
         // The page of one character in the character screen (PELRIMEXUpgradePanelMainUI makes two).
         MenuScreen<CharacterStore>("UI/CharacterStore", ui =>
         {
@@ -559,11 +559,11 @@ public static class Program
             Items(ui.mUnLockStateUI, "mSpellsDesItems", 2);
             Items(ui.mUnLockStateUI, "mUpPropertyItems", 4);       // ePropertyState 11 to 14
             Items(ui.mUnLockStateUI, "levelUpPropItems", 2);       // two material slots
-            // (h23) in the object that the page hides when a level needs no material
+            // in the object that the page hides when a level needs no material
             ui.mUnLockStateUI.transform.Find("levelUpPropItems").parent = ((GameObject)Field(ui.mUnLockStateUI, "LevelUpPropObject").GetValue(ui.mUnLockStateUI)).transform;
             foreach (Component material in (Component[])Field(ui.mUnLockStateUI, "levelUpPropItems").GetValue(ui.mUnLockStateUI))
                 Buttons(material, "OnClickAddShowInfo");
-            Button(ui.mCharacterThemeInfo, ((Component)Field(ui.mCharacterThemeInfo, "mPurchaseCollider").GetValue(ui.mCharacterThemeInfo)).gameObject, "Purchase");   // (h24) the theme's buy button
+            Button(ui.mCharacterThemeInfo, ((Component)Field(ui.mCharacterThemeInfo, "mPurchaseCollider").GetValue(ui.mCharacterThemeInfo)).gameObject, "Purchase");   // the theme's buy button
         });
     }
 

@@ -242,7 +242,7 @@ public class GameController : MonoBehaviour
         mIsWaitRunBegin = true;
         InputController.Reset();
         ScoreVerify.Instance.Reset();
-        MovingBoxMgr.ShareInstance.Reset();   // (h25) the run's mystery boxes: none caught yet, the round's quota
+        MovingBoxMgr.ShareInstance.Reset();   // the run's mystery boxes: none caught yet, the round's quota
 
         // The old track goes; the runner waits at the start of the new one, on no piece until the
         // run hands it the first.

@@ -1,5 +1,5 @@
 // The boss fight and the PVP match from their start to their results, through the host's scenes and the server
-// stand-in (h22).
+// stand-in.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;

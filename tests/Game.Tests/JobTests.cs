@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Menu jobs of groups A to F that the audit found broken and mended (h24): each from the main menu as the player
+    /// Menu jobs of groups A to F that the audit found broken and mended: each from the main menu as the player
     /// reaches it, with the server stand-in's replies.
     /// </summary>
     public class JobTests : ScreenReachTest

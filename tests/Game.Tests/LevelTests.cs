@@ -1,4 +1,4 @@
-// Level mode (h21): a level chosen on the map from the menu, run to its length, its end with the wind QTE, and its
+// Level mode: a level chosen on the map from the menu, run to its length, its end with the wind QTE, and its
 // result: the win with stars and prizes, or the loss.
 using UnityEngine;
 using Xunit;

@@ -133,7 +133,7 @@ namespace Game.Tests
         [Fact]
         public void ReceivedMailGivesItsRewardsAndLeavesTheList()
         {
-            GameServer.Mail mail = store.AddMail(PlayerInfoDataMgr.g_Udid, "h19 coins", "for the test", new GameServer.Prize(1, 1001, 300));
+            GameServer.Mail mail = store.AddMail(PlayerInfoDataMgr.g_Udid, "coins", "for the test", new GameServer.Prize(1, 1001, 300));
             Assert.True(UICamera.Tap(MainScreen.mEmailBtn));
             EmailMainUI screen = EmailUIMgr.Instance.EmailUI;
             Func<EmailItem> row = () => screen.GetComponentsInChildren<EmailItem>().FirstOrDefault(r => r.OfficialNameLab.text == mail.Title);

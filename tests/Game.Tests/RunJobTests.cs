@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs inside a run and around it, as a player reaches them (h25).</summary>
+    /// <summary>Jobs inside a run and around it, as a player reaches them.</summary>
     public class RunJobTests : ScreenReachTest
     {
         public override void Dispose()

@@ -1,4 +1,4 @@
-// What RunTests share (h17): an endless run started from the first scene by a player's taps, the host's swipe, and
+// What RunTests share: an endless run started from the first scene by a player's taps, the host's swipe, and
 // things put in the runner's way.
 using System;
 using UnityEngine;

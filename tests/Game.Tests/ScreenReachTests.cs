@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The start as the host runs it (its scene builders: logo, preload, loading, "TheGame" up to the main menu), then
-    /// the taps a player makes to reach a screen, for the server stand-in's replies where a screen asks for them (h18).
+    /// the taps a player makes to reach a screen, for the server stand-in's replies where a screen asks for them.
     /// </summary>
     public abstract class ScreenReachTest : EngineTest
     {

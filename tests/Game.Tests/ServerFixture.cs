@@ -1,4 +1,4 @@
-// The game-server stand-in shared by every test of the run (h20). API:
+// The game-server stand-in shared by every test of the run. API:
 //   ServerFixture.Server      the one in-process GameServer.Server, started on first use; never Stop it.
 //                             Change its Store only inside lock (ServerFixture.Server.Store), as requests do.
 //   ServerFixture.Offline()   until disposed, GlobalConfig.SERVER_URL names a port where nothing listens
