@@ -23,12 +23,6 @@ public class RankingInfoNetwork
             return instance;
         }
     }
-    // With GAME_SERVER_URL set, the rank service is reached under it, e.g. <GAME_SERVER_URL>dev/score/submit.
-    private static string RankURL(string url)
-    {
-        string server = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-        return server == null ? url : server + new System.Uri(url).AbsolutePath.TrimStart('/');
-    }
     //发送排行榜数据
     public void SendRankData()
     {
@@ -38,7 +32,7 @@ public class RankingInfoNetwork
         ht.Add("nickname", "1122");
         ht.Add("avatar", "1");
         // No callback is passed, so the submission response is not handled.
-        DatacontrollerMgr.shareInstance().PostMessage(RankURL(SendURL), null, ht, true);
+        DatacontrollerMgr.shareInstance().PostMessage(SendURL, null, ht, true);
     }
     //接收排行榜数据
     public void ReceiveRankData()
@@ -46,7 +40,7 @@ public class RankingInfoNetwork
         Hashtable ht = new Hashtable();
         ht.Add("udid", UnityEngine.SystemInfo.deviceUniqueIdentifier);
         ht.Add("score", GameProfile.SharedInstance.Player.bestScore);
-        DatacontrollerMgr.shareInstance().PostMessage(RankURL(ReceiveURL), new DelegatePesponse(DelegatePlayerInfoData), ht, true);
+        DatacontrollerMgr.shareInstance().PostMessage(ReceiveURL, new DelegatePesponse(DelegatePlayerInfoData), ht, true);
     }
 
     void DelegatePlayerInfoData(Hashtable ht)

@@ -5,6 +5,5 @@ public enum eAchieveBtnState
 {
 	eAchieveBtnState_Claimed,
 	eAchieveBtnState_NotClaimed,
-	eAchieveBtnState_FinishClaimed,
-	eAchieveBtnState_UnComplete
+	eAchieveBtnState_FinishClaimed
 }

@@ -71,8 +71,6 @@ namespace GameServer
                 ["mail/count"] = f => Ok(new JsonObject { ["count"] = MailsOf(f).Count }),
                 ["mail/recv"] = MailRecv,
                 ["mail/uid"] = f => Ok(new JsonObject { ["uid"] = P(f).ServerUid }),
-                ["dev/score/submit"] = BoardSubmit,
-                ["dev/board/normal"] = Board,
             };
         }
 
@@ -558,29 +556,6 @@ namespace GameServer
             }
             s.Grant(P(f), mails.Select(m => m.Prize));
             return Ok(new JsonObject { ["list"] = PrizeList(mails.Select(m => m.Prize), "prize_type", "prize_id", "prize_count") });
-        }
-
-        // ---- the old best-score board (RankingInfoNetwork) ----
-        JsonObject BoardSubmit(Dictionary<string, string> f)
-        {
-            Player p = P(f, "udid");
-            p.BoardScore = Math.Max(p.BoardScore, Int(f, "score"));
-            p.BoardNick = Str(f, "nickname");
-            p.BoardAvatar = Int(f, "avatar");
-            return Ok();
-        }
-
-        /// <summary>The top 50 and the asking device's own row when it is further down.</summary>
-        JsonObject Board(Dictionary<string, string> f)
-        {
-            List<Player> board = s.Board(p => p.BoardScore);
-            Player me = P(f, "udid");
-            List<Player> shown = board.Take(50).ToList();
-            if (board.Contains(me) && !shown.Contains(me))
-            {
-                shown.Add(me);
-            }
-            return Ok(new JsonArray(shown.Select(p => (JsonNode)new JsonObject { ["rank"] = board.IndexOf(p) + 1, ["nickname"] = p.BoardNick, ["score"] = p.BoardScore, ["avatar"] = p.BoardAvatar, ["udid"] = p.Uid }).ToArray()));
         }
     }
 }

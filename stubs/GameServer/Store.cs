@@ -27,8 +27,6 @@ namespace GameServer
         public int Endless, EndlessTheme, Drops, DropTheme;
         public string EndlessRole = "0", DropRole = "0";
         public Dictionary<int, int> Levels = new Dictionary<int, int>();
-        public int BoardScore, BoardAvatar;
-        public string BoardNick = string.Empty;
         public int Day = -1, BossPlays, PkNum;
         public bool PkGiven;
         public int BossLevel = 1, LotteryPoints;
