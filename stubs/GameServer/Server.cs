@@ -49,11 +49,6 @@ namespace GameServer
             Task.Run(Serve);
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         async Task Serve()
         {
             while (true)

@@ -18,8 +18,6 @@ public class UIButtonColor : MonoBehaviour
     // Stands for the button's collider: NGUI turns it off to disable the button.
     [HideInInspector][SerializeField] bool mColliderEnabled = true;
 
-    public State state { get { return mState; } set { SetState(value, false); } }
-
     public virtual bool isEnabled
     {
         get { return enabled && mColliderEnabled; }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI: UICamera, which delivers input events to UI objects. There is no raycast here: the host names
-// the object that a tap, press, drag or scroll reaches (see the host side below), and UICamera sends NGUI's messages.
+// the object that a tap, press or drag reaches (see the host side below), and UICamera sends NGUI's messages.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -100,14 +100,6 @@ public class UICamera : MonoBehaviour
     {
         if (!Begin(go)) return false;
         Notify(go, "OnDrag", delta);
-        return true;
-    }
-
-    /// <summary>Host side: a scroll wheel turn of `delta` over `go`, sent as OnScroll(float).</summary>
-    public static bool Scroll(GameObject go, float delta)
-    {
-        if (!Begin(go)) return false;
-        Notify(go, "OnScroll", delta);
         return true;
     }
 }

@@ -1,31 +1,14 @@
-// Stand-in for NGUI: UISlider, a value between 0 and 1 (nothing is drawn); onChange runs when it changes.
-using System.Collections.Generic;
+// Stand-in for NGUI: UISlider, a value between 0 and 1 (nothing is drawn).
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    // The slider whose onChange is running.
-    public static UISlider current;
-
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-
     [HideInInspector][SerializeField] float rawValue = 1f;
 
     public float value
     {
         get { return rawValue; }
-        set
-        {
-            float val = Mathf.Clamp01(value);
-            if (rawValue == val) return;
-            rawValue = val;
-            if (current == null)
-            {
-                current = this;
-                try { EventDelegate.Execute(onChange); }
-                finally { current = null; }
-            }
-        }
+        set { rawValue = Mathf.Clamp01(value); }
     }
 
     [System.Obsolete("Use 'value' instead")]

@@ -6,14 +6,10 @@ public class UIToggle : MonoBehaviour
 {
     static readonly List<UIToggle> list = new List<UIToggle>();
 
-    // The toggle whose onChange is running.
-    public static UIToggle current;
-
     public int group = 0;
     public bool startsActive = false;
     // In a group, whether the checked toggle may be unchecked without checking another.
     public bool optionCanBeNone = false;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     bool mIsActive = true;
     bool mStarted = false;
@@ -71,13 +67,6 @@ public class UIToggle : MonoBehaviour
                 }
             }
             mIsActive = state;
-            if (current == null)
-            {
-                UIToggle before = current;
-                current = this;
-                try { EventDelegate.Execute(onChange); }
-                finally { current = before; }
-            }
         }
     }
 }

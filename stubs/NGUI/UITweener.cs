@@ -1,7 +1,6 @@
 // Stand-in for NGUI: UITweener, the base of the tweens. It moves a value from `from` to `to` over game time in Update
-// (unscaled time when ignoreTimeScale, as NGUI does), and when a Once tween ends it disables itself, runs onFinished
+// (unscaled time when ignoreTimeScale, as NGUI does), and when a Once tween ends it disables itself
 // and sends callWhenFinished to eventReceiver with the tween as argument.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -23,7 +22,7 @@ public abstract class UITweener : MonoBehaviour
         PingPong,
     }
 
-    // The tween whose onFinished is running.
+    // The tween whose callWhenFinished is running.
     public static UITweener current;
 
     public Method method = Method.Linear;
@@ -31,7 +30,6 @@ public abstract class UITweener : MonoBehaviour
     public bool ignoreTimeScale = true;
     public float delay = 0f;
     public float duration = 1f;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
     public GameObject eventReceiver;
     public string callWhenFinished;
 
@@ -105,7 +103,6 @@ public abstract class UITweener : MonoBehaviour
                 current = this;
                 try
                 {
-                    EventDelegate.Execute(onFinished);
                     if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
                         eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
                 }
@@ -163,14 +160,6 @@ public abstract class UITweener : MonoBehaviour
         mStarted = false;
         mFactor = amountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
-    }
-
-    // Plays towards the other end.
-    public void Toggle()
-    {
-        if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-        else mAmountPerDelta = System.Math.Abs(amountPerDelta);
-        enabled = true;
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);

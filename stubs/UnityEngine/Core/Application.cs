@@ -23,10 +23,8 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return Engine.Platform; } }
 
         public static string loadedLevelName { get { return Engine.s_LoadedLevelName; } }
-        public static int loadedLevel { get { return Engine.s_LoadedLevel; } }
 
         public static void LoadLevel(string name) { Engine.RequestScene(name); }
-        public static void LoadLevel(int index) { Engine.RequestScene(index); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return Engine.RequestScene(levelName); }
 
         public static void Quit()

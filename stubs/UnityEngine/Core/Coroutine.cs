@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         internal bool m_Done;
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
     }
 
     // A running coroutine: a stack of iterators (a yielded IEnumerator runs nested) and what it waits for.

@@ -43,7 +43,6 @@ namespace UnityEngine
         internal static int s_EndOfFramePhase;
         private static bool s_Building;
         internal static string s_LoadedLevelName = "";
-        internal static int s_LoadedLevel = -1;
 
         /// <summary>Raised each frame, before Update, with Time.deltaTime.</summary>
         internal static event Action<float> Tick;
@@ -158,7 +157,6 @@ namespace UnityEngine
             s_EndOfFramePhase = 0;
             s_Building = false;
             s_LoadedLevelName = "";
-            s_LoadedLevel = -1;
             QuitRequested = false;
             Platform = RuntimePlatform.Android;
             Time.ResetClock();
@@ -320,16 +318,6 @@ namespace UnityEngine
             return s_PendingSceneOperation;
         }
 
-        internal static AsyncOperation RequestScene(int index)
-        {
-            if (index < 0 || index >= s_Scenes.Count)
-            {
-                LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-                return null;
-            }
-            return RequestScene(s_Scenes[index].Key);
-        }
-
         private static void LoadPendingScene()
         {
             string name = s_PendingScene;
@@ -340,7 +328,6 @@ namespace UnityEngine
                 if (!root.m_DontDestroyOnLoad) DestroyNow(root);
             int index = s_Scenes.FindIndex(s => s.Key == name);
             s_LoadedLevelName = name;
-            s_LoadedLevel = index;
             // As a scene loads, every object exists (and the builder has set its fields) before any Awake.
             s_Building = true;
             try { s_Scenes[index].Value(); }

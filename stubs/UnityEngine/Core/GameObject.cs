@@ -22,11 +22,6 @@ namespace UnityEngine
         // Made while a registered prefab is built, it is part of that asset.
         public GameObject(string name) : this(name, Engine.s_BuildingPrefab, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, Engine.s_BuildingPrefab, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset, bool lenient)
         {
             this.name = name;
@@ -145,31 +140,11 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return GetOrAddLenient(type); }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            if (m_Lenient)
-            {
-                Type t = Lenient.FindComponentType(type);
-                if (t != null) return GetOrAddLenient(t);
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
             return list.ToArray();
         }
 
@@ -207,10 +182,6 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
-        public Component[] GetComponentsInChildren(Type type) { return ComponentsInChildren(type, false, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return ComponentsInChildren(type, includeInactive, false); }
-
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -230,7 +201,6 @@ namespace UnityEngine
 
         // ---- messages
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
@@ -242,7 +212,6 @@ namespace UnityEngine
                 Engine.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
@@ -254,10 +223,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Engine.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {

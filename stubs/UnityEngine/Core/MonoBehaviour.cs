@@ -51,17 +51,6 @@ namespace UnityEngine
                 if (co.m_Owner == this && co.m_MethodName == methodName) co.m_Done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.s_Coroutines)
-                if (co.m_Owner == this && co.m_Routine == routine) co.m_Done = true;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this) routine.m_Done = true;
-        }
-
         public void StopAllCoroutines()
         {
             m_HasCoroutines = false;

@@ -10,7 +10,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -33,30 +32,17 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Prefs.Ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Prefs.Floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Prefs.Strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
         public static void SetInt(string key, int value) { Remove(key); Prefs.Ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Prefs.Floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Prefs.Strings[key] = value; Save(); }
-
-        public static bool HasKey(string key)
-        {
-            return Prefs.Ints.ContainsKey(key) || Prefs.Floats.ContainsKey(key) || Prefs.Strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-
-        public static void DeleteAll() { s_Store = new Store(); Save(); }
 
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
 
         private static void Remove(string key)
         {
             Prefs.Ints.Remove(key);
-            Prefs.Floats.Remove(key);
             Prefs.Strings.Remove(key);
         }
     }

@@ -121,12 +121,6 @@ namespace UnityEngine
             foreach (AnimationState s in States()) { s.m_Enabled = false; s.m_Time = 0f; }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s = State(name, false);
-            if (s != null) { s.m_Enabled = false; s.m_Time = 0f; }
-        }
-
         public void Rewind() { foreach (AnimationState s in States()) s.m_Time = 0f; }
 
         public void Rewind(string name)

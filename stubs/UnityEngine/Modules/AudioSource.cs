@@ -8,9 +8,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
 
         public bool isPlaying => m_Playing && clip != null && (loop || Time.time - m_StartTime < clip.length);
 

@@ -7,16 +7,13 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static readonly bool[] s_Mouse = new bool[3];
         static readonly bool[] s_MouseDown = new bool[3];
         static readonly bool[] s_MouseUp = new bool[3];
         static Vector3 s_MousePosition;
         static Touch[] s_Touches = new Touch[0];
 
-        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         public static bool GetMouseButton(int button) { return s_Mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return s_MouseDown[button]; }
@@ -25,7 +22,6 @@ namespace UnityEngine
 
         public static int touchCount => s_Touches.Length;
         public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
 
         // ---- host side: what happens before the next frame. Down and up states last one frame.
 
@@ -36,7 +32,7 @@ namespace UnityEngine
 
         public static void SetKeyUp(KeyCode key)
         {
-            if (s_Held.Remove(key)) s_Up.Add(key);
+            s_Held.Remove(key);
         }
 
         // Moves the mouse and sets its left button.
@@ -58,7 +54,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             s_Down.Clear();
-            s_Up.Clear();
             for (int i = 0; i < s_MouseDown.Length; i++) s_MouseDown[i] = s_MouseUp[i] = false;
             var left = new List<Touch>();
             foreach (Touch t in s_Touches)

@@ -5,14 +5,12 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
     {
         // Replaced, never changed in place, so that a copy made by Instantiate keeps its own values.
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
         internal Renderer m_Owner;  // the renderer whose .material made this copy
 
@@ -23,7 +21,6 @@ namespace UnityEngine
             shader = source.shader;
             renderQueue = source.renderQueue;
             m_Colors = source.m_Colors;
-            m_Textures = source.m_Textures;
             m_Offsets = source.m_Offsets;
             name = source.name;
         }
@@ -32,13 +29,11 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return m_Textures.TryGetValue("_MainTex", out Texture t) ? t : null; } set { m_Textures = With(m_Textures, "_MainTex", value); } }
 
         // An unset colour reads as the shader default: white.
         public Color GetColor(string propertyName) { return m_Colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
         public void SetColor(string propertyName, Color color) { m_Colors = With(m_Colors, propertyName, color); }
 
-        public Vector2 GetTextureOffset(string propertyName) { return m_Offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets = With(m_Offsets, propertyName, offset); }
 
         static Dictionary<string, T> With<T>(Dictionary<string, T> old, string key, T value)

@@ -8,14 +8,12 @@ namespace UnityEngine
     {
         static string s_DeviceId;
 
-        // GAME_DEVICE_ID when set; otherwise an id made once and kept in a file in the temp folder.
+        // An id made once and kept in a file in the temp folder.
         public static string deviceUniqueIdentifier
         {
             get
             {
                 if (s_DeviceId != null) return s_DeviceId;
-                string fromEnv = Environment.GetEnvironmentVariable("GAME_DEVICE_ID");
-                if (!string.IsNullOrEmpty(fromEnv)) return s_DeviceId = fromEnv;
                 string file = Path.Combine(Path.GetTempPath(), "unity-standin-device-id");
                 if (File.Exists(file))
                 {

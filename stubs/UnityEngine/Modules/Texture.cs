@@ -9,9 +9,6 @@ namespace UnityEngine
     {
         internal int m_Width;
         internal int m_Height;
-
-        public int width => m_Width;
-        public int height => m_Height;
     }
 
     public class Texture2D : Texture

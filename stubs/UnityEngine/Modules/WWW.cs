@@ -83,7 +83,6 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : 0f;
 
         // Null while running and after success; the HTTP status or the failure otherwise.
         public string error => m_Done ? m_Error : null;

@@ -22,10 +22,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(layerName)) return -1;
             return System.Array.IndexOf(names, layerName);
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Length ? names[layer] : "";
-        }
     }
 }

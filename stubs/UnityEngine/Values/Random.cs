@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static readonly System.Random rng = new System.Random();
 
-        public static float value => rng.Next(0x1000001) / (float)0x1000000;
-
         // The upper bound is excluded; min is returned when max == min.
         public static int Range(int min, int max)
         {
