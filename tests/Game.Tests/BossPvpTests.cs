@@ -85,6 +85,7 @@ namespace Game.Tests
             // A new player names himself first (user/userprofile), then comes back to the PK page: it shows the rooms,
             // each from PVPSceneConfig; the first costs 600 coins.
             Assert.True(PkPage.Instance.setNamePage.activeInHierarchy);
+            Assert.Contains(GameObject.Find("setNamePageCS/nameInput").GetComponent<UIInput>().value, LoadConfigMgr.Instance.mPVPRandomNames.Values);
             Assert.True(UICamera.Tap(GameObject.Find("setNamePageCS/SetName")));
             Assert.True(ServerFixture.RunUntil(() => ISingleton<PVPLogic>.Instance.HasRegisterAccount));
             Assert.True(UICamera.Tap(GameObject.Find("PKPanel(Clone)/PkPage/Back")));
@@ -125,6 +126,11 @@ namespace Game.Tests
             Assert.True(shown.activeSelf);
             Assert.False(player.mIsPVP);
             Assert.True(ServerFixture.RunUntil(() => { lock (store) return !store.Matches.ContainsKey(pid); }));
+
+            // A new start reads the record back from the save.
+            Engine.Reset();
+            PvpResultData kept = ISingleton<PVPLocalData>.Instance.resultList.Last();
+            Assert.Equal((record.pid, record.enemy_name, record.score, record.status, record.endTimeStamp), (kept.pid, kept.enemy_name, kept.score, kept.status, kept.endTimeStamp));
         }
 
         // ---- helpers

@@ -5,8 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Menu jobs of groups A to F that the audit found broken and mended: each from the main menu as the player
-    /// reaches it, with the server stand-in's replies.
+    /// Menu jobs (lottery, achievements, themes, PK board), each from the main menu as the player reaches it, with the
+    /// server stand-in's replies.
     /// </summary>
     public class JobTests : ScreenReachTest
     {

@@ -157,12 +157,15 @@ namespace Game.Tests
             ChooseLevelUI choose = WorldMapUIMgr.Instance.mChooseLevelUI;
             Assert.True(choose.gameObject.activeInHierarchy);
             Assert.Equal(FirstLevel, GameLevelMgr.SharedInstance.LevelToPlay);
+            string name = LoadConfigMgr.Instance.mDicFbConfigData[FirstLevel].strFbName;
+            Assert.Equal(name, choose.LevelNameLabel.text);
             Assert.True(UICamera.Tap(choose.NormalPassBtn));
 
             GameController game = GameController.SharedInstance;
             Assert.Equal(ePlayGameMode.ePlayGameMode_Fuben, game.mPlayGameMode);
             Assert.True(RunKit.Frames(() => game.IsWaitLevelStart, 15f));
             Assert.False(choose.gameObject.activeSelf);
+            Assert.Equal(name, IngameUIMgr.Instance.mLevelStartTipUI.TitleLabel.text);
             RunKit.Swipe(Vector2.up);
             GamePlayer player = GamePlayer.SharedInstance;
             Assert.True(RunKit.Frames(() => !game.IsPaused && !game.IsWaitLevelStart && player.mIsMoveStartPiece, 3f));

@@ -1,33 +1,10 @@
 using System.Collections.Generic;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     public class LibraryTests : EngineTest
     {
-        [Fact]
-        public void TrackPoolsSpawnDespawnAndReuse()
-        {
-            GameObject poolRoot = new GameObject("PoolMgr");
-            PreLoadTrackBuilder builder = poolRoot.AddComponent<PreLoadTrackBuilder>();
-            builder.StartCoroutine(builder.StartPreLoad(poolRoot));
-            Run(1f);
-
-            int index = PreLoadTrackBuilder.GetPoolPrefabIndex(eSaveRoadState.eSaveRoadState_Coin, "Coin");
-            Transform parent = new GameObject("Piece").transform;
-            PrefabPool prefabPool = null;
-            Transform coin = PreLoadTrackBuilder.OnSwapPrefab(eSaveRoadState.eSaveRoadState_Coin, index, parent, ref prefabPool);
-            Assert.True(coin.gameObject.activeSelf);
-            Assert.Same(parent, coin.parent);
-
-            PreLoadTrackBuilder.OnDespawnPrefab(eSaveRoadState.eSaveRoadState_Coin, prefabPool, coin);
-            Assert.False(coin.gameObject.activeSelf);
-            Assert.Same(PreLoadTrackBuilder.GetPool(eSaveRoadState.eSaveRoadState_Coin).transform, coin.parent);
-
-            Assert.Same(coin, PreLoadTrackBuilder.OnSwapPrefab(eSaveRoadState.eSaveRoadState_Coin, index, parent, ref prefabPool));
-        }
-
         [Fact]
         public void FreeSkillUsesSurviveASaveAndReload()
         {

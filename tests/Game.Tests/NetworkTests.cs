@@ -7,19 +7,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The game's network classes against the server stand-in (issue 9).</summary>
+    /// <summary>The game's network classes (server time, endless board, CD key) against the server stand-in.</summary>
     public class NetworkTests : EngineTest
     {
         readonly Store store = ServerFixture.Server.Store;
-
-        /// <summary>The host's "TheGame": its GameController opens the main menu.</summary>
-        static GameController LoadTheGame()
-        {
-            Program.RegisterScenes();
-            Application.LoadLevel(Program.GameScene);
-            Run(0.1f);
-            return GameController.SharedInstance;
-        }
 
         /// <summary>Drops a plain singleton of the game (a static field of its own type), as a new process would have it.</summary>
         static void Forget<T>()
@@ -33,7 +24,8 @@ namespace Game.Tests
         {
             Forget<PlayerInfoNetwork>();
             Forget<PlayerInfoDataMgr>();
-            GameController game = LoadTheGame();
+            PlayKit.LoadTheGame();
+            GameController game = GameController.SharedInstance;
             int before = Store.Now;
 
             PlayerInfoNetwork.Instance.LoadServerTimeData();
@@ -60,7 +52,7 @@ namespace Game.Tests
         [Fact]
         public void UploadedEndlessScoreShowsInTheBoardFetchedAfter()
         {
-            LoadTheGame();
+            PlayKit.LoadTheGame();
             Player me;
             lock (store) me = store.Get(PlayerInfoDataMgr.g_Udid);
             int score = me.Endless + 1234;
@@ -83,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void CdKeyIsAcceptedOnceAndRefusedTheSecondTime()
         {
-            LoadTheGame();
+            PlayKit.LoadTheGame();
             string key;
             lock (store) key = store.AddCdKey(null);
             PlayerStats player = GameProfile.SharedInstance.Player;
@@ -115,7 +107,7 @@ namespace Game.Tests
             lock (store) key = store.AddCdKey(null);
             using (ServerFixture.Offline())
             {
-                LoadTheGame();
+                PlayKit.LoadTheGame();
                 int coins = GameProfile.SharedInstance.Player.coinCount;
                 CommonDialogUI ok = CommonDialogMgr.Instance.okUI;
                 // Opened from the menu's rank button: the board gets no list and the player a network tip.

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-    /// <summary>What StartTests and ProfileTests share: the host's "TheGame", and a restart of the profile.</summary>
+    /// <summary>What the tests share: the host's "TheGame", and a restart of the profile.</summary>
     static class PlayKit
     {
         /// <summary>Loads "TheGame" with the host's builders, as Loading does once the preload is done.</summary>

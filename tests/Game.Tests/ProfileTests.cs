@@ -76,6 +76,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACoinPackPaidForTheShortfallIsGrantedAndThePropBought()
+        {
+            Player.AddItem(1001, 500, string.Empty);
+            PELRIMEXPrewarPropsItem row = OpenPrewarRow("强壮药水");
+            Assert.True(UICamera.Tap(row.mBuyBtn));
+
+            // The dialog offers the pack of 7000 coins (SDK id 5, 9000 on a first buy); the store answers paid this once.
+            SkyNetNative.PayNextPurchaseForTest("5");
+            Run(0.1f);
+            Assert.True(UICamera.Tap(CommonDialogMgr.Instance.mCommonDialogUI.mYesBtn));
+            Engine.Step(Program.Dt);
+            Assert.Equal(500 + 9000 - 800, Player.coinCount);
+            Assert.Equal(1, PropsOwned(Player, 1002));
+            Assert.False(Player.bIsFirstBuyItem(1009));
+        }
+
+        [Fact]
         public void EnergyRefillsWithGameTimeUpToTheCap()
         {
             BackGroundUIMgr topBar = WndCharacterSelectUIMgr.Instance.mPlayBgMgr;
@@ -110,6 +127,7 @@ namespace Game.Tests
                 Run(0.1f);
                 // The shop opens on its energy tab; every pack there is paid through the SDK.
                 PELRIMEXShopItem item = PELRIMEXShopMgr.Instance.GetComponentsInChildren<PELRIMEXShopItem>().First();
+                Assert.StartsWith("体力", item.mNameLabel.text);
                 Assert.True(UICamera.Tap(item.mBuyBtn));
                 Run(0.1f);   // the confirmation opens
                 Assert.True(UICamera.Tap(CommonDialogMgr.Instance.mCommonDialogUI.mYesBtn));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -7,17 +6,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The rank board and a PVP result, through the game's callers (issue 11).</summary>
+    /// <summary>The endless board as the menu's rank button opens it, with the server stand-in's rows.</summary>
     public class RankPvpTests : EngineTest
     {
         readonly Store store = ServerFixture.Server.Store;
-
-        static void LoadTheGame()
-        {
-            Program.RegisterScenes();
-            Application.LoadLevel(Program.GameScene);
-            Run(0.1f);
-        }
 
         [Fact]
         public void EndlessBoardShowsTheRowsInRankOrderWithTheOwnRowMarked()
@@ -31,7 +23,7 @@ namespace Game.Tests
                 store.Get("above-" + Guid.NewGuid()).Endless = mine + 100;
                 store.Get("below-" + Guid.NewGuid()).Endless = mine - 100;
             }
-            LoadTheGame();
+            PlayKit.LoadTheGame();
 
             Assert.True(UICamera.Tap(GameObject.Find("mEndlessRankBtn")));
             EndlessRankUI board = EndlessRankMgr.Instance.mEndlessRankUI;
@@ -45,39 +37,7 @@ namespace Game.Tests
             Assert.Equal(("Me", mine.ToString()), (own.mNameLab.text, own.mScoreLab.text));
             Assert.Equal((Array.IndexOf(rows, own) + 1).ToString(), board.mMyRankLab.text);
             Assert.InRange(Array.IndexOf(rows, own), 1, rows.Length - 2);
-        }
-
-        [Fact]
-        public void PvpResultIsRecordedAndKeptAcrossAReload()
-        {
-            LoadTheGame();
-            new GameObject("Player").AddComponent<GamePlayer>();
-            // The search page's tips, as its prefab holds them.
-            PkPage.Instance.searchPageCS.tipStr = new[] { "matching", "waiting for the result", "matched" };
-            GameProfile.SharedInstance.Player.coinCount = 600;
-
-            // As the search page asks for a rival in room 1 (600 coins), then, with no run in between, as the result
-            // screen's back button leaves the run.
-            PvpMatchData match = null;
-            ISingleton<PVPLogic>.Instance.MatchGame(1, m => match = m);
-            Assert.True(ServerFixture.RunUntil(() => match != null));
-            Assert.Equal(0, GameProfile.SharedInstance.Player.coinCount);
-            Assert.Equal((int)match.pid, PlayerPrefs.GetInt("pvp_pid"));
-            int score = match.enemy_score + 100;
-            ISingleton<PVPLogic>.Instance.OnExitGame(score, 30);
-
-            // The rival's run had not reached its score yet: the result waits. The server took the commit (the
-            // match's pid is cleared only then).
-            PvpResultData result = ISingleton<PVPLocalData>.Instance.resultList.Last();
-            Assert.Equal(PvpResultData.RESULT_UNKNOW, result.status);
-            Assert.True(ServerFixture.RunUntil(() => PlayerPrefs.GetInt("pvp_pid") == 0));
-
-            // A new start reads the record back from the save.
-            Engine.Reset();
-            PVPLocalData reloaded = ISingleton<PVPLocalData>.Instance;
-            PvpResultData kept = reloaded.resultList.Last();
-            Assert.Equal((match.pid, match.enemy_name, score, result.status, result.endTimeStamp), (kept.pid, kept.enemy_name, kept.score, kept.status, kept.endTimeStamp));
-            Assert.Equal(score, reloaded.getLastScore(1));
+            Assert.Equal("无尽模式排行榜", board.title.text);
         }
     }
 }

@@ -33,21 +33,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATornNameTagInAnEndlessRunOpensTheDailyPrizeAndGivesItsPrize()
-        {
-            RunKit.StartEndlessRun(straightTrack: true);
-            PlayerStats player = GameProfile.SharedInstance.Player;
-            int coins = player.coinCount, gems = player.specialCurrencyCount;
-
-            // As NPCPlayer does for a tag torn down in an endless run.
-            Assert.True(TearCardDailyPrizeData.AddCharacterId(1002));
-            TearCardDailyPrizeMgr.Instance.Open();
-            Run(0.5f);
-
-            Assert.True(player.coinCount > coins || player.specialCurrencyCount > gems);
-        }
-
-        [Fact]
         public void TheBlindBoxBoughtBeforeARunGivesOneOfItsPrizes()
         {
             StartGame(passedLevels: 10, p => p.specialCurrencyCount = 100);

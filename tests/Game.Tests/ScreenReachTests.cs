@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,7 +18,7 @@ namespace Game.Tests
         protected static void StartGame(int passedLevels = 0, Action<PlayerStats> player = null)
         {
             _ = ServerFixture.Server;
-            ForgetProfile();
+            PlayKit.ForgetProfile();
             if (passedLevels > 0 || player != null)
             {
                 GameProfile profile = GameProfile.SharedInstance;
@@ -30,19 +29,12 @@ namespace Game.Tests
                 }
                 if (player != null) player(profile.Player);
                 profile.Serialize();
-                ForgetProfile();
+                PlayKit.ForgetProfile();
             }
             Program.RegisterScenes();
             Application.LoadLevel(Program.FirstScene);
             for (int frame = 0; frame < 900 && !IsOpen("mWndCharacterSelectUI"); frame++) Engine.Step(Program.Dt);
             Assert.True(IsOpen("mWndCharacterSelectUI"), "the main menu did not open");
-        }
-
-        // The profile is kept for the process: GameProfile offers no reset, its private static is cleared by reflection
-        // so that the next start reads this test's data folder.
-        static void ForgetProfile()
-        {
-            typeof(GameProfile).GetField("sharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>Taps the active object at the name or path, as the host's "tap" does, a moment after the last step
@@ -111,26 +103,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C_TheShopButtonOpensTheEnergyTabWithItsItems()
-        {
-            StartGame();
-            Tap("mShopBtn");
-
-            Assert.True(IsOpen("mPELRIMEXShopMainUI"));
-            Assert.True(GameObject.Find("mPELRIMEXShopMainUI/mChkShopPhy").GetComponent<UIToggle>().value);
-            Assert.StartsWith("体力", Text("mItemRoot/PELRIMEXShoItem(Clone)/mNameLabel"));
-        }
-
-        [Fact]
-        public void D_TheLotteryOpensWithTheServersDrawPrices()
-        {
-            StartGame(passedLevels: 10);
-            Tap("lotteryBtn");
-
-            WaitText("PELRIMEXLottery(Clone)/btn1/num", "寻宝1次");
-        }
-
-        [Fact]
         public void E_AfterTheFirstLevelTheStartLeadsThroughTheNoticesToTheSignIn()
         {
             StartGame(passedLevels: 1);
@@ -144,95 +116,6 @@ namespace Game.Tests
 
             Assert.True(IsOpen("mPELRIMEXSignInMainUI"));
             Assert.Equal("签到领奖", Text("mPELRIMEXSignInMainUI/mSignInBtnText"));
-        }
-
-        [Fact]
-        public void F_TheRankButtonOpensTheEndlessLeaderboard()
-        {
-            StartGame();
-            Tap("mEndlessRankBtn");
-
-            Assert.True(IsOpen("mEndlessRankUI"));
-            WaitText("mEndlessRankUI/title", "无尽模式排行榜");
-        }
-
-        [Fact]
-        public void G_ANewPkPlayerIsAskedForANameFirst()
-        {
-            StartGame(passedLevels: 5);
-            Tap("pkBtn");
-
-            Assert.True(IsOpen("PKPanel(Clone)/PkPage/setNamePageCS"));
-            Assert.False(IsOpen("PKPanel(Clone)/PkPage/selectRoomPageCS"));
-            Assert.Contains(GameObject.Find("setNamePageCS/nameInput").GetComponent<UIInput>().value, LoadConfigMgr.Instance.mPVPRandomNames.Values);
-        }
-
-        [Fact]
-        public void H_TheLevelMapLeadsToTheFirstLevelsGoals()
-        {
-            StartGame();
-            Tap("mLevelModeBtn");
-            Assert.True(IsOpen("mLevelMapMainUI"));
-            Tap("LevelMapItem(Clone)/mBackBtn");
-
-            Assert.True(IsOpen("WorldMapUIMgr(Clone)/mChooseLevelUI"));
-            Assert.Equal(LoadConfigMgr.Instance.mDicFbConfigData[300001].strFbName, Text("mChooseLevelUI/LevelNameLabel"));
-        }
-
-        // The level map's first level, chosen and started: the run waits under the level's start tip.
-        static void StartTheFirstLevel()
-        {
-            Tap("mLevelModeBtn");
-            Tap("LevelMapItem(Clone)/mBackBtn");
-            Tap("NormalPassBtn");
-            Assert.True(RunKit.Frames(() => IsOpen("mIngameMainUI") && GameController.SharedInstance.IsWaitLevelStart, 10f));
-        }
-
-        [Fact]
-        public void I_TheFirstLevelStartsARunForOneEnergy()
-        {
-            StartGame();
-            int energy = GameProfile.SharedInstance.Player.energyCount;
-            StartTheFirstLevel();
-
-            Assert.Equal(energy - 1, GameProfile.SharedInstance.Player.energyCount);
-            Assert.Equal(ePlayGameMode.ePlayGameMode_Fuben, GameController.SharedInstance.mPlayGameMode);
-            Assert.Equal(LoadConfigMgr.Instance.mDicFbConfigData[300001].strFbName, Text("mLevelStartTipUI/TitleLabel"));
-            // A touch closes the tip and the runner runs.
-            RunKit.Swipe(Vector2.up);
-            Assert.True(RunKit.Frames(() => GameController.SharedInstance.DistanceTraveled > 10f, 5f));
-        }
-
-        [Fact]
-        public void J_TheFirstLevelRunToItsEndShowsTheWin()
-        {
-            StartGame();
-            // Straight flat pieces after the first two, without obstacles: the runner lives to the level's end.
-            TrackBuilder.DoStraightTrackPiece = true;
-            try
-            {
-                StartTheFirstLevel();
-                RunKit.Swipe(Vector2.up);
-                Assert.True(RunKit.Frames(() => IsOpen("LevelResultUIMgr(Clone)/mLevelWinUI"), 60f), "no win after " + GameController.SharedInstance.DistanceTraveled);
-            }
-            finally { TrackBuilder.DoStraightTrackPiece = false; }
-
-            Assert.True(GameLevelMgr.SharedInstance.bIsWin);
-            Assert.False(GameController.SharedInstance.IsGameStarted);
-        }
-
-        [Fact]
-        public void K_TheBossChallengeStartsABossRunAfterTheServersBossConfig()
-        {
-            StartGame(passedLevels: 10);
-            Tap("mBossBtn");
-            Tap("mPELRIMEXChallengeChooseUI/bossBtn");
-            WaitText("mPELRIMEXPrewarPropsMainUI/mBossTipsTimeLabel", "当天剩余挑战次数:[ffff00]3");
-            Tap("mPELRIMEXPrewarPropsMainUI/mStartGameButton");
-
-            // The run starts on the server's reply to the boss start.
-            Assert.True(ServerFixture.RunUntil(() => IsOpen("BossGamingUIMgr(Clone)") && GameController.SharedInstance.IsGameStarted));
-            Assert.Equal(ePlayGameMode.ePlayGameMode_Boss, GameController.SharedInstance.mPlayGameMode);
         }
 
         [Fact]

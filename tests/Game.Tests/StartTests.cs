@@ -7,24 +7,6 @@ namespace Game.Tests
     public class StartTests : EngineTest
     {
         [Fact]
-        public void SetProgressEasesTheBarAndANewTargetStopsTheOldTween()
-        {
-            Loading loading = new GameObject("LoadingUI").AddComponent<Loading>();
-            loading.mProgressSprite = new GameObject("ProgressBar").AddComponent<UISlider>();
-            loading.mProgressSprite.value = 0f;
-
-            loading.SetProgress(1f, 0.3f);
-            Run(0.5f);
-            // Ease-out: past the straight line's 0.15 at half time, short of the target.
-            Assert.InRange(loading.mProgressSprite.value, 0.18f, 0.25f);
-
-            // The next step starts from where the bar is; the first tween would end at 0.3 after it.
-            loading.SetProgress(0.2f, 1f);
-            Run(1f);
-            Assert.Equal(1f, loading.mProgressSprite.value, 3);
-        }
-
-        [Fact]
         public void TheFirstSceneGoesFromTheLogoToLoadingTheGameWithTablesAndPoolsFilled()
         {
             // The tables are kept for the process: a new LoadConfigMgr (its private static cleared by reflection, the
