@@ -15,6 +15,7 @@ namespace Game.Tests
         [Fact]
         public void TheRunsSkillButtonsGetReadyAfterTheirCooldownAndATapPaysAndFiresTheSkill()
         {
+            PlayKit.ForgetProfile();   // no prewar sprint left by the test before: the cooldown runs from the start
             GameProfile.SharedInstance.Player.coinCount = 10000;
             GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
             // A button for each skill of the endless mode (ingameSkillEffectValue); the shield is the first.
