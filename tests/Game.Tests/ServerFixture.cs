@@ -1,5 +1,5 @@
 // The game-server stand-in shared by every test of the run. API:
-//   ServerFixture.Server      the one in-process GameServer.Server, started on first use; never Stop it.
+//   ServerFixture.Server      the one in-process GameServer.Server, started on first use, kept for the run.
 //                             Change its Store only inside lock (ServerFixture.Server.Store), as requests do.
 //   ServerFixture.Offline()   until disposed, GlobalConfig.SERVER_URL names a port where nothing listens
 //                             (the failure paths); objects that read the address meanwhile keep it.
