@@ -373,8 +373,13 @@ public static class Program
             Items(ui.mLevelRewardUI, "mAwardItemLst", 4);   // a level's most prizes (PrizeConfigData) and the coins
             Closed(ui.mLevelResultUI, ui.mLevelWinUI, ui.mLevelRewardUI, ui.mLevelLoseUI);
         }));
-        Engine.RegisterPrefab("UI/PELRIMEXNewbieGuideMgr", () => RunScreen<PELRIMEXNewbieGuideMgr>("UI/PELRIMEXNewbieGuideMgr",
-            ui => Closed(ui.mPELRIMEXNewbieGuideUI)));
+        Engine.RegisterPrefab("UI/PELRIMEXNewbieGuideMgr", () => RunScreen<PELRIMEXNewbieGuideMgr>("UI/PELRIMEXNewbieGuideMgr", ui =>
+        {
+            PELRIMEXNewbieGuideUI guide = ui.mPELRIMEXNewbieGuideUI;   // its art: the pulsing Tip and each guide's picture
+            foreach (GameObject tip in new[] { guide.Tip, guide.TipFatWoman, guide.TipTiTong, guide.TipTear, guide.BullGuide, guide.BossTip })
+                tip.AddComponent<UISprite>().spriteName = tip.name;
+            Closed(guide);
+        }));
     }
 
     /// <summary>The placeholder of the UI prefab at `path` with its manager T (on the root, or on its child `at`), completed.</summary>
@@ -407,10 +412,19 @@ public static class Program
         Engine.RegisterPrefab(BossPath + "Boss", () => RunScreen<BossManager>(BossPath + "Boss", boss =>
         {
             boss.dHurtCoefficient = 100f;   // a weapon hurts its skill_damage (1 or 2) times this, as an obstacle 100 a stage
-            BossItems<BossWeaponItem>(boss.GetComponentsInChildren<BossWeaponController>(true)[0], typeof(BossSkill));
-            BossItems<BossPropItem>(boss.GetComponentsInChildren<BossPropController>(true)[0], typeof(BOSS_PROPS));
+            BossFactory weapons = boss.GetComponentsInChildren<BossWeaponController>(true)[0], props = boss.GetComponentsInChildren<BossPropController>(true)[0];
+            BossItems<BossWeaponItem>(weapons, typeof(BossSkill));
+            BossItems<BossPropItem>(props, typeof(BOSS_PROPS));
+            // What the boss throws runs on with it; the props it drops sit beside it, not under it, and stay on the track
+            // where they are placed (BossItemBase gives them back once the runner is past them).
+            props.transform.parent = boss.transform;
         }));
-        MenuScreen<BossGamingUIMgr>("UI/BossGamingUIMgr", ui => ui.transform.Find("mBossStartTips").gameObject.SetActive(false));
+        MenuScreen<BossGamingUIMgr>("UI/BossGamingUIMgr", ui =>
+        {
+            GameObject tips = ui.transform.Find("mBossStartTips").gameObject;
+            tips.AddComponent<UISprite>().spriteName = tips.name;   // its picture
+            tips.SetActive(false);
+        });
         MenuScreen<BossResultUIMgr>("UI/BossResultUIMgr", ui =>
         {
             Items(ui.mBossWinUI, "mItems", 3);
@@ -429,7 +443,8 @@ public static class Program
         for (int i = 0; i < names.Length; i++)
         {
             items[i] = (GameObject)Resources.Load(PlaceholderPath + BossPath + names[i], typeof(GameObject));
-            items[i].GetComponent<T>();
+            T item = items[i].GetComponent<T>();
+            ((ParticleSystem)Field(item, "mExposeEffect").GetValue(item)).duration = 0.5f;   // a burst: the item goes before the runner reaches it again
             BoxCollider box = items[i].AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.center = new Vector3(0f, RunHeight * 0.5f, 0f);
@@ -801,7 +816,54 @@ public static class Program
         foreach (GameObject root in Engine.Roots)
             if (root.activeInHierarchy) ShowTree(root.transform, 0, text);
         if (text.Length == before) text.AppendLine("(nothing on screen)");
+        ShowTrack(text);
         return text.ToString();
+    }
+
+    /// <summary>How far ahead of the runner `show` looks on the track.</summary>
+    const float ShowAhead = 60f;
+
+    /// <summary>What gets the runner past an obstacle, by ColliderType.</summary>
+    static readonly string[] s_Passes = { "", "go round", "go round", "jump", "slide" };
+
+    // During a run, what the phone shows of the track ahead, nearest first: distance, lane (the runner's lanes, 1.7
+    // apart) and kind of each obstacle, pickup, bull, and the boss with what it throws and drops; a row of the same
+    // kind in a lane (coins) is one line.
+    static void ShowTrack(StringBuilder text)
+    {
+        GameController game = GameController.SharedInstance;
+        GamePlayer player = GamePlayer.SharedInstance;
+        if (game == null || player == null || !game.IsGameStarted) return;
+        Transform runner = player.transform;
+        float runnerSide = ((int)game.CurrentPlayerAimLocation - 1) * 1.7f;
+        var seen = new List<(float ahead, int lane, string kind)>();
+        foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+        {
+            string kind = o is EnemyColliderType obstacle ? "obstacle " + obstacle.transform.parent.name.Split('(')[0] + ": " + s_Passes[(int)obstacle.colliderType]
+                : o is MyBonusItem pickup ? "pickup " + pickup.BonusType
+                : o is BullObstacle ? "bull"
+                : o is BossBehaviour ? "the boss"
+                : o is BossWeaponItem weapon ? "boss's " + (BossSkill)weapon.id
+                : o is BossPropItem prop ? "boss prop " + (BOSS_PROPS)prop.id : null;
+            if (kind == null) continue;
+            Vector3 to = ((Component)o).transform.position - runner.position;
+            float ahead = Vector3.Dot(to, runner.forward);
+            if (ahead <= 0f || ahead > ShowAhead) continue;
+            if (o is BossItemBase && ((Component)o).transform.position.y > 1.5f) kind += ", in the air";   // a lance stands at 1.1
+            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt((Vector3.Dot(to, runner.right) + runnerSide) / 1.7f), -1, 1), kind));
+        }
+        seen.Sort((a, b) => a.ahead.CompareTo(b.ahead));
+        var rows = new List<(float from, float to, int lane, string kind, int count)>();
+        foreach (var s in seen)
+        {
+            int last = rows.FindLastIndex(r => r.lane == s.lane && r.kind == s.kind);
+            if (last >= 0 && s.ahead - rows[last].to < 4f) rows[last] = (rows[last].from, s.ahead, s.lane, s.kind, rows[last].count + 1);
+            else rows.Add((s.ahead, s.ahead, s.lane, s.kind, 1));
+        }
+        text.AppendLine("runner in the " + game.CurrentPlayerAimLocation.ToString().ToLowerInvariant() + " lane; ahead:" + (rows.Count == 0 ? " nothing" : ""));
+        foreach (var r in rows)
+            text.AppendLine((Number(r.from) + (r.count > 1 ? "-" + Number(r.to) : "")).PadLeft(15) + " m  " + new[] { "left", "middle", "right" }[r.lane + 1].PadRight(6)
+                + "  " + r.kind + (r.count > 1 ? " x" + r.count : ""));
     }
 
     // Prints the object when it or an active object below it shows something; returns whether it printed.

@@ -16,7 +16,7 @@ namespace Game.Tests
         [Fact]
         public void ABossFightFromTheChooserEndsInItsWinRecordedByTheServer()
         {
-            Player me = SetUpBoss(200);   // one rattler sent back (200) or one missile (500) brings it down
+            Player me = SetUpBoss(null);   // the server's own boss: two rattlers sent back (200 each) or one missile (500)
             int plays = me.BossPlays, level = me.BossLevel;
             PELRIMEXPrewarPropsMainUI prewar = OpenBossPrewar();
             Assert.Equal("当天剩余挑战次数:[ffff00]" + plays, prewar.mBossTipsTimeLabel.text);
@@ -132,15 +132,16 @@ namespace Game.Tests
         JsonArray savedLevels;
         (int plays, int level) savedPlayer;
 
-        /// <summary>Every boss level's blood on the server; returns this device's player there.</summary>
-        Player SetUpBoss(int blood)
+        /// <summary>Every boss level's blood on the server (unless null); returns this device's player there.</summary>
+        Player SetUpBoss(int? blood)
         {
             lock (store)
             {
                 savedLevels = (JsonArray)store.BossLevels.DeepClone();
                 Player me = store.Get(PlayerInfoDataMgr.g_Udid);
                 savedPlayer = (me.BossPlays, me.BossLevel);
-                foreach (JsonNode level in store.BossLevels) level["boss_blood"] = blood;
+                if (blood != null)
+                    foreach (JsonNode level in store.BossLevels) level["boss_blood"] = blood;
                 return me;
             }
         }
