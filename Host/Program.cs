@@ -835,7 +835,6 @@ public static class Program
         GamePlayer player = GamePlayer.SharedInstance;
         if (game == null || player == null || !game.IsGameStarted) return;
         Transform runner = player.transform;
-        float runnerSide = ((int)game.CurrentPlayerAimLocation - 1) * 1.7f;
         var seen = new List<(float ahead, int lane, string kind)>();
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
         {
@@ -849,8 +848,9 @@ public static class Program
             Vector3 to = ((Component)o).transform.position - runner.position;
             float ahead = Vector3.Dot(to, runner.forward);
             if (ahead <= 0f || ahead > ShowAhead) continue;
-            if (o is BossItemBase && ((Component)o).transform.position.y > 1.5f) kind += ", in the air";   // a lance stands at 1.1
-            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt((Vector3.Dot(to, runner.right) + runnerSide) / 1.7f), -1, 1), kind));
+            float ground = o is BossWeaponItem lance && lance.id == (int)BossSkill.Lance ? 1.1f : 0f;   // a lance lands standing
+            if (o is BossItemBase && ((Component)o).transform.position.y > ground + 0.2f) kind += ", in the air";
+            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt((Vector3.Dot(to, runner.right) + player.DistanceAlongRight) / 1.7f), -1, 1), kind));
         }
         seen.Sort((a, b) => a.ahead.CompareTo(b.ahead));
         var rows = new List<(float from, float to, int lane, string kind, int count)>();
@@ -862,7 +862,7 @@ public static class Program
         }
         text.AppendLine("runner in the " + game.CurrentPlayerAimLocation.ToString().ToLowerInvariant() + " lane; ahead:" + (rows.Count == 0 ? " nothing" : ""));
         foreach (var r in rows)
-            text.AppendLine((Number(r.from) + (r.count > 1 ? "-" + Number(r.to) : "")).PadLeft(15) + " m  " + new[] { "left", "middle", "right" }[r.lane + 1].PadRight(6)
+            text.AppendLine((Number(r.from) + (r.to > r.from + 0.01f ? "-" + Number(r.to) : "")).PadLeft(15) + " m  " + new[] { "left", "middle", "right" }[r.lane + 1].PadRight(6)
                 + "  " + r.kind + (r.count > 1 ? " x" + r.count : ""));
     }
 
