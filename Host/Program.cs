@@ -185,16 +185,17 @@ public static class Program
 
     /// <summary>
     /// The pools that the code spawns from or gives back to by name but that no code creates (the scene holds them),
-    /// with the prefabs that their callers take by position: the bulls (BullMgr) and the spell's missile (NewBullet).
-    /// Effects load their own prefabs and get a prefab pool on first spawn; enemies, boxes, drops and bullets come
-    /// from prefabs that no run places.
+    /// with the prefabs that their callers take by position: the bulls (BullMgr), the spell's missile (NewBullet) and
+    /// the mystery box (MovingBoxMgr). Effects load their own prefabs and get a prefab pool on first spawn; enemies,
+    /// drops and bullets come from prefabs that no run places.
     /// </summary>
     static void BuildRunPools()
     {
-        foreach (string name in new[] { "EffectItems", "DropItems", "MysteryBoxPool", "NewEnemy", "CrashEnemy", "Bullet" })
+        foreach (string name in new[] { "EffectItems", "DropItems", "NewEnemy", "CrashEnemy", "Bullet" })
             PoolManager.Pools.Create(name);
         RunPool("BullPool", Bull());
         RunPool("MisssilePool", Missile());
+        RunPool("MysteryBoxPool", MysteryBox());
     }
 
     static void RunPool(string poolName, GameObject prefab)
@@ -322,6 +323,22 @@ public static class Program
         box.size = new Vector3(1.2f, 1.6f, 2.4f);
         go.AddComponent<MeshRenderer>();
         SetField(go.AddComponent<BullAutoRecycle>(), "DespwanChacheTran", bull);
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>
+    /// A mystery box: MovingBox with its exclamation mark, light effect, the body it turns and the body's animation (it
+    /// runs the track by itself and is caught by distance). Kept inactive, as a prefab.
+    /// </summary>
+    static GameObject MysteryBox()
+    {
+        GameObject go = new GameObject("MysteryBox");
+        MovingBox box = go.AddComponent<MovingBox>();
+        box.Exclamation_Mark = WorldObject("Exclamation_Mark", go.transform, Vector3.zero);
+        box.LightEffect = WorldObject("LightEffect", go.transform, Vector3.zero);
+        box.BoxRotation = WorldObject("BoxRotation", go.transform, Vector3.zero).transform;
+        box.BoxAnim = box.BoxRotation.gameObject.AddComponent<Animation>();
         go.SetActive(false);
         return go;
     }

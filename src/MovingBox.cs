@@ -250,6 +250,7 @@ public class MovingBox : MonoBehaviour {
 		else if (mCurDistanceFromPlayer > MinSlowDownDistance && mCurDistanceFromPlayer < MaxSlowDownDistance
 		         && bCanEat 
 		         && mCurBoxStats != BoxStats.eCompleteFreak 
+		         && mCurBoxStats != BoxStats.eDoFreak
 		         && mCurBoxStats != BoxStats.eCatChing)
 		{
 			mCurBoxStats = BoxStats.eSlowDown;

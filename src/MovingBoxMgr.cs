@@ -114,6 +114,7 @@ public class MovingBoxMgr : MonoBehaviour {
 	public void Reset()
 	{
 		CatchCount = 0;
+		mTimeTick = 0;
         BoxInstanceCount = 0;
         CurInstanceInOneRound = MAX_INSTANCE_COUNT_IN_ONE_ROUND;
 	}
@@ -180,7 +181,19 @@ public class MovingBoxMgr : MonoBehaviour {
 		GameController.SharedInstance.IsRunning = false;
 	}
 	
+	/// <summary>
+	/// While the run goes on, a box comes every BoxApearIntervalTime seconds (Spawn keeps to the slot and the quota).
+	/// </summary>
 	void Update()
 	{
+		GameController gameController = GameController.SharedInstance;
+		if (!gameController.IsRunning || gameController.IsPaused || gamePlayer.IsDead)
+			return;
+		mTimeTick += Time.deltaTime;
+		if (mTimeTick >= BoxApearIntervalTime)
+		{
+			mTimeTick = 0;
+			Spawn();
+		}
 	}
 }

@@ -68,6 +68,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMysteryBoxComesInAnEndlessRunAndItsCatchIsCounted()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            MovingBoxMgr boxes = MovingBoxMgr.ShareInstance;
+            player.mPlayerMaxBlood = player.mPlayerCurrentBlood = 100000;   // no HP runs out on the way (it drains with the distance)
+            RunKit.Swipe(new Vector2(-1f, 0f));   // from the left lane the box comes in the middle one
+
+            // After BoxApearIntervalTime a box runs up beside the runner, and the HUD says so.
+            Assert.True(RunKit.Frames(() => boxes.BoxInstanceCount == 1, boxes.BoxApearIntervalTime));
+            GameObject shown = GameObject.Find("mEnemyShowLabel");
+            Assert.True(shown.activeInHierarchy);
+            Assert.Equal("mysteryBoxShow", shown.GetComponent<UISprite>().spriteName);
+
+            // In its lane, once it has dodged twice, the runner catches it.
+            RunKit.Swipe(new Vector2(1f, 0f));
+            Assert.True(RunKit.Frames(() => boxes.CatchCount == 1, 20f));
+            Assert.Equal(0, boxes.BoxInstanceCount);
+            Assert.False(player.IsDead);
+        }
+
+        [Fact]
         public void MysteryBoxesCaughtInARunAreOpenedOneByOneBeforeTheResult()
         {
             TrackBuilder.DoStraightTrackPiece = false;
