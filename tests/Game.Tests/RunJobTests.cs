@@ -89,6 +89,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Level300006PutsAGroupOfBullsOnItsRoad()
+        {
+            StartGame(passedLevels: 5);
+            Tap("mLevelModeBtn");
+            PELRIMEXLevelMapItemMgr map = PELRIMEXLevelMapMgr.Instance.mLevelMapMainUI.mMapItemMgr;
+            Assert.True(UICamera.Tap(map.mDragRoot[0].GetChild(5).GetComponent<PELRIMEXLevelMapItem>().mBackBtn.gameObject));
+            Run(0.5f);
+            Assert.Equal(300006, GameLevelMgr.SharedInstance.LevelToPlay);
+            Tap("NormalPassBtn");
+            Assert.True(RunKit.Frames(() => GameController.SharedInstance.IsWaitLevelStart, 15f));
+            RunKit.Swipe(new Vector2(0f, 1f));
+
+            // Its fourth piece carries the bull obstacle (ReadlyRoadText), whose driver has BullMgr put three bulls there.
+            BullGroup bulls = null;
+            Assert.True(RunKit.Frames(() => (bulls = (BullGroup)Object.FindObjectOfType(typeof(BullGroup))) != null, 5f));
+            Assert.Equal(3, bulls.GetComponentsInChildren<BullObstacle>().Length);
+        }
+
+        [Fact]
         public void MysteryBoxesCaughtInARunAreOpenedOneByOneBeforeTheResult()
         {
             TrackBuilder.DoStraightTrackPiece = false;
