@@ -530,7 +530,12 @@ public static class Program
         });
         MenuScreen<LimitCharacterOutOfDataInfoPanelController>("UI/LimitCharacterOutOfDataInfoPanel", ui => Buttons(ui, "OnPurchase", "OnClose"));
         MenuScreen<SuperWelfarePanelController>("UI/SuperWelfarePanel");
-        MenuScreen<CharacterPackageInfoPanelController>("UI/CharacterPackageInfoPanel");
+        MenuScreen<CharacterPackageInfoPanelController>("UI/CharacterPackageInfoPanel", ui =>
+        {
+            Button(ui, (GameObject)Field(ui, "mBuyBtn").GetValue(ui), "OnBuy");   // the pack's buy, close and cancel
+            Button(ui, (GameObject)Field(ui, "mCloseBtn").GetValue(ui), "Close");
+            Button(ui, (GameObject)Field(ui, "mCancelBtn").GetValue(ui), "Close");
+        });
         MenuScreen<CustomServiceController>("UI/CustomServiceWindow");
         MenuScreen<CDKeyRedeemMgr>("UI/CDkeyRedeemWindow");
         MenuScreen<PELRIMEXTutorialHandClick>("UI/PELRIMEXHandClick");

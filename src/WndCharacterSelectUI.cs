@@ -472,6 +472,7 @@ public class WndCharacterSelectUI : UIBase
 
             // The texture is cached by prize id so the next refresh needs no download.
             PlayerInfoDataMgr.Instance.AddPrizeActivityData(prizeID, tex2D);
+            mPrizeActivityBtn.SetActive(true);
         }
 
         yield return 0;

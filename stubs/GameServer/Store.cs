@@ -102,9 +102,15 @@ namespace GameServer
             new { action = 5, push_type = 2, gifts = "6003", button_title = "立即购买" },
             new { action = 6, push_type = 2, gifts = "6003;6004", button_title = "立即购买" },
         });
-        public JsonArray PayPoints = new JsonArray();
+        /// <summary>Actions whose buy goes straight to the purchase (Accounting_Prop_Action/Type): the top bar's add buttons.</summary>
+        public JsonArray PayPoints = Json(new[]
+        {
+            new { prop_action = 1, prop_type = 1 },
+            new { prop_action = 1, prop_type = 2 },
+            new { prop_action = 1, prop_type = 3 },
+        });
         /// <summary>activity/prizeActivity: character-pack award ids (an Item's nPropFuctionValue) with a picture.</summary>
-        public List<(int PrizeId, string Img)> PrizeActivities = new List<(int, string)>();
+        public List<(int PrizeId, string Img)> PrizeActivities = new List<(int, string)> { (10013, "prize1.png") };
         public int LimitRoleSeconds = 3 * 86400;
 
         /// <summary>Lottery pools: cost_by 1 PK points, 2 diamonds, 3 coins, 4 award tickets (real prizes).</summary>
@@ -125,6 +131,7 @@ namespace GameServer
             new LotteryPrize { Id = 13, Name = "金币x1000", CostBy = "4", Level = 1, Type = 1, AwardId = 1001, Count = 1000, Probability = 5000 },
             new LotteryPrize { Id = 14, Name = "钻石x20", CostBy = "4", Level = 2, Type = 1, AwardId = 1002, Count = 20, Probability = 2000 },
             new LotteryPrize { Id = 15, Name = "强壮药水x2", CostBy = "4", Level = 1, Type = 2, AwardId = 1002, Count = 2, Probability = 2925 },
+            new LotteryPrize { Id = 16, Name = "阿力体验卡", CostBy = "123", Level = 2, Type = 4, AwardId = 10031, Count = 1, Probability = 1000 },
         };
         /// <summary>Per pool (button1..button4) the single and the 12-draw button: {times, cost_count}.</summary>
         public int[][] LotteryButtons = { new[] { 1, 100, 12, 1000 }, new[] { 1, 30, 12, 300 }, new[] { 1, 3000, 12, 30000 }, new[] { 1, 1, 12, 10 } };

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -30,6 +31,78 @@ namespace Game.Tests
             Assert.True(ServerFixture.RunUntil(() => IsOpen("PELRIMEXRewardDialogMgr(Clone)/mRewardDialogUI")));
             Tap("PELRIMEXLottery(Clone)/Back");
             Assert.True(IsOpen("mWndCharacterSelectUI"));
+        }
+
+        [Fact]
+        public void TheTopBarsAddCoinsButtonBuysStraightAwayWhereTheServersPayPointsSaySo()
+        {
+            StartGame();
+            PushGiftManager gifts = ISingleton<PushGiftManager>.Instance;
+            Assert.True(ServerFixture.RunUntil(() => gifts.showMaxAccountingByAction(Accounting_Prop_Action.Top, Accounting_Prop_Type.Gold)));
+            Assert.False(gifts.showMaxAccountingByAction(Accounting_Prop_Action.Shop, Accounting_Prop_Type.Gold));   // the shop still asks first
+
+            // The coin pack's purchase, without the shop in between.
+            SkyNetNative.PayNextPurchaseForTest(PELRIMEXShopDataMgr.Instance.GetShopItemIDByCount(eItemType.ItemType_Coin, -1));
+            Tap("mAddGlodBtn");
+            Assert.True(GameProfile.SharedInstance.Player.coinCount > 0);
+            Assert.False(IsOpen("mPELRIMEXShopMainUI"));
+        }
+
+        [Fact]
+        public void ATrialCardDrawnInTheLotteryMakesItsCharacterTimeLimitedWithItsCountdown()
+        {
+            // Only the store's trial card (type 4) can come up: LimitCharacterPropConfigData 10031, 阿力 for 72 hours.
+            GameServer.Store store = ServerFixture.Server.Store;
+            var weights = new Dictionary<GameServer.LotteryPrize, int>();
+            lock (store)
+            {
+                foreach (GameServer.LotteryPrize prize in store.Lottery)
+                {
+                    weights[prize] = prize.Probability;
+                    if (prize.Type != 4) prize.Probability = 0;
+                }
+            }
+            try
+            {
+                StartGame(passedLevels: 10, player => player.specialCurrencyCount = 100);
+                Tap("lotteryBtn");
+                WaitText("PELRIMEXLottery(Clone)/btn1/num", "寻宝1次");
+                Tap("PELRIMEXLottery(Clone)/btn1");
+                Assert.True(ServerFixture.RunUntil(() => IsOpen("PELRIMEXRewardDialogMgr(Clone)/mRewardDialogUI")));
+            }
+            finally
+            {
+                lock (store)
+                {
+                    foreach (KeyValuePair<GameServer.LotteryPrize, int> weight in weights) weight.Key.Probability = weight.Value;
+                }
+            }
+            CharacterStats ali = GameProfile.SharedInstance.GetActiveCharacterForID(1003);
+            Assert.True(ali.limited && !ali.unlocked);
+
+            // Its page counts the time down.
+            Tap("PELRIMEXLottery(Clone)/Back");
+            Tap("mCharBtn");
+            for (int page = 0; page < 8 && !IsOpen("mLimitRestTime"); page++)
+            {
+                Tap("mPELRIMEXCharacterInfoMainUI/mNextRoleBtn");
+                Run(1f);
+            }
+            Assert.StartsWith("有效时间:[FFFF00]71:59:", Text("mLimitRestTime"));
+        }
+
+        [Fact]
+        public void ThePrizeActivitysCharacterPackOpensFromTheMenuAndItsBuyAnswersUnpaid()
+        {
+            StartGame();
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("mPrizeActivityBtn")));
+            Tap("mPrizeActivityBtn");
+            Assert.Equal("小月礼包", Text("titleSpt"));   // the pack's Item row names 小月's gift (CharacterInitData 1008)
+
+            Tap("mBuyBtn");
+            Tap("mYesBtn");   // no pay point for packs: the price is asked first
+            Run(0.1f);
+            Assert.False(GameProfile.SharedInstance.GetActiveCharacterForID(1008).unlocked);
         }
 
         [Fact]
