@@ -54,6 +54,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMysteryBoxComesInAnEndlessRunAndItsCatchIsCounted()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            MovingBoxMgr boxes = MovingBoxMgr.ShareInstance;
+            player.mPlayerMaxBlood = player.mPlayerCurrentBlood = 100000;   // no HP runs out on the way (it drains with the distance)
+            RunKit.Swipe(new Vector2(-1f, 0f));   // from the left lane the box comes in the middle one
+
+            // After BoxApearIntervalTime a box runs up beside the runner, and the HUD says so.
+            Assert.True(RunKit.Frames(() => boxes.BoxInstanceCount == 1, boxes.BoxApearIntervalTime));
+            GameObject shown = GameObject.Find("mEnemyShowLabel");
+            Assert.True(shown.activeInHierarchy);
+            Assert.Equal("mysteryBoxShow", shown.GetComponent<UISprite>().spriteName);
+
+            // In its lane, once it has dodged twice, the runner catches it.
+            RunKit.Swipe(new Vector2(1f, 0f));
+            Assert.True(RunKit.Frames(() => boxes.CatchCount == 1, 20f));
+            Assert.Equal(0, boxes.BoxInstanceCount);
+            Assert.False(player.IsDead);
+        }
+
+        [Fact]
+        public void Level300006PutsAGroupOfBullsOnItsRoad()
+        {
+            StartGame(passedLevels: 5);
+            Tap("mLevelModeBtn");
+            PELRIMEXLevelMapItemMgr map = PELRIMEXLevelMapMgr.Instance.mLevelMapMainUI.mMapItemMgr;
+            Assert.True(UICamera.Tap(map.mDragRoot[0].GetChild(5).GetComponent<PELRIMEXLevelMapItem>().mBackBtn.gameObject));
+            Run(0.5f);
+            Assert.Equal(300006, GameLevelMgr.SharedInstance.LevelToPlay);
+            Tap("NormalPassBtn");
+            Assert.True(RunKit.Frames(() => GameController.SharedInstance.IsWaitLevelStart, 15f));
+            RunKit.Swipe(new Vector2(0f, 1f));
+
+            // Its fourth piece carries the bull obstacle (ReadlyRoadText), whose driver has BullMgr put three bulls there.
+            BullGroup bulls = null;
+            Assert.True(RunKit.Frames(() => (bulls = (BullGroup)Object.FindObjectOfType(typeof(BullGroup))) != null, 5f));
+            Assert.Equal(3, bulls.GetComponentsInChildren<BullObstacle>().Length);
+        }
+
+        [Fact]
         public void MysteryBoxesCaughtInARunAreOpenedOneByOneBeforeTheResult()
         {
             TrackBuilder.DoStraightTrackPiece = false;
