@@ -19,7 +19,7 @@ public static class Program
     /// <summary>Game time of one frame.</summary>
     public const float Dt = 1f / 30f;
 
-    const string Help = "commands, one a line: wait SECONDS | tap NAME-OR-PATH | swipe left|right|up|down | key NAME (e.g. Escape) | show | quit";
+    const string Help = "commands, one a line (# starts a comment): wait SECONDS | tap NAME-OR-PATH[#N for the N-th] | type NAME TEXT | swipe DIRECTION | drag NAME DIRECTION (up, upright, right, downright, down, downleft, left, upleft) | key NAME (e.g. Escape) | show | quit";
 
     public static int Main(string[] args)
     {
@@ -36,7 +36,7 @@ public static class Program
         {
             if (prompt) Console.Write("> ");
             if ((line = Console.ReadLine()) == null) break;
-            line = line.Trim();
+            line = (line.Contains(" #") ? line.Substring(0, line.IndexOf(" #")) : line).Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             int space = line.IndexOf(' ');
             string command = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
@@ -484,6 +484,7 @@ public static class Program
             Button(ui, ui.btn2.gameObject, "OnLottery", ui.btn2);
             Buttons(ui, "Back");                                                      // back to the menu
             Closed(ui.mEntityLotteryMainUI.mEntityAwardCheckPanel);                  // the won real prizes: open from their button
+            Inputs(ui.UserInfoUpatePanel);                                           // the contact details of a real prize
             // The draw's prize animation: its items, one for each prize of the biggest draw (12).
             Transform prizes = ui.transform.Find("LotRewardAnimMgr");
             prizes.GetComponent<LotRewardAnimMgr>();
@@ -497,7 +498,7 @@ public static class Program
             model.GetComponent<Animation>();
             model.GetComponent<ParticleSystem>();
         });
-        MenuScreen<PELRIMEXSettingMgr>("UI/PELRIMEXSettingMgr");
+        MenuScreen<PELRIMEXSettingMgr>("UI/PELRIMEXSettingMgr", ui => Inputs(ui.mPELRIMEXSettingMainUI.mUserMessageUI));
         MenuScreen<PELRIMEXPrewarPropsMgr>("UI/PELRIMEXPrewarPropsMgr");
         MenuScreen<FingerTipMgr>("UI/PELRIMEXFingerTipMgr");
         MenuScreen<AnnouncementImageWindow>("UI/AnnouncementImageWindow");
@@ -612,6 +613,17 @@ public static class Program
         f.SetValue(owner, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
     }
 
+    /// <summary>The contact details' fields: each label is the text of the prefab's input (UIInput) that the player types in.</summary>
+    static void Inputs(UserMessageUI ui)
+    {
+        foreach (UILabel label in new[] { ui.name, ui.phone, ui.address })
+        {
+            UIInput input = label.gameObject.AddComponent<UIInput>();
+            UnityEngine.Object.DestroyImmediate(input.label.gameObject);   // the blank label that the placeholder gave it
+            input.label = label;
+        }
+    }
+
     /// <summary>Buttons of the screen's script that the prefab binds to its handlers (no field names them): children named after the handlers.</summary>
     static void Buttons(Component screen, params string[] handlers)
     {
@@ -707,15 +719,18 @@ public static class Program
                 return true;
             case "swipe":
                 Vector2 direction;
-                switch (arg.ToLowerInvariant())
-                {
-                    case "left": direction = new Vector2(-1f, 0f); break;
-                    case "right": direction = new Vector2(1f, 0f); break;
-                    case "up": direction = new Vector2(0f, 1f); break;
-                    case "down": direction = new Vector2(0f, -1f); break;
-                    default: return false;
-                }
+                if (!Direction(arg, out direction)) return false;
                 Swipe(direction);
+                return true;
+            case "drag":
+                string[] drag = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                if (drag.Length < 2 || !Direction(drag[1], out direction)) return false;
+                Drag(drag[0], direction);
+                return true;
+            case "type":
+                string[] type = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                if (type.Length < 2) return false;
+                TypeText(type[0], type[1]);
                 return true;
             case "key":
                 KeyCode key;
@@ -750,36 +765,94 @@ public static class Program
         for (int i = 0; i < frames; i++) Frame();
     }
 
+    // NAME#N: the N-th active object of that name or path, in the order `show` lists them; else the first found.
+    static GameObject Find(string name)
+    {
+        int hash = name.LastIndexOf('#'), n;
+        if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n) || n < 1) return GameObject.Find(name);
+        string[] parts = name.Substring(0, hash).Split('/');
+        var found = new List<GameObject>();
+        foreach (GameObject root in Engine.Roots) Matches(root.transform, parts, found);
+        return n <= found.Count ? found[n - 1] : null;
+    }
+
+    static void Matches(Transform t, string[] parts, List<GameObject> found)
+    {
+        if (!t.gameObject.activeSelf) return;
+        Transform up = t;
+        int i = parts.Length - 1;
+        while (i >= 0 && up != null && up.name == parts[i])
+        {
+            up = up.parent;
+            i--;
+        }
+        if (i < 0) found.Add(t.gameObject);
+        for (int c = 0; c < t.childCount; c++) Matches(t.GetChild(c), parts, found);
+    }
+
     static void Tap(string name)
     {
-        GameObject go = GameObject.Find(name);
+        GameObject go = Find(name);
         if (go == null) Console.WriteLine("no active object '" + name + "'");
         else if (!UICamera.Tap(go)) Console.WriteLine("'" + name + "' takes no input");
         Frame();
     }
 
+    // Text typed into the field's input (UIInput), as the phone's keyboard gives it.
+    static void TypeText(string name, string text)
+    {
+        GameObject go = Find(name);
+        UIInput[] inputs = go == null ? new UIInput[0] : go.GetComponents<UIInput>();
+        if (inputs.Length == 0) Console.WriteLine("no active input '" + name + "'");
+        else inputs[0].value = text;
+        Frame();
+    }
+
+    // up, upright, right, ... clockwise in steps of 45 degrees.
+    static readonly string[] s_Directions = { "up", "upright", "right", "downright", "down", "downleft", "left", "upleft" };
+
+    static bool Direction(string word, out Vector2 direction)
+    {
+        float angle = Array.IndexOf(s_Directions, word.ToLowerInvariant()) * Mathf.PI / 4f;
+        direction = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle));
+        return angle >= 0f;
+    }
+
+    // A swipe that starts on the object: UICamera sends it the press, the drags and the release.
+    static void Drag(string name, Vector2 direction)
+    {
+        GameObject go = Find(name);
+        if (go == null)
+        {
+            Console.WriteLine("no active object '" + name + "'");
+            Frame();
+        }
+        else Swipe(direction, go);
+    }
+
     // A finger down in the middle of the screen, moving a third of the screen height over four frames, then up.
     // As on a phone, the touch is also seen as the mouse.
-    static void Swipe(Vector2 direction)
+    static void Swipe(Vector2 direction, GameObject on = null)
     {
         const int moves = 4;
         Vector2 position = new Vector2(Screen.width / 2f, Screen.height / 2f);
         float stepLength = Screen.height / 3f / moves;
         Vector2 delta = new Vector2(direction.x * stepLength, direction.y * stepLength);
-        Finger(TouchPhase.Began, position, Vector2.zero, true);
+        Finger(TouchPhase.Began, position, Vector2.zero, true, on);
         for (int i = 0; i < moves; i++)
         {
             position = position + delta;
-            Finger(TouchPhase.Moved, position, delta, true);
+            Finger(TouchPhase.Moved, position, delta, true, on);
         }
-        Finger(TouchPhase.Ended, position, Vector2.zero, false);
+        Finger(TouchPhase.Ended, position, Vector2.zero, false, on);
         Input.SetTouches();
     }
 
-    static void Finger(TouchPhase phase, Vector2 position, Vector2 delta, bool down)
+    static void Finger(TouchPhase phase, Vector2 position, Vector2 delta, bool down, GameObject on)
     {
         Input.SetTouches(new Touch { fingerId = 0, position = position, deltaPosition = delta, deltaTime = Dt, tapCount = 1, phase = phase });
         Input.SetMouse(new Vector3(position.x, position.y, 0f), down);
+        if (on != null) { if (phase == TouchPhase.Moved) UICamera.Drag(on, delta); else UICamera.Press(on, down); }
         Frame();
     }
 
