@@ -808,14 +808,14 @@ public static class Program
         Frame();
     }
 
-    // up, upright, right, ... clockwise in steps of 45 degrees.
+    // The directions of a swipe or drag: across, up and down, and the diagonals between.
     static readonly string[] s_Directions = { "up", "upright", "right", "downright", "down", "downleft", "left", "upleft" };
 
     static bool Direction(string word, out Vector2 direction)
     {
-        float angle = Array.IndexOf(s_Directions, word.ToLowerInvariant()) * Mathf.PI / 4f;
-        direction = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle));
-        return angle >= 0f;
+        word = word.ToLowerInvariant();
+        direction = new Vector2(word.EndsWith("right") ? 1f : word.EndsWith("left") ? -1f : 0f, word.StartsWith("up") ? 1f : word.StartsWith("down") ? -1f : 0f).normalized;
+        return Array.IndexOf(s_Directions, word) >= 0;
     }
 
     // A swipe that starts on the object: UICamera sends it the press, the drags and the release.

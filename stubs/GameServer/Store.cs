@@ -173,6 +173,7 @@ namespace GameServer
             }
             Notices.Add(new Notice { Order = 1, Version = 1, Type = 1, Content = "欢迎来到游戏！活动期间每日登录即可领取奖励。", Begin = Now - 86400, End = Now + 30 * 86400 });
             Notices.Add(new Notice { Order = 2, Version = 2, Type = 2, WebUrl = 10, Pic = "notice1.png", Begin = Now - 86400, End = Now + 30 * 86400 });
+            Notices.Add(new Notice { Order = 1, Version = 2, Type = 2, WebUrl = 3, Pic = "notice2.png", Begin = Now - 86400, End = Now + 30 * 86400 });
             AddMail(null, "欢迎礼包", "感谢您的支持，请收下这份礼物。", new Prize(1, 1002, 20));
         }
 
