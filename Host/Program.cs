@@ -770,7 +770,7 @@ public static class Program
     {
         int hash = name.LastIndexOf('#'), n;
         if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n) || n < 1) return GameObject.Find(name);
-        string[] parts = name.Substring(0, hash).Split('/');
+        string[] parts = name.Substring(0, hash).Split('/', StringSplitOptions.RemoveEmptyEntries);
         var found = new List<GameObject>();
         foreach (GameObject root in Engine.Roots) Matches(root.transform, parts, found);
         return n <= found.Count ? found[n - 1] : null;
@@ -852,7 +852,8 @@ public static class Program
     {
         Input.SetTouches(new Touch { fingerId = 0, position = position, deltaPosition = delta, deltaTime = Dt, tapCount = 1, phase = phase });
         Input.SetMouse(new Vector3(position.x, position.y, 0f), down);
-        if (on != null) { if (phase == TouchPhase.Moved) UICamera.Drag(on, delta); else UICamera.Press(on, down); }
+        if (on != null && phase == TouchPhase.Moved) UICamera.Drag(on, delta);
+        else if (on != null) UICamera.Press(on, down);
         Frame();
     }
 
