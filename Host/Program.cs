@@ -241,6 +241,7 @@ public static class Program
                 Func<GameObject> build;
                 if (state == eSaveRoadState.eSaveRoadState_Coin || state == eSaveRoadState.eSaveRoadState_Prop) build = () => Pickup(name);
                 else if (state == eSaveRoadState.eSaveRoadState_Obstacle) build = () => ObstaclePrefab(name);
+                else if (state == eSaveRoadState.eSaveRoadState_SpecialPrefab) build = () => SpecialPrefab(name);
                 else build = () => new GameObject(name);
                 Engine.RegisterPrefab(s_WorldPrefabFolders[(int)state] + name, build);
             }
@@ -309,6 +310,36 @@ public static class Program
     }
 
     /// <summary>
+    /// A special prefab: a thrown object (ObstacleThrow, which ObstacleFire takes from it), or a throwing NPC as the
+    /// track places it (the bridge: NPC_01_prefab and its watermelon): ObstacleFire on the NPC's own model, given its
+    /// Animation (so it spawns no other NPC), its left hand and its idle and throw clips, the throw's event letting
+    /// the object go (ObstacleFire.OnAnimationEvent_Throw).
+    /// </summary>
+    static GameObject SpecialPrefab(string name)
+    {
+        GameObject go = new GameObject(name);
+        if (name.StartsWith("Throw", StringComparison.Ordinal))
+        {
+            go.AddComponent<ObstacleThrow>();
+            WorldObject("Model", go.transform, Vector3.zero);
+        }
+        else if (name.StartsWith("NPC_", StringComparison.Ordinal))
+        {
+            Animation animation = go.AddComponent<Animation>();
+            AnimationClip throwClip = new AnimationClip { name = "Throw" };
+            throwClip.AddEvent(new AnimationEvent { functionName = "OnAnimationEvent_Throw", time = 0.5f });
+            animation.AddClip(throwClip, throwClip.name);
+            animation.AddClip(new AnimationClip { name = "Idle" }, "Idle");
+            ObstacleFire fire = go.AddComponent<ObstacleFire>();
+            fire.mAnimation = animation;
+            fire.mAniThrow = throwClip.name;
+            fire.mAniIdle = "Idle";
+            fire.mStartPosition = WorldObject("Bip01 L Hand", go.transform, new Vector3(-0.4f, 1.3f, 0f)).transform;
+        }
+        return go;
+    }
+
+    /// <summary>
     /// A bull: BullObstacle with a trigger box (the runner crashes into it or jumps from its back), seen by the
     /// camera through its renderer (BullAutoRecycle gives it back once unseen). Kept inactive, as a prefab.
     /// </summary>
@@ -364,6 +395,13 @@ public static class Program
             }
             Items(ui.mTargetProgressUI, "mTargetItems", 3);   // the most goals a level has (LevelTaskConfigData)
             Closed(ui.mTargetProgressUI, ui.mLevelStartTipUI);
+            // The item tip's widgets inside the panel that CloseGuidTipUI hides; the combo's inside the one that slides
+            // in and out (its count and "Combo x" in the root that pops).
+            GuidTipUI guide = ui.mGuidTipUI;
+            Under(guide.GuidItemUI.transform, guide.mItemSprite, guide.mItemNameLabel, guide.mItemTip);
+            ComboMainUI combo = ui.mComboMainUI;
+            Under(combo.ParentTrans, combo.ScaleRoot, combo.ExtraScoreLab);
+            Under(combo.ScaleRoot, combo.ComboCountLab, combo.ComboStaticLab);
         }));
         Engine.RegisterPrefab("UI/WndResurrectUIMgr", () => RunScreen<WndResurrectUIMgr>("UI/WndResurrectUIMgr",
             ui => Closed(ui.mWndResurrectUI, ui.mWndFreeResurrectUI)));
@@ -389,6 +427,12 @@ public static class Program
     static void Closed(params Component[] windows)
     {
         foreach (Component window in windows) window.gameObject.SetActive(false);
+    }
+
+    /// <summary>Puts the widgets inside their container, as the prefab holds them.</summary>
+    static void Under(Transform container, params Component[] widgets)
+    {
+        foreach (Component widget in widgets) widget.transform.parent = container;
     }
 
     // ---- boss mode: the boss that BossManager.Instance loads and its screens, with what a placeholder cannot know
@@ -453,7 +497,7 @@ public static class Program
         MenuScreen<PlayerBagMgr>("UI/PlayerBagMgr");
         MenuScreen<AchieveUIMgr>("UI/AchieveUIMgr");
         MenuScreen<WndPropUIMgr>("UI/WndPropUIMgr");
-        MenuScreen<DayAwardMgr>("UI/PELRIMEXDayAwardMgr");
+        MenuScreen<DayAwardMgr>("UI/PELRIMEXDayAwardMgr", ui => Items(ui.mDayAwardMainUI, "mDayAwardItems", 7));   // a day of the streak each (DayAwardData)
         MenuScreen<DayTaskMgr>("UI/DayTaskMgr");
         MenuScreen<ShopMgr>("UI/ShopMgr");
         MenuScreen<WndNickNameUIMgr>("UI/WndNickNameUIMgr");
@@ -471,7 +515,11 @@ public static class Program
         MenuScreen<LotteryRewardPanelUI>("UI/Lottery/LotteryRewardPanelUI");
         MenuScreen<CommonDialogMgr>("UI/CommonDilalogMgr");
         MenuScreen<WndSettlementUIMgr>("UI/WndSettlementUIMgr");
-        MenuScreen<ShareManager>("UI/PELRIMEXShareUI");
+        MenuScreen<ShareManager>("UI/PELRIMEXShareUI", ui =>
+        {
+            foreach (string handler in new[] { "OnClose", "ShareQQ", "ShareWX", "ShareWB" })   // shown with the captured screen
+                Button(ui, ui.ui.transform.Find(handler).gameObject, handler);
+        });
         MenuScreen<LotteryMgr>("UI/PELRIMEXLottery", ui =>
         {
             Items(ui, "mTableCicles", 3);                        // LotteryType 1 to 3
@@ -483,11 +531,26 @@ public static class Program
             Button(ui, ui.btn1.gameObject, "OnLottery", ui.btn1);                    // one draw, more draws
             Button(ui, ui.btn2.gameObject, "OnLottery", ui.btn2);
             Buttons(ui, "Back");                                                      // back to the menu
-            Closed(ui.mEntityLotteryMainUI.mEntityAwardCheckPanel);                  // the won real prizes: open from their button
-            // The draw's prize animation: its items, one for each prize of the biggest draw (12).
+            Button(ui, ui.integraGroup.transform.Find("OnClickIntegraBtn").gameObject, "OnClickIntegraBtn");   // points: to PK
+            Button(ui, ui.mAwardPanel.transform.Find("CheckAwardItem").gameObject, "CheckAwardItem");         // the won real prizes
+            // The won real prizes: one panel, which both modes open and close, with its rows.
+            UnityEngine.Object.DestroyImmediate(ui.mEntityLotteryMainUI.mEntityAwardCheckPanel.gameObject);
+            ui.mEntityLotteryMainUI.mEntityAwardCheckPanel = ui.mEntityAwardCheckPanel;
+            Items(ui.mEntityAwardCheckPanel, "mLotterys", 6);
+            Closed(ui.mEntityAwardCheckPanel.mLotteryPrefab);   // the row template
+            // The draw's prize animation: its items, one for each prize of the biggest draw (12), and its rare prize's close.
             Transform prizes = ui.transform.Find("LotRewardAnimMgr");
-            prizes.GetComponent<LotRewardAnimMgr>();
+            LotRewardAnimMgr anim = prizes.GetComponent<LotRewardAnimMgr>();
             for (int i = 0; i < 12; i++) prizes.Find("animItem/" + i).GetComponent<LotRewardAnimItem>();
+            Button(anim, anim.rewardPanel.transform.Find("CloseRewardPanel").gameObject, "CloseRewardPanel");
+            // The treasure lottery inside the object that the real-prize mode hides.
+            Under(ui.integraGroup.transform, ui.integraLabel);
+            Under(ui.mAwardPanel.transform, ui.mAwardNumLabel);
+            Under(ui.itemPanel.transform, ui.grid);
+            Under(ui.mComonObj.transform, ui.integraGroup.transform, ui.mAwardPanel.transform, ui.parent.transform, ui.itemPanel, ui.btn1, ui.btn2,
+                ui.mDiamondToggle, ui.mIntegralToggle, prizes);
+            foreach (string child in new[] { "IntegralButton", "DiamondsButton", "GoldButton", "AwardButton", "Back", "mTableCicles", "mButtonCicles" })
+                ui.transform.Find(child).parent = ui.mComonObj.transform;
         });
         MenuScreen<CatchedMysteryBoxWindow>("UI/CatchedMysteryBoxWindow", ui =>
         {
@@ -511,11 +574,18 @@ public static class Program
             Buttons((Component)Field(ui, "mItemInfoPanel").GetValue(ui), "GoCollect", "GoBuy");
             Buttons((Component)Field(ui, "mBuyPropPanel").GetValue(ui), "OnClickMinus", "OnClickAdd", "OnCancle", "OnBuy");
         });
-        MenuScreen<LimitCharacterOutOfDataInfoPanelController>("UI/LimitCharacterOutOfDataInfoPanel", ui => Buttons(ui, "OnPurchase", "OnClose"));
-        MenuScreen<SuperWelfarePanelController>("UI/SuperWelfarePanel");
-        MenuScreen<CharacterPackageInfoPanelController>("UI/CharacterPackageInfoPanel");
+        MenuScreen<LimitCharacterOutOfDataInfoPanelController>("UI/LimitCharacterOutOfDataInfoPanel", ui =>
+        {
+            Buttons(ui, "OnPurchase", "OnClose");
+            // inside the object that Show opens and OnClose hides
+            Transform limit = ((GameObject)Field(ui, "mLimitObj").GetValue(ui)).transform;
+            foreach (string child in new[] { "mCharacterName", "mBtnText", "mLimitEndContent", "characterRoot", "OnPurchase", "OnClose" })
+                ui.transform.Find(child).parent = limit;
+        });
+        MenuScreen<SuperWelfarePanelController>("UI/SuperWelfarePanel", PackageButtons);
+        MenuScreen<CharacterPackageInfoPanelController>("UI/CharacterPackageInfoPanel", PackageButtons);
         MenuScreen<CustomServiceController>("UI/CustomServiceWindow");
-        MenuScreen<CDKeyRedeemMgr>("UI/CDkeyRedeemWindow");
+        MenuScreen<CDKeyRedeemMgr>("UI/CDkeyRedeemWindow", ui => Buttons(ui, "Close"));
         MenuScreen<PELRIMEXTutorialHandClick>("UI/PELRIMEXHandClick");
         MenuScreen<EmailUIMgr>("UI/Email");
         MenuScreen<EndlessRankMgr>("UI/EndLessRank");
@@ -546,6 +616,15 @@ public static class Program
             Buttons(faces, "SubmitSelectFace");
             Buttons(ui.selectRoomPageCS, "OpenList");
             Button(ui.selectRoomPageCS, ui.selectRoomPageCS.getIntegralBtn.gameObject, "OnClickGetIntegralBtn");
+            Button(ui.selectRoomPageCS, ui.selectRoomPageCS.mInteralLotteryBtn, "ShowRankPage");   // the points lottery
+            Button(ui.selectRoomPageCS, ui.selectRoomPageCS.pkList.transform.Find("CloseList").gameObject, "CloseList");
+            Button(ui.searchPageCS, ui.searchPageCS.backBtn, "Back");
+            SearchPageCS search = ui.searchPageCS;   // each state's scores inside it (showPage shows one state)
+            Under(search.waitResult.transform, search.waitResultMyScore);
+            Under(search.sucess.transform, search.sucessMyScore, search.sucessOtherScore);
+            Under(search.failure.transform, search.failureMyScore, search.failureOtherScore);
+            // The rooms, from the name page once the account exists (its name shown).
+            Button(ui, ui.setNamePageCS.nameShow.transform.Find("ToSelectRoomPageInit").gameObject, "ToSelectRoomPageInit");
             Items(ui.selectRoomPageCS, "romms", 3);   // a room button for each PVPSceneConfig row, by id
             ui.searchPageCS.tipStr = new[] { "matching", "waiting for the result", "matched" };   // the search page's tips
             // The run's PVP HUD sits beside the pages' object, which Show(false) hides for the run.
@@ -577,6 +656,14 @@ public static class Program
                     window.gameObject.SetActive(false);
             if (complete != null) complete(ui);
         }, at));
+    }
+
+    /// <summary>A package window's buy button, and its close and cancel buttons (one shows, by channel).</summary>
+    static void PackageButtons(Component ui)
+    {
+        Button(ui, (GameObject)Field(ui, "mBuyBtn").GetValue(ui), "OnBuy");
+        Button(ui, (GameObject)Field(ui, "mCloseBtn").GetValue(ui), "Close");
+        Button(ui, (GameObject)Field(ui, "mCancelBtn").GetValue(ui), "Close");
     }
 
     static bool Opens(Type script)

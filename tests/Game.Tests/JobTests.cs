@@ -23,12 +23,12 @@ namespace Game.Tests
         {
             StartGame(passedLevels: 10, player => player.specialCurrencyCount = 100);
             Tap("lotteryBtn");
-            WaitText("PELRIMEXLottery(Clone)/btn1/num", "寻宝1次");
-            Tap("PELRIMEXLottery(Clone)/btn1");
+            WaitText("PELRIMEXLottery(Clone)/mComonObj/btn1/num", "寻宝1次");
+            Tap("PELRIMEXLottery(Clone)/mComonObj/btn1");
 
             // The draw's prize is known from the table of this first open (it was saved only for the next open).
             Assert.True(ServerFixture.RunUntil(() => IsOpen("PELRIMEXRewardDialogMgr(Clone)/mRewardDialogUI")));
-            Tap("PELRIMEXLottery(Clone)/Back");
+            Tap("PELRIMEXLottery(Clone)/mComonObj/Back");
             Assert.True(IsOpen("mWndCharacterSelectUI"));
         }
 
@@ -64,6 +64,35 @@ namespace Game.Tests
 
             Assert.True(ServerFixture.RunUntil(() => IsOpen("rankPage/tabPanel/0")));
             Assert.True(IsOpen("rankPage/Back"));
+        }
+
+        [Fact]
+        public void TheExpiryPanelOfATimeLimitedCharacterTheServerNoLongerListsClosesWhole()
+        {
+            StartGame(player: player => GameProfile.SharedInstance.Characters[1].MarkedAsLimited(GameServer.Store.Now + 3600, false));
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("mLimitObj/OnClose")));
+            GameObject panel = GameObject.Find("LimitCharacterOutOfDataInfoPanel(Clone)");
+            Tap("mLimitObj/OnClose");
+
+            Assert.False(GameProfile.SharedInstance.Characters[1].limited);
+            // (GetComponent would add a label to the placeholder)
+            Assert.DoesNotContain(panel.GetComponentsInChildren<Component>(), c => c is UILabel || c is Program.PrefabButton);
+        }
+
+        [Fact]
+        public void ARealPrizeTheServerKeepsIsListedInTheWonPrizesOfTheRealPrizeLottery()
+        {
+            StartGame(passedLevels: 10);
+            GameServer.Store store = ServerFixture.Server.Store;
+            lock (store) store.Get(PlayerInfoDataMgr.g_Udid).Won.Add(new GameServer.Won(new GameServer.Prize(6, 1, 1, "充电宝"), GameServer.Store.Now));
+            Tap("mEntityLotteryBtn");
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("mEntityLotteryMainUI/mAwardCheckBtn")));
+            Assert.False(IsOpen("PELRIMEXLottery(Clone)/mComonObj"));   // the treasure lottery's tabs and buttons hidden
+            Tap("mEntityLotteryMainUI/mAwardCheckBtn");
+
+            WaitText("mEntityAwardCheckPanel/mLotterys/0/itemName", "充电宝");
+            Assert.False(IsOpen("mEntityAwardCheckPanel/mLotterys/1"));
+            Assert.False(IsOpen("mEntityAwardCheckPanel/mNoAwardTip"));
         }
     }
 }

@@ -150,5 +150,29 @@ namespace Game.Tests
             Run(0.5f);
             Assert.Equal(crashes + 1, player.mCrashNum);
         }
+
+        [Fact]
+        public void ABridgesNpcThrowsItsWatermelonOntoTheBridgeAsTheRunnerComesNear()
+        {
+            GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
+            Transform runner = player.transform;
+
+            // A bridge piece as the track builder spawns one, ahead of the runner: it places its NPC and the NPC's
+            // watermelon (ReadlyRoadText), to land at the bridge's (0, 0, 6).
+            TrackPiece bridge = TrackPiece.InstantiateTrackPiece(TrackPiece.PieceType.kTPBridge);
+            bridge.transform.position = runner.position + runner.forward * 25f;
+            bridge.transform.rotation = runner.rotation;
+            ObstacleThrow watermelon = bridge.GetComponentInChildren<ObstacleThrow>();
+            Assert.StartsWith("ThrowXigua", watermelon.name);
+            Run(0.1f);
+            Transform lobbed = watermelon.transform.Find("MyChild");
+            Assert.False(lobbed.gameObject.activeSelf);
+
+            // Within 30 m the NPC throws; the watermelon flies from its hand and lands.
+            Assert.True(RunKit.Frames(() => lobbed.gameObject.activeSelf, 3f));
+            Vector3 landing = bridge.transform.TransformPoint(new Vector3(0f, 0f, 6f));
+            Assert.True(Vector3.Distance(watermelon.transform.position, landing) > 1f);
+            Assert.True(RunKit.Frames(() => Vector3.Distance(watermelon.transform.position, landing) < 0.01f, 2f));
+        }
     }
 }

@@ -127,7 +127,7 @@ namespace Game.Tests
             StartGame(passedLevels: 10);
             Tap("lotteryBtn");
 
-            WaitText("PELRIMEXLottery(Clone)/btn1/num", "寻宝1次");
+            WaitText("PELRIMEXLottery(Clone)/mComonObj/btn1/num", "寻宝1次");
         }
 
         [Fact]
