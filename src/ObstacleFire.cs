@@ -59,11 +59,12 @@ public class ObstacleFire : MonoBehaviour
 
     /// <summary>
     /// Hands the NPC and the thrown object back to their pools so the next Init spawns fresh ones.
-    /// Clearing mStartPosition lets the next NPC's hand bone be looked up again.
+    /// Clearing mStartPosition with a pooled NPC lets the next NPC's hand bone be looked up again;
+    /// an NPC that the prefab holds keeps its hand.
     /// </summary>
     public void Reset()
     {
-        if (this.mStartPosition != null)
+        if (this.mStartPosition != null && this.mNpcPool != null)
         {
             this.mStartPosition = null;
         }

@@ -173,6 +173,17 @@ namespace Game.Tests
             Vector3 landing = bridge.transform.TransformPoint(new Vector3(0f, 0f, 6f));
             Assert.True(Vector3.Distance(watermelon.transform.position, landing) > 1f);
             Assert.True(RunKit.Frames(() => Vector3.Distance(watermelon.transform.position, landing) < 0.01f, 2f));
+
+            // The piece goes back to its pool with its NPC; the next bridge takes the same NPC, which throws again.
+            ObstacleFire npc = bridge.GetComponentInChildren<ObstacleFire>();
+            bridge.Despawn();
+            TrackPiece next = TrackPiece.InstantiateTrackPiece(TrackPiece.PieceType.kTPBridge);
+            next.transform.position = runner.position + runner.forward * 25f;
+            next.transform.rotation = runner.rotation;
+            Assert.Same(npc, next.GetComponentInChildren<ObstacleFire>());
+            Run(0.1f);
+            lobbed = next.GetComponentInChildren<ObstacleThrow>().transform.Find("MyChild");
+            Assert.True(RunKit.Frames(() => lobbed.gameObject.activeSelf, 3f));
         }
     }
 }
