@@ -543,6 +543,7 @@ public static class Program
             LotRewardAnimMgr anim = prizes.GetComponent<LotRewardAnimMgr>();
             for (int i = 0; i < 12; i++) prizes.Find("animItem/" + i).GetComponent<LotRewardAnimItem>();
             Button(anim, anim.rewardPanel.transform.Find("CloseRewardPanel").gameObject, "CloseRewardPanel");
+            Under(anim.rewardPanel.transform, anim.rewardIcon, anim.rewardName);
             // The treasure lottery inside the object that the real-prize mode hides.
             Under(ui.integraGroup.transform, ui.integraLabel);
             Under(ui.mAwardPanel.transform, ui.mAwardNumLabel);
