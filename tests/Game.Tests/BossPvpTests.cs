@@ -82,13 +82,12 @@ namespace Game.Tests
             PELRIMEXChallengeChooseUI chooser = OpenChooser();
             Assert.True(UICamera.Tap(chooser.pkBtn));
             Run(0.1f);
-            // A new player names himself first (user/userprofile), then comes back to the PK page: it shows the rooms,
-            // each from PVPSceneConfig; the first costs 600 coins.
+            // A new player names himself first (user/userprofile), then goes on to the rooms, each from PVPSceneConfig;
+            // the first costs 600 coins.
             Assert.True(PkPage.Instance.setNamePage.activeInHierarchy);
             Assert.True(UICamera.Tap(GameObject.Find("setNamePageCS/SetName")));
-            Assert.True(ServerFixture.RunUntil(() => ISingleton<PVPLogic>.Instance.HasRegisterAccount));
-            Assert.True(UICamera.Tap(GameObject.Find("PKPanel(Clone)/PkPage/Back")));
-            Assert.True(UICamera.Tap(OpenChooser().pkBtn));
+            Assert.True(ServerFixture.RunUntil(() => PkPage.Instance.setNamePageCS.nameShow.activeInHierarchy));
+            Assert.True(UICamera.Tap(GameObject.Find("setNamePageCS/nameShow/ToSelectRoomPageInit")));
             Run(0.1f);
             Room room = PkPage.Instance.selectRoomPageCS.romms[0];
             Assert.True(room.gameObject.activeInHierarchy);
@@ -125,6 +124,8 @@ namespace Game.Tests
             Assert.True(shown.activeSelf);
             Assert.False(player.mIsPVP);
             Assert.True(ServerFixture.RunUntil(() => { lock (store) return !store.Matches.ContainsKey(pid); }));
+            Assert.True(UICamera.Tap(search.backBtn));   // back to the rooms
+            Assert.True(PkPage.Instance.selectRoomPage.activeInHierarchy);
         }
 
         // ---- helpers
