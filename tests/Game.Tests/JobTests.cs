@@ -75,7 +75,7 @@ namespace Game.Tests
             Tap("mLimitObj/OnClose");
 
             Assert.False(GameProfile.SharedInstance.Characters[1].limited);
-            // (GetComponent would add a label to the placeholder)
+            // (read without GetComponent, which adds a missing component to a placeholder)
             Assert.DoesNotContain(panel.GetComponentsInChildren<Component>(), c => c is UILabel || c is Program.PrefabButton);
         }
 
@@ -83,11 +83,12 @@ namespace Game.Tests
         public void ARealPrizeTheServerKeepsIsListedInTheWonPrizesOfTheRealPrizeLottery()
         {
             StartGame(passedLevels: 10);
+            // A real prize this player won, which the server keeps (activity/getshiwu), as a draw records it.
             GameServer.Store store = ServerFixture.Server.Store;
             lock (store) store.Get(PlayerInfoDataMgr.g_Udid).Won.Add(new GameServer.Won(new GameServer.Prize(6, 1, 1, "充电宝"), GameServer.Store.Now));
             Tap("mEntityLotteryBtn");
             Assert.True(ServerFixture.RunUntil(() => IsOpen("mEntityLotteryMainUI/mAwardCheckBtn")));
-            Assert.False(IsOpen("PELRIMEXLottery(Clone)/mComonObj"));   // the treasure lottery's tabs and buttons hidden
+            Assert.False(IsOpen("AwardButton") || IsOpen("btn1"));   // the treasure lottery's tabs and draws hidden
             Tap("mEntityLotteryMainUI/mAwardCheckBtn");
 
             WaitText("mEntityAwardCheckPanel/mLotterys/0/itemName", "充电宝");
