@@ -453,7 +453,7 @@ public static class Program
         MenuScreen<PlayerBagMgr>("UI/PlayerBagMgr");
         MenuScreen<AchieveUIMgr>("UI/AchieveUIMgr");
         MenuScreen<WndPropUIMgr>("UI/WndPropUIMgr");
-        MenuScreen<DayAwardMgr>("UI/PELRIMEXDayAwardMgr");
+        MenuScreen<DayAwardMgr>("UI/PELRIMEXDayAwardMgr", ui => Items(ui.mDayAwardMainUI, "mDayAwardItems", 7));
         MenuScreen<DayTaskMgr>("UI/DayTaskMgr");
         MenuScreen<ShopMgr>("UI/ShopMgr");
         MenuScreen<WndNickNameUIMgr>("UI/WndNickNameUIMgr");

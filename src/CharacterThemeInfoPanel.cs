@@ -102,6 +102,8 @@ public class CharacterThemeInfoPanel : MonoBehaviour
 				CharacterThemeData.Instance.currentThemeId = currentThemeId;
                 GameProfile.SharedInstance.Player.activePlayerCharacter = charStats.characterId;
                 PELRIMEXCharacterInfoMgr.Instance.OpenPELRIMEXUpgradePanelMainUI(charStats, currentThemeId, true);
+                GameProfile.SharedInstance.Serialize();
+                WndCharacterSelectUIMgr.Instance.UpdataCharMoney();
 			}
 			else
 			{
@@ -193,6 +195,8 @@ public class CharacterThemeInfoPanel : MonoBehaviour
             // Reopens the panel through PELRIMEXUpgradePanelMgr without the extra flag. The
             // direct-purchase path uses PELRIMEXCharacterInfoMgr instead.
             PELRIMEXUpgradePanelMgr.Instance.OpenPELRIMEXUpgradePanelMainUI(charStats, currentThemeId);
+            GameProfile.SharedInstance.Serialize();
+            WndCharacterSelectUIMgr.Instance.UpdataCharMoney();
         }
     }
 

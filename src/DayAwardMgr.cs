@@ -20,6 +20,7 @@ public class DayAwardMgr : MonoBehaviour {
     public DayAwardMainUI mDayAwardMainUI;
 
     public void OpenDayAwardMainUI() {
+        mDayAwardMainUI.OpenDayAwardMainUI();
     }
 
     /// <summary>

@@ -157,6 +157,7 @@ public class EmailMainUI : MonoBehaviour
         }
         
         GameProfile.SharedInstance.Serialize();
+        WndCharacterSelectUIMgr.Instance.UpdataCharMoney();
 
     }
 }

@@ -166,6 +166,10 @@ public class EntityAwardMainUI : MonoBehaviour
 
     void OnMarqueeCallback(List<Marquee> infos)
     {
+        if (infos == null || infos.Count == 0)
+        {
+            return;
+        }
         StartCoroutine(nextCaption(0, infos));
     }
 
@@ -176,8 +180,9 @@ public class EntityAwardMainUI : MonoBehaviour
                                       "这绝对是逆袭！[ffff00]{0}[-]拿到了[ffff00]{1}[-]！      "};
 
     /// <summary>
-    /// Loops forever, one caption every 4.5 seconds, wrapping to the first entry; an empty list or
-    /// an award_id missing from lotteryMap throws on the first pass.
+    /// Loops forever, one caption every 4.5 seconds, wrapping to the first entry (the callback
+    /// starts it only for a list with entries); an award_id missing from lotteryMap throws on the
+    /// first pass.
     /// </summary>
     IEnumerator nextCaption(int cIndex, List<Marquee> infos)
     {

@@ -316,7 +316,12 @@ public partial class GamePlayer : MonoBehaviour
     public bool mbBonusTypeBoostEffect = false;
     public bool mbBonusTypeShieldEffect = false;
     public bool mbBonusTypeVacuumEffect = false;
-    public bool IsAllowSpawnPlayerParticleEffect = true;
+    // The settings' effects switch, kept in the profile with its other settings.
+    public bool IsAllowSpawnPlayerParticleEffect
+    {
+        get { return GameProfile.SharedInstance.IsAllowSpawnPlayerParticleEffect; }
+        set { GameProfile.SharedInstance.IsAllowSpawnPlayerParticleEffect = value; }
+    }
     private float mAlpha = 1f;
     private float mTintTime = 0f;
 

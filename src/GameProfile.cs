@@ -52,6 +52,7 @@ public class GameProfile
 	// settings
 	public float MusicVolume = 1f;
 	public float SoundVolume = 1f;
+	public bool IsAllowSpawnPlayerParticleEffect = true;
 	public bool ShowTutorial = true;
 	public bool ShowMineTutorial = true;
 
@@ -287,6 +288,7 @@ public class GameProfile
 		profile.Add("CurrentLevelID", CurrentLevelID);
 		profile.Add("MusicVolume", (double)MusicVolume);
 		profile.Add("SoundVolume", (double)SoundVolume);
+		profile.Add("IsAllowSpawnPlayerParticleEffect", IsAllowSpawnPlayerParticleEffect ? 1 : 0);
 		profile.Add("ShowTutorial", ShowTutorial ? 1 : 0);
 		profile.Add("ShowMineTutorial", ShowMineTutorial ? 1 : 0);
 		profile.Add("IsBossNewbieGuide", IsBossNewbieGuide ? 1 : 0);
@@ -414,6 +416,7 @@ public class GameProfile
 		if (profile.ContainsKey("CurrentLevelID")) CurrentLevelID = JSONTools.ReadInt(profile["CurrentLevelID"]);
 		if (profile.ContainsKey("MusicVolume")) MusicVolume = Convert.ToSingle(profile["MusicVolume"]);
 		if (profile.ContainsKey("SoundVolume")) SoundVolume = Convert.ToSingle(profile["SoundVolume"]);
+		if (profile.ContainsKey("IsAllowSpawnPlayerParticleEffect")) IsAllowSpawnPlayerParticleEffect = JSONTools.ReadInt(profile["IsAllowSpawnPlayerParticleEffect"]) == 1;
 		if (profile.ContainsKey("ShowTutorial")) ShowTutorial = JSONTools.ReadInt(profile["ShowTutorial"]) == 1;
 		if (profile.ContainsKey("ShowMineTutorial")) ShowMineTutorial = JSONTools.ReadInt(profile["ShowMineTutorial"]) == 1;
 		if (profile.ContainsKey("IsBossNewbieGuide")) IsBossNewbieGuide = JSONTools.ReadInt(profile["IsBossNewbieGuide"]) == 1;

@@ -102,7 +102,7 @@ public class LotteryMgr : UIBaseDialog {
 	public void FillLotteryData(System.Action updataTip)
 	{
 		mUpdataTip = updataTip;
-		LotteryNet.Instance.LoadBaseLotteryData(FillData);
+		LotteryNet.Instance.LoadBaseLotteryData(FillData, null, false);
 		CommonDialogMgr.Instance.WaitUI(false);
 	}
 	

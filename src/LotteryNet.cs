@@ -105,11 +105,12 @@ public class LotteryNet
     }
 
     System.Action mGuideAction;
+    bool mShowNetTip = true;
     /// <summary>
     /// 加载活动配置（包括了时间均有跨天的检查）引导 change_param：0.快速引导的活动配置刷新提示 1.完成快速引导 2.一次性引导，结束引导 3.多次性商城弹出引导 4.执行抽奖
     /// </summary>
     /// <param name="info"></param>
-    public void LoadBaseLotteryData(CB_LOTTERY_SELECT cb, System.Action guideAction = null)
+    public void LoadBaseLotteryData(CB_LOTTERY_SELECT cb, System.Action guideAction = null, bool showNetTip = true)
     {
         Hashtable data = new Hashtable();
         data.Add("uid", UUID);
@@ -119,6 +120,7 @@ public class LotteryNet
 
         this.onEventLotterySelect = cb;
         mGuideAction = guideAction;
+        mShowNetTip = showNetTip;
 
         WaitForMessage();
         DatacontrollerMgr.shareInstance().PostMessage(GlobalConfig.SERVER_URL + MSG_LOTTERY_SELECT, NetMessage_LoadBaseLotteryData, data, true);
@@ -128,10 +130,14 @@ public class LotteryNet
     {
         MessageDone();
 
-        // A null reply is treated as no connection; no callback runs.
+        // A null reply is treated as no connection; no callback runs, and the tip is shown only
+        // when the player asked (not for the start's quiet fill).
         if (ht == null)
         {
-            CommonDialogMgr.Instance.OkUI("请先联网，再来抽奖！");
+            if (mShowNetTip)
+            {
+                CommonDialogMgr.Instance.OkUI("请先联网，再来抽奖！");
+            }
             return;
         }
 

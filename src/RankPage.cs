@@ -58,7 +58,7 @@ public class RankPage : MonoBehaviour
 
     void Back()
     {
-        PkPage.Instance.ToSelectRoomPage();
+        PkPage.Instance.Open();
     }
     void On_Tab(GameObject btn)
     {

@@ -334,8 +334,8 @@ public class RolePurchaseUtil
     public void unlockCharacter(CharacterStats charstats, System.Action onSuccess = null, System.Action onFailed = null, System.Action onClosed = null)
     {
         mCurrentCharacterStats = charstats;
-        delegateonSuccess += onSuccess;
-        delegateonFailed += onFailed;
+        delegateonSuccess = onSuccess;
+        delegateonFailed = onFailed;
 
         characterProductId = ShopConfig.GetProductIdByCharacterId(charstats.characterId);
         if (characterProductId != string.Empty)

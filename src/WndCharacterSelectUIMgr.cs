@@ -169,10 +169,15 @@ public class WndCharacterSelectUIMgr : MonoBehaviour
 
     private void Update()
     {
-        // The flag set by ShowDailyReward is checked only outside gameplay, and nothing is done
-        // with it yet.
+        // The flag set by ShowDailyReward is checked only outside gameplay; the login award window
+        // opens once, while today's award is not yet taken.
         if (toShowDailyReward && !GameController.SharedInstance.IsGameStarted)
         {
+            toShowDailyReward = false;
+            if (GameProfile.SharedInstance.Player.bIsGetDayAward == 0)
+            {
+                DayAwardMgr.Instance.OpenDayAwardMainUI();
+            }
         }
     }
 

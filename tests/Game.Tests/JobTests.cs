@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -53,6 +55,99 @@ namespace Game.Tests
 
             Assert.True(CharacterThemeData.Instance.hasCurrentTheme(7011));
             Assert.Equal(50, GameProfile.SharedInstance.Player.specialCurrencyCount);
+            Assert.Equal("50", Text("mPlayBgMgr/mDiamondLabel"));
+            // Saved with the purchase: a new start reads the theme and the balance back.
+            PlayKit.ForgetProfile();
+            Assert.Equal(50, GameProfile.SharedInstance.Player.specialCurrencyCount);
+            Assert.True(CharacterThemeData.Instance.hasCurrentTheme(7011));
+        }
+
+        [Fact]
+        public void AnUnlockInTheCharacterScreenLeavesTheChosenCharacterActive()
+        {
+            StartGame(player: player => player.specialCurrencyCount = 180);
+            PlayerStats me = GameProfile.SharedInstance.Player;
+            // The menu's carousel: 1002 bought on its page becomes active; back on 1001's page, 1001 is chosen.
+            Tap("mCharacterRootHandle/mNextRoleBtn");
+            Run(1f);   // the slide: the page left is hidden at its end
+            Tap("CharacterSelectInfo(Clone)/mBuyButton");
+            Assert.Equal(1002, me.activePlayerCharacter);
+            Tap("mCharacterRootHandle/mPreRoleBtn");
+            Run(1f);
+            Tap("CharacterSelectInfo(Clone)/mSelectButton");
+            Assert.Equal(1001, me.activePlayerCharacter);
+
+            // The character screen, on the active one; three pages on, 1004 is unlocked for 120 diamonds.
+            Tap("mCharBtn");
+            for (int page = 0; page < 3; page++)
+            {
+                Tap("mPELRIMEXCharacterInfoMainUI/mNextRoleBtn");
+                Run(1f);   // the slide
+            }
+            Assert.Equal("小美", Text("CharacterStore(Clone)/mCharNameLabel"));
+            Tap("mLockStateUI/mUnlockBtn");
+
+            Assert.True(GameProfile.SharedInstance.GetActiveCharacterForID(1004).unlocked);
+            Assert.Equal(0, me.specialCurrencyCount);
+            Assert.Equal(1001, me.activePlayerCharacter);
+        }
+
+        [Fact]
+        public void TheFirstMenuOfTheDayOffersTheLoginAwardWhichPaysOnce()
+        {
+            // PlayerInfoNetwork asks for the server's time once a process (a plain static, forgotten here by reflection),
+            // and its reply starts the day (RefreshDayData): day 1 of a new player. The notices (common/notices) come in
+            // as the first menu opens; the next start shows those it holds.
+            typeof(PlayerInfoNetwork).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            StartGame(passedLevels: 1);
+            Assert.True(ServerFixture.RunUntil(() => GameProfile.SharedInstance.Player.nContinuousDay == 1
+                && ISingleton<AnnouncementManager>.Instance.getActiveItemsByType(2).Count > 0));
+            StartGame();
+            PlayerStats me = GameProfile.SharedInstance.Player;
+            CloseTheNotices();
+            Assert.True(IsOpen("mDayAwardMainUI"));
+
+            // Day 1: 300 coins (DayAwardData 50001, PrizeConfigData); the button is off once taken.
+            int coins = me.coinCount;
+            Tap("mDayAwardMainUI/mAwardButton");
+            Assert.Equal(coins + 300, me.coinCount);
+            Assert.Equal((coins + 300).ToString(), Text("mPlayBgMgr/mCoinLabel"));
+            Assert.False(UICamera.Tap(GameObject.Find("mDayAwardMainUI/mAwardButton")));
+            Assert.Equal(coins + 300, me.coinCount);
+
+            // The same day's next start: the notices again, no award window.
+            StartGame();
+            CloseTheNotices();
+            Assert.False(IsOpen("mDayAwardMainUI"));
+            Assert.Equal(coins + 300, GameProfile.SharedInstance.Player.coinCount);
+        }
+
+        // The notices of the start, text then picture, each closed.
+        static void CloseTheNotices()
+        {
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("AnnouncementTextWindow(Clone)")));
+            Tap("AnnouncementTextWindow(Clone)/mCloseBtn");
+            Tap("AnnouncementImageWindow(Clone)/mCloseBtn");
+        }
+
+        [Fact]
+        public void TheRealPrizeLotteryOpensWhileNoOneHasWonYet()
+        {
+            StartGame(passedLevels: 10);
+            TextWriter log = Console.Error;
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            try
+            {
+                Tap("mEntityLotteryBtn");
+                Assert.True(ServerFixture.RunUntil(() => IsOpen("mEntityLotteryMainUI")));
+                // The winners' marquee (activity/marquee) answers an empty list.
+                Assert.False(ServerFixture.RunUntil(() => errors.ToString().Contains("ArgumentOutOfRangeException"), 2f));
+            }
+            finally
+            {
+                Console.SetError(log);
+            }
         }
 
         [Fact]
@@ -64,6 +159,28 @@ namespace Game.Tests
 
             Assert.True(ServerFixture.RunUntil(() => IsOpen("rankPage/tabPanel/0")));
             Assert.True(IsOpen("rankPage/Back"));
+        }
+
+        [Fact]
+        public void ThePkBoardsBackLeadsToThePkPageAsItsButtonDoes()
+        {
+            StartGame(passedLevels: 5);
+            Tap("pkBtn");
+            Tap("PkPage/ToRankPage");
+            Tap("rankPage/Back");
+            // A new player: the name first.
+            Assert.True(IsOpen("PKPanel(Clone)/PkPage/setNamePageCS"));
+            Tap("setNamePageCS/SetName");
+            Assert.True(ServerFixture.RunUntil(() => ISingleton<PVPLogic>.Instance.HasRegisterAccount));
+
+            // Named: the rooms, each from PVPSceneConfig; the first costs 600 coins, which a new player lacks.
+            Tap("PkPage/ToRankPage");
+            Tap("rankPage/Back");
+            Room room = PkPage.Instance.selectRoomPageCS.romms[0];
+            Assert.True(room.gameObject.activeInHierarchy);
+            Assert.Equal("600", room.cost.text);
+            Assert.True(UICamera.Tap(room.bnt));
+            Assert.StartsWith("还需600金币", CommonDialogMgr.Instance.mCommonDialogUI.mTipLabel.text);
         }
     }
 }

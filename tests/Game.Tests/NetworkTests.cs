@@ -109,6 +109,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithTheServerDownTheStartIsQuietAndTheLotteryTellsOfTheNetwork()
+        {
+            using (ServerFixture.Offline())
+            {
+                LoadTheGame();
+                // The start's lottery data (LotteryMgr.FillLotteryData) fails without the lottery's tip.
+                CommonDialogUI ok = CommonDialogMgr.Instance.okUI;
+                Assert.False(ServerFixture.RunUntil(() => ok.gameObject.activeInHierarchy && ok.mTipLabel.text == "请先联网，再来抽奖！", 2f));
+
+                LotteryMgr.Instance.Open();
+                Assert.True(ServerFixture.RunUntil(() => ok.gameObject.activeInHierarchy && ok.mTipLabel.text == "请先联网，再来抽奖！"));
+            }
+        }
+
+        [Fact]
         public void WithTheServerDownTheBoardAndTheCdKeyTakeTheirFailurePaths()
         {
             string key;

@@ -142,27 +142,35 @@ namespace Game.Tests
 
             Assert.True(UICamera.Tap(row().GetBtn));
             Assert.True(ServerFixture.RunUntil(() => Player.coinCount == 300));
+            Assert.Equal("300", WndCharacterSelectUIMgr.Instance.mPlayBgMgr.mCoinLabel.text);
             Assert.True(ServerFixture.RunUntil(() => row() == null));
             Assert.Contains(PlayerInfoDataMgr.g_Udid, mail.Taken);
         }
 
         [Fact]
-        public void SoundSwitchedOffInSettingsStaysOffAfterARestart()
+        public void SoundAndEffectsSwitchedOffInSettingsStayOffAfterARestart()
         {
             Assert.True(UICamera.Tap(MainScreen.mSettingBtn));
             Run(0.1f);
             SwitchControl sound = PELRIMEXSettingMgr.Instance.mPELRIMEXSettingMainUI.mSoundControl;
             Assert.True(UICamera.Tap(sound.gameObject));
             Assert.False(AudioManager.SharedInstance.GetSoundEffectState());
+            SwitchControl effects = PELRIMEXSettingMgr.Instance.mPELRIMEXSettingMainUI.mEffectsControl;
+            Assert.True(UICamera.Tap(effects.gameObject));
+            Assert.False(GamePlayer.SharedInstance.IsAllowSpawnPlayerParticleEffect);
 
             Engine.Reset();
+            PlayKit.ForgetProfile();
             PlayKit.LoadTheGame();
             Assert.False(AudioManager.SharedInstance.GetSoundEffectState());
+            Assert.False(GamePlayer.SharedInstance.IsAllowSpawnPlayerParticleEffect);
             Assert.True(UICamera.Tap(MainScreen.mSettingBtn));
             Run(0.1f);
             sound = PELRIMEXSettingMgr.Instance.mPELRIMEXSettingMainUI.mSoundControl;
             Assert.False(sound.mOnState.activeSelf);
             Assert.True(sound.mOffState.activeSelf);
+            effects = PELRIMEXSettingMgr.Instance.mPELRIMEXSettingMainUI.mEffectsControl;
+            Assert.False(effects.mOnState.activeSelf);
         }
     }
 }
