@@ -12,11 +12,13 @@ namespace Game.Tests
     /// </summary>
     public class JobTests : ScreenReachTest
     {
-        // A draw saves the prize table's version in the profile and LotteryNet keeps it for the process: it is
-        // forgotten (by reflection, LotteryNet offers no reset) so that the next test's fresh profile loads the table anew.
+        // A lottery's open saves the prize table's version in the profile and LotteryNet keeps it for the process: both
+        // are forgotten (by reflection, LotteryNet offers no reset) so that the next test, which may keep the loaded
+        // profile, loads the table anew.
         public override void Dispose()
         {
             typeof(LotteryNet).GetField("lotteryVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LotteryNet.Instance, null);
+            PlayKit.ForgetProfile();
             base.Dispose();
         }
 
