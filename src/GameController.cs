@@ -98,6 +98,11 @@ public class GameController : MonoBehaviour
     private bool mIsWaitRunBegin = false;
     private float mCountDownLeft = 0f;
 
+    /// <summary>
+    /// A level's end box, stood at LevelEndBox when the level is won and handed to GameLevelMgr.
+    /// </summary>
+    private GameObject mLevelEndBox;
+
     void Awake()
     {
         SharedInstance = this;
@@ -182,10 +187,11 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// The end of a level, by the metres run past its length (FubenData LevelLength), over the
-    /// plain track laid after the level's pieces: at the length the level is won; LevelEndPlace
-    /// further the runner is at the end's place and the wind QTE opens (FingerTipMgr, in slow
-    /// motion); at LevelEndBox it winds up and catches the end box if the QTE was done, else it
-    /// misses and stops at LevelEndStop. GameLevelMgr then shows the result.
+    /// plain track laid after the level's pieces: at the length the level is won and the end box
+    /// stands at LevelEndBox; LevelEndPlace further the runner is at the end's place and the wind
+    /// QTE opens (FingerTipMgr, in slow motion); at LevelEndBox it winds up and catches the end box
+    /// if the QTE was done, else it misses and stops at LevelEndStop. GameLevelMgr then shows the
+    /// result.
     /// </summary>
     private void UpdateLevelEnd()
     {
@@ -195,6 +201,7 @@ public class GameController : MonoBehaviour
         {
             level.IsLevelEnd = true;
             level.OnCalculateLevelEnd();
+            PlaceLevelEndBox(LevelEndBox - past);
         }
         else if (level.GameLeveState == eGameLeveState.eGameLeveState_Win && past >= LevelEndPlace)
         {
@@ -209,6 +216,20 @@ public class GameController : MonoBehaviour
         {
             level.OnTriggerWindEnd(false);
         }
+    }
+
+    /// <summary>
+    /// The end box stands ahead metres further on the plain track, in the runner's lane.
+    /// </summary>
+    private void PlaceLevelEndBox(float ahead)
+    {
+        if (mLevelEndBox == null)
+        {
+            mLevelEndBox = new GameObject("LevelEndBox");
+        }
+        mLevelEndBox.SetActive(true);
+        mLevelEndBox.transform.position = Player.transform.position + Player.transform.forward * ahead;
+        GameLevelMgr.SharedInstance.SetLevelModeEndBox(mLevelEndBox);
     }
 
     /// <summary>
@@ -243,6 +264,10 @@ public class GameController : MonoBehaviour
         InputController.Reset();
         ScoreVerify.Instance.Reset();
         MovingBoxMgr.ShareInstance.Reset();   // the run's mystery boxes: none caught yet, the round's quota
+        if (mLevelEndBox != null)
+        {
+            mLevelEndBox.SetActive(false);   // the last level's end box goes
+        }
 
         // The old track goes; the runner waits at the start of the new one, on no piece until the
         // run hands it the first.

@@ -33,10 +33,24 @@ namespace Game.Tests
             Assert.False(qte.gameObject.activeSelf);
             Assert.Equal(1f, Time.timeScale);
 
-            // At the end box's place the runner winds up; the run stops and the result follows: the score, then the
+            // At the end box's place the runner winds up and catches it; the run stops and the result follows: the
+            // caught box's window (a tap opens it and credits its prize, a tap more closes it), the score, then the
             // stars of the goals met (none of coins 70, score 4500, combo 7: one star), then the first pass's prizes.
+            GameObject box = GameObject.Find("LevelEndBox");
+            int caught = MovingBoxMgr.ShareInstance.CatchCount;
             Assert.True(RunKit.Frames(() => level.GameLeveState == eGameLeveState.eGameLeveState_WinEnd, 5f));
+            Assert.InRange(Vector3.Distance(box.transform.position, player.transform.position), 0f, 1f);
+            Assert.True(RunKit.Frames(() => !box.activeSelf, 3f));
+            Assert.Equal(caught + 1, MovingBoxMgr.ShareInstance.CatchCount);
             Assert.True(RunKit.Frames(() => !game.IsGameStarted, 3f));
+            GameObject finger = CatchedMysteryBoxWindow.Instance.transform.Find("mUIPanel/mFingerListener").gameObject;
+            Assert.True(RunKit.Frames(() => finger.activeInHierarchy, 5f));
+            Run(0.5f);
+            Assert.True(UICamera.Tap(finger));
+            Run(2f);
+            int coins = profile.coinCount;
+            int gems = profile.specialCurrencyCount;
+            Assert.True(UICamera.Tap(finger));
             LevelWinUI win = LevelResultUIMgr.Instance.mLevelWinUI;
             Assert.True(RunKit.Frames(() => win.gameObject.activeSelf, 5f));
             Assert.True(player.CoinCountTotal < 70 && player.MaxComboCount < 7);
@@ -47,8 +61,8 @@ namespace Game.Tests
             Assert.Equal("starYellow", win.stars[0].spriteName);
             Assert.Equal("starGray", win.stars[1].spriteName);
             Assert.True(player.Score < 4500);
-            Assert.Equal(1200 + player.CoinCountTotal, profile.coinCount);                 // PrizeConfigData 11001
-            Assert.Equal(10, profile.specialCurrencyCount);
+            Assert.Equal(coins + 1200 + player.CoinCountTotal, profile.coinCount);         // PrizeConfigData 11001
+            Assert.Equal(gems + 10, profile.specialCurrencyCount);
 
             // The pass is kept: level 300002 opens on the map; the endless mode waits for level 300003 (LevelOpenAction).
             Assert.False(profile.mLevelDataMgr.GetLevelStatsByLevelId(FirstLevel).bIsFirstPass);
@@ -67,6 +81,24 @@ namespace Game.Tests
             Assert.True(UICamera.Tap(PELRIMEXLevelMapMgr.Instance.mLevelMapMainUI.mBackBtn));
             Run(0.5f);
             Assert.True(WndCharacterSelectUIMgr.Instance.mWndCharacterSelectUI.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void AMissedWindQteLeavesTheEndBoxStandingUncaughtAndTheResultComesWithoutTheBoxWindow()
+        {
+            StartFirstLevel();
+            GameLevelMgr level = GameLevelMgr.SharedInstance;
+            Assert.True(RunKit.Frames(() => level.GameLeveState == eGameLeveState.eGameLeveState_WinQTE, 60f));
+            GameObject box = GameObject.Find("LevelEndBox");
+            int caught = MovingBoxMgr.ShareInstance.CatchCount;
+
+            // No swipe: the QTE closes by itself, the runner passes the end box and stops further on; with no box caught
+            // the result comes at once.
+            Assert.True(RunKit.Frames(() => level.GameLeveState == eGameLeveState.eGameLeveState_WinEnd, 15f));
+            Run(1f);
+            Assert.True(box.activeSelf);
+            Assert.Equal(caught, MovingBoxMgr.ShareInstance.CatchCount);
+            Assert.True(RunKit.Frames(() => LevelResultUIMgr.Instance.mLevelWinUI.gameObject.activeSelf, 5f));
         }
 
         [Fact]
