@@ -56,6 +56,9 @@ namespace Game.Tests
             var weights = new Dictionary<GameServer.LotteryPrize, int>();
             lock (store)
             {
+                // The server keeps the trial cards drawn before (activity/getLimitRole), and a new one lengthens a running
+                // loan (PlayerStats.AddLimitCharacter): this player holds none yet.
+                store.Get(PlayerInfoDataMgr.g_Udid).Won.RemoveAll(won => won.Prize.Type == 4);
                 foreach (GameServer.LotteryPrize prize in store.Lottery)
                 {
                     weights[prize] = prize.Probability;

@@ -142,6 +142,9 @@ namespace Game.Tests
         {
             Assert.NotNull(ServerFixture.Server);
             PlayKit.ForgetProfile();
+            // A new player's mode gates (PELRIMEXLevelOpenActionDataMgr.Init) read the levels' open marks, which
+            // GameLevelMgr.UpdateLevelState keeps in the config loaded once per process: none is set at a new start.
+            foreach (FubenConfigData data in LoadConfigMgr.Instance.mDicFbConfigData.Values) data.bIsOpen = false;
             Program.RegisterScenes();
             Application.LoadLevel(Program.FirstScene);
             Assert.True(RunKit.Frames(() => Application.loadedLevelName == Program.GameScene, 30f));
