@@ -187,7 +187,7 @@ public class MovingBoxMgr : MonoBehaviour {
 	void Update()
 	{
 		GameController gameController = GameController.SharedInstance;
-		if (!gameController.IsRunning || gameController.IsPaused || gamePlayer.IsDead)
+		if (!gameController.IsRunning || !gameController.IsGameStarted || gameController.IsPaused || gamePlayer.IsDead)
 			return;
 		mTimeTick += Time.deltaTime;
 		if (mTimeTick >= BoxApearIntervalTime)

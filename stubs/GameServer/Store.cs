@@ -139,7 +139,7 @@ namespace GameServer
         public JsonArray BossLevels = Json(Enumerable.Range(1, 5).Select(level => new
         {
             level_id = level,
-            boss_blood = 200 + 200 * level,   // level 1: two rattlers sent back (200 each) or a missile (500); a runner lives about 30 s
+            boss_blood = 200 * level,   // level 1: a rattler sent back (200) or a missile (500); a runner lives about 30 s
             skill_info = Enumerable.Range(1, 4).Select(skill => new
             {
                 skill_id = skill,

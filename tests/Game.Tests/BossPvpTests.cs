@@ -16,7 +16,7 @@ namespace Game.Tests
         [Fact]
         public void ABossFightFromTheChooserEndsInItsWinRecordedByTheServer()
         {
-            Player me = SetUpBoss(null);   // the server's own boss: two rattlers sent back (200 each) or one missile (500)
+            Player me = SetUpBoss(null);   // the server's own boss: a rattler sent back (200) or a missile (500)
             int plays = me.BossPlays, level = me.BossLevel;
             PELRIMEXPrewarPropsMainUI prewar = OpenBossPrewar();
             Assert.Equal("当天剩余挑战次数:[ffff00]" + plays, prewar.mBossTipsTimeLabel.text);
