@@ -289,14 +289,14 @@ public static class Program
 
     /// <summary>
     /// An obstacle: a child trigger box on the enemy collider layer that says how to get past (TrackPiece adds the
-    /// Obstacle when it places it); the bull obstacle instead drives a group of bulls (BullDriver).
+    /// Obstacle when it places it); the bull obstacle instead drives a group of bulls that run the runner's way (BullDriver).
     /// </summary>
     static GameObject ObstaclePrefab(string name)
     {
         GameObject go = new GameObject(name);
         if (name == "pelrimex_bull_prefab")
         {
-            go.AddComponent<BullDriver>();
+            SetField(go.AddComponent<BullDriver>(), "moveType", eMoveForPlayer.eMoveForPlayer_Same);   // bulls that run the runner's way
             return go;
         }
         (ColliderType pass, float bottom, float height) shape;

@@ -91,6 +91,11 @@ namespace Game.Tests
             BullGroup bulls = null;
             Assert.True(RunKit.Frames(() => (bulls = (BullGroup)Object.FindObjectOfType(typeof(BullGroup))) != null, 5f));
             Assert.Equal(3, bulls.GetComponentsInChildren<BullObstacle>().Length);
+            // Once the runner comes near, they run its way.
+            BullObstacle bull = bulls.GetComponentInChildren<BullObstacle>();
+            Vector3 from = bull.transform.position;
+            Assert.True(RunKit.Frames(() => Vector3.Distance(bull.transform.position, from) > 1f, 30f));
+            Assert.Equal(eMoveForPlayer.eMoveForPlayer_Same, bull.moveType);
         }
 
         [Fact]
