@@ -99,6 +99,7 @@ public class LimitCharacterOutOfDataInfoPanelController : MonoBehaviour
 	/// </summary>
 	public void OnPurchase()
 	{
+        JustClosePanel();
         RolePurchaseUtil.Instance.unlockCharacter(currentCharacter, ()=> {
             boughted = true;
             if (OnCloseCallBack != null)
@@ -129,7 +130,6 @@ public class LimitCharacterOutOfDataInfoPanelController : MonoBehaviour
             return;
 
         });
-        JustClosePanel();
     }
 
     public void OnClose()

@@ -253,6 +253,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BuyingTheFirstOfTwoExpiredTimeLimitedCharactersLeavesTheSecondOnesPanelOpen()
+        {
+            StartGame(player: player =>
+            {
+                player.specialCurrencyCount = 400;
+                foreach (CharacterStats c in GameProfile.SharedInstance.Characters)
+                    if (c.characterId == 1004 || c.characterId == 1005) c.MarkedAsLimited(GameServer.Store.Now + 3600, false);
+                player.activePlayerCharacter = 1005;
+            });
+            Assert.True(ServerFixture.RunUntil(() => IsOpen("mLimitObj/OnPurchase")));
+            // Paid with diamonds at once: the success callback runs inside the purchase and shows 1005's panel.
+            Tap("mLimitObj/OnPurchase");
+
+            Assert.True(GameProfile.SharedInstance.GetActiveCharacterForID(1004).unlocked);
+            Assert.True(IsOpen("mLimitObj/OnClose"));
+            Tap("mLimitObj/OnClose");
+            Assert.Equal(GameProfile.SharedInstance.Characters[0].characterId, GameProfile.SharedInstance.Player.activePlayerCharacter);
+        }
+
+        [Fact]
         public void ARealPrizeTheServerKeepsIsListedInTheWonPrizesOfTheRealPrizeLottery()
         {
             StartGame(passedLevels: 10);
