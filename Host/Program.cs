@@ -301,18 +301,24 @@ public static class Program
         }
         (ColliderType pass, float bottom, float height) shape;
         if (!s_Obstacles.TryGetValue(name, out shape)) shape = (ColliderType.turnToLeft, 0f, 2.5f);
-        GameObject box = WorldObject("Collider", go.transform, new Vector3(0f, shape.bottom + shape.height * 0.5f, 0f));
+        ObstacleBox(go.transform, shape);
+        return go;
+    }
+
+    /// <summary>The trigger box under the parent on the enemy collider layer, saying how to get past it.</summary>
+    static void ObstacleBox(Transform parent, (ColliderType pass, float bottom, float height) shape)
+    {
+        GameObject box = WorldObject("Collider", parent, new Vector3(0f, shape.bottom + shape.height * 0.5f, 0f));
         box.layer = LayerMask.NameToLayer("EnemyCollider");
         BoxCollider collider = box.AddComponent<BoxCollider>();
         collider.isTrigger = true;
         collider.size = new Vector3(1.4f, shape.height, 0.6f);
         box.AddComponent<EnemyColliderType>().colliderType = shape.pass;
-        return go;
     }
 
     /// <summary>
-    /// A special prefab: a thrown object (ObstacleThrow, which ObstacleFire takes from it), or a throwing NPC as the
-    /// track places it (the bridge: NPC_01_prefab and its watermelon): ObstacleFire on the NPC's own model, given its
+    /// A special prefab: a thrown object (ObstacleThrow, which ObstacleFire takes from it; an Obstacle whose model, a
+    /// thing lying on the road once landed, has a trigger box to jump), or a throwing NPC as the track places it (the bridge: NPC_01_prefab and its watermelon): ObstacleFire on the NPC's own model, given its
     /// Animation (so it spawns no other NPC), its left hand and its idle and throw clips, the throw's event letting
     /// the object go (ObstacleFire.OnAnimationEvent_Throw).
     /// </summary>
@@ -322,7 +328,10 @@ public static class Program
         if (name.StartsWith("Throw", StringComparison.Ordinal))
         {
             go.AddComponent<ObstacleThrow>();
-            WorldObject("Model", go.transform, Vector3.zero);
+            go.SetActive(false);   // an Obstacle of no type of its own: it loads no model on Awake
+            go.AddComponent<Obstacle>().obstacleTypeChoose = ObstacleTypeItem.ObstacleTypeItem_Empty;
+            go.SetActive(true);
+            ObstacleBox(WorldObject("Model", go.transform, Vector3.zero).transform, (ColliderType.jump, 0f, 0.9f));
         }
         else if (name.StartsWith("NPC_", StringComparison.Ordinal))
         {
@@ -341,13 +350,16 @@ public static class Program
     }
 
     /// <summary>
-    /// A bull: BullObstacle with a trigger box (the runner crashes into it or jumps from its back), seen by the
-    /// camera through its renderer (BullAutoRecycle gives it back once unseen). Kept inactive, as a prefab.
+    /// A bull: BullObstacle with a trigger box (the runner crashes into it or jumps from its back) and its guide effect
+    /// (off until the bull guide shows it), seen by the camera through its renderer (BullAutoRecycle gives it back once
+    /// unseen). Kept inactive, as a prefab.
     /// </summary>
     static GameObject Bull()
     {
         GameObject go = new GameObject("Bull");
         BullObstacle bull = go.AddComponent<BullObstacle>();
+        bull.GuideEffect = WorldObject("GuideEffect", go.transform, Vector3.zero);
+        bull.GuideEffect.SetActive(false);
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.center = new Vector3(0f, 0.8f, 0f);
@@ -1006,8 +1018,8 @@ public static class Program
     static readonly string[] s_Passes = { "", "go round", "go round", "jump", "slide" };
 
     // During a run, what the phone shows of the track ahead, nearest first: distance, lane (the runner's lanes, 1.7
-    // apart) and kind of each obstacle, pickup, bull, and the boss with what it throws and drops; a row of the same
-    // kind in a lane (coins) is one line.
+    // apart) and kind of each obstacle (a thrown one too), thrower, mystery box, pickup, bull, and the boss with what it
+    // throws and drops; a row of the same kind in a lane (coins) is one line.
     static void ShowTrack(StringBuilder text)
     {
         GameController game = GameController.SharedInstance;
@@ -1017,7 +1029,14 @@ public static class Program
         var seen = new List<(float ahead, int lane, string kind)>();
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
         {
-            string kind = o is EnemyColliderType obstacle ? "obstacle " + obstacle.transform.parent.name.Split('(')[0] + ": " + s_Passes[(int)obstacle.colliderType]
+            // (a thrown object's box sits in its model, below the thrown Obstacle)
+            Transform up = o is EnemyColliderType ? ((Component)o).transform : null;
+            while (up != null && up.GetComponents<ObstacleThrow>().Length == 0) up = up.parent;   // (GetComponents adds nothing to a placeholder)
+            Obstacle thrown = up != null ? up.GetComponents<Obstacle>()[0] : null;
+            string kind = o is EnemyColliderType obstacle ? "obstacle " + (thrown != null ? thrown.transform : obstacle.transform.parent).name.Split('(')[0] + ": " + s_Passes[(int)obstacle.colliderType]
+                    + (thrown != null && obstacle.transform.parent.position.y > thrown.transform.position.y + 0.2f ? ", in the air" : "")
+                : o is ObstacleFire ? "thrower " + ((Component)o).name.Split('(')[0]
+                : o is MovingBox ? "mystery box"
                 : o is MyBonusItem pickup ? "pickup " + pickup.BonusType
                 : o is BullObstacle ? "bull"
                 : o is BossBehaviour ? "the boss"

@@ -103,11 +103,17 @@ public static class BullMgr
     }
 
     /// <summary>
-    /// Slows the game and shows the swipe-up tip (TutorialUI.BullTip ends both after its time).
+    /// Slows the game and shows the swipe-up tip (TutorialUI.BullTip ends both after its time); until the
+    /// bull-jump guide has been seen, its picture too, which pauses the game until a touch closes it
+    /// (UIDialogMgr) and saves it as seen.
     /// </summary>
     public static void ShowGuideTip()
     {
         IsGuiding = true;
+        if (!GameProfile.SharedInstance.bIsGuideJumpFromBull)
+        {
+            PELRIMEXNewbieGuideMgr.Instance.OpenBullGuide();
+        }
         TutorialUI tip = IngameUIMgr.Instance.mTurorialUI;
         if (tip != null)
         {

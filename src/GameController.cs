@@ -276,6 +276,7 @@ public class GameController : MonoBehaviour
         trackRoot = TrackBuilder.SharedInstance.StartTrack();
         Player.transform.position = Player.currentPosition = Player.PreviousLocation = trackRoot.transform.position;
         Player.transform.rotation = trackRoot.transform.rotation;
+        Player.currentDirection = Player.transform.forward;   // the way it faces, before it moves (bulls spawned at the start take it)
         GameCamera.SharedInstance.Reset();
 
         if (bStartTemple)

@@ -75,7 +75,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Level300006PutsAGroupOfBullsOnItsRoad()
+        public void Level300006PutsAGroupOfBullsOnItsRoadThatOpenTheBullGuide()
         {
             StartGame(passedLevels: 5);
             Tap("mLevelModeBtn");
@@ -96,6 +96,14 @@ namespace Game.Tests
             Vector3 from = bull.transform.position;
             Assert.True(RunKit.Frames(() => Vector3.Distance(bull.transform.position, from) > 1f, 30f));
             Assert.Equal(eMoveForPlayer.eMoveForPlayer_Same, bull.moveType);
+            Assert.True(Vector3.Dot(bull.transform.forward, GamePlayer.SharedInstance.transform.forward) > 0.99f);
+
+            // A new player's bull guide: close behind them its picture pauses the run; a touch closes it and saves it as seen.
+            Assert.True(RunKit.Frames(() => IsOpen("BullGuide"), 30f));
+            Assert.True(RunKit.Frames(() => GameController.SharedInstance.IsPaused, 1f));
+            RunKit.Swipe(new Vector2(0f, 1f));
+            Assert.False(IsOpen("BullGuide") || GameController.SharedInstance.IsPaused);
+            Assert.True(GameProfile.SharedInstance.bIsGuideJumpFromBull);
         }
 
         [Fact]

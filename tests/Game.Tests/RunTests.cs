@@ -158,7 +158,7 @@ namespace Game.Tests
             Transform runner = player.transform;
 
             // A bridge piece as the track builder spawns one, ahead of the runner: it places its NPC and the NPC's
-            // watermelon (ReadlyRoadText), to land at the bridge's (0, 0, 6).
+            // watermelon (ReadlyRoadText), to land at the bridge's (0, 0, 18).
             TrackPiece bridge = TrackPiece.InstantiateTrackPiece(TrackPiece.PieceType.kTPBridge);
             bridge.transform.position = runner.position + runner.forward * 25f;
             bridge.transform.rotation = runner.rotation;
@@ -170,9 +170,12 @@ namespace Game.Tests
 
             // Within 30 m the NPC throws; the watermelon flies from its hand and lands.
             Assert.True(RunKit.Frames(() => lobbed.gameObject.activeSelf, 3f));
-            Vector3 landing = bridge.transform.TransformPoint(new Vector3(0f, 0f, 6f));
+            Vector3 landing = bridge.transform.TransformPoint(new Vector3(0f, 0f, 18f));
             Assert.True(Vector3.Distance(watermelon.transform.position, landing) > 1f);
             Assert.True(RunKit.Frames(() => Vector3.Distance(watermelon.transform.position, landing) < 0.01f, 2f));
+            // It lies in the runner's lane, to jump: running on, the runner hits it.
+            int crashes = player.mCrashNum;
+            Assert.True(RunKit.Frames(() => player.mCrashNum > crashes, 3f));
 
             // The piece goes back to its pool with its NPC; the next bridge takes the same NPC, which throws again.
             ObstacleFire npc = bridge.GetComponentInChildren<ObstacleFire>();
