@@ -611,11 +611,32 @@ public partial class GamePlayer : MonoBehaviour
         {
             mPlayerMaxBlood = character.initHp;
         }
+        // The HP props add their points ("体力上限提高#点"); the boss one's only in a boss fight.
+        bool boss = GameController.SharedInstance != null && GameController.SharedInstance.mPlayGameMode == ePlayGameMode.ePlayGameMode_Boss;
         if (player != null && IsPrewarPropOn(PrewarPropEffectType.IntensifyHp))
         {
-            mPlayerMaxBlood += mPlayerMaxBlood * player.mPrewarPropsDataMgr.PrewarPropsEffectValue(PrewarPropEffectType.IntensifyHp) / 100;
+            mPlayerMaxBlood += player.mPrewarPropsDataMgr.PrewarPropsEffectValue(PrewarPropEffectType.IntensifyHp);
+        }
+        if (player != null && boss && IsPrewarPropOn(PrewarPropEffectType.Boss_IntensifyHp))
+        {
+            mPlayerMaxBlood += player.mPrewarPropsDataMgr.PrewarPropsEffectValue(PrewarPropEffectType.Boss_IntensifyHp);
         }
         mPlayerCurrentBlood = mPlayerMaxBlood;
+        if (boss)
+        {
+            // The attack props' percent on what the boss takes per hit, for this fight.
+            int attack = 0;
+            PrewarPropEffectType[] attackTypes = {
+                PrewarPropEffectType.Super_AttkHurt_0, PrewarPropEffectType.Super_AttkHurt_1, PrewarPropEffectType.Super_AttkHurt_2, PrewarPropEffectType.Boss_AttkHurt };
+            foreach (PrewarPropEffectType type in attackTypes)
+            {
+                if (IsPrewarPropOn(type) && player != null)
+                {
+                    attack += player.mPrewarPropsDataMgr.PrewarPropsEffectValue(type);
+                }
+            }
+            BossManager.Instance.AttackAdd = 1f + attack / 100f;
+        }
         mDropHpStage = 1;
         mDropHpRate = 1f;
 

@@ -52,6 +52,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBossPrewarsSuperPotionsAddTheirHpAndTakeTheirPercentMoreOffTheBossPerHit()
+        {
+            SetUpBoss(100000);
+            PELRIMEXPrewarPropsMainUI prewar = OpenBossPrewar();
+            // Props 1008 (effect 25: "Boss战体力提高#点", 500) and 1009 (effect 26: "Boss战攻击提高#%", 20), 1000 coins each.
+            GameProfile.SharedInstance.Player.AddItem(1001, 2000, string.Empty);
+            foreach (string name in new[] { "超级强壮药水", "超级攻击药水" })
+                Assert.True(UICamera.Tap(prewar.GetComponentsInChildren<PELRIMEXPrewarPropsItem>().Single(row => row.mNameLabel.text == "[fff000]" + name + "[-]").mBuyBtn));
+            StartBossRun(prewar);
+            Assert.Equal(1500, GamePlayer.SharedInstance.mPlayerMaxBlood);
+
+            // The first hit: a rattler sent back (200) or a missile (500), and 20% more (the hit floors the negative
+            // blood, so 1.2's float error may add one).
+            int blood = BossManager.Instance.GetBossCurrentBlood();
+            Assert.True(Play(() => BossManager.Instance.GetBossCurrentBlood() < blood, 60f, fight: true));
+            int taken = blood - BossManager.Instance.GetBossCurrentBlood();
+            Assert.True(taken == 240 || taken == 241 || taken == 600 || taken == 601, "took " + taken);
+        }
+
+        [Fact]
         public void ARunnerWhoFallsInABossFightGetsTheLoseScreenAndTheServerKeepsTheLevel()
         {
             Player me = SetUpBoss(100000);

@@ -11,12 +11,13 @@ namespace Game.Tests
         /// <summary>
         /// Starts the host's first scene and goes on to the main menu; then, for a player who has passed the level
         /// that opens the endless mode (LevelOpenAction), taps the menu's start and the prewar screen's start and
-        /// steps through the intro until the runner runs on the track. With straightTrack the track builder lays
+        /// steps through the intro until the runner runs on the track (`prewar`: what the player does on the prewar screen
+        /// before its start). With straightTrack the track builder lays
         /// only straight pieces after the first two (as while enemies run alongside: TrackBuilder.DoStraightTrackPiece,
         /// which the caller clears), and this returns once the runner is on the third without a power: flat ground
         /// without obstacles from there on.
         /// </summary>
-        internal static GamePlayer StartEndlessRun(bool straightTrack = false)
+        internal static GamePlayer StartEndlessRun(bool straightTrack = false, Action<PELRIMEXPrewarPropsMainUI> prewar = null)
         {
             Assert.NotNull(ServerFixture.Server);
             Program.RegisterScenes();
@@ -30,6 +31,7 @@ namespace Game.Tests
             GameProfile.SharedInstance.Player.mLevelDataMgr.UpdateLevelStats(endless.configData.openFuctionValue, false);
             Assert.True(UICamera.Tap(menu.mStartGameBtn));
             Engine.Step(Program.Dt);
+            if (prewar != null) prewar(PELRIMEXPrewarPropsMgr.Instance.mPELRIMEXPrewarPropsMainUI);   // the player's taps on the prewar screen
             TrackBuilder.DoStraightTrackPiece = straightTrack;
             Assert.True(UICamera.Tap(PELRIMEXPrewarPropsMgr.Instance.mPELRIMEXPrewarPropsMainUI.mStartGameButton));
 

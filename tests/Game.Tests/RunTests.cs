@@ -152,6 +152,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStrengthPotionBoughtBeforeAnEndlessRunAddsItsPointsToTheHpCap()
+        {
+            // 强壮药水 (prop 1002, effect 3: "体力上限提高#点", 300), bought on the prewar screen for 800 coins.
+            GameProfile.SharedInstance.Player.AddItem(1001, 800, string.Empty);
+            GamePlayer player = RunKit.StartEndlessRun(prewar: screen =>
+            {
+                Engine.Run(0.1f, Program.Dt);
+                PELRIMEXPrewarPropsItem potion = System.Array.Find(screen.GetComponentsInChildren<PELRIMEXPrewarPropsItem>(), row => row.mNameLabel.text == "[fff000]强壮药水[-]");
+                Assert.True(UICamera.Tap(potion.mBuyBtn));
+            });
+
+            Assert.Equal(1300, player.mPlayerMaxBlood);
+            Assert.Equal("1300/1300", GameObject.Find("mHeadHpLabel").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
         public void ABridgesNpcThrowsItsWatermelonOntoTheBridgeAsTheRunnerComesNear()
         {
             GamePlayer player = RunKit.StartEndlessRun(straightTrack: true);
