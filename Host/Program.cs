@@ -210,7 +210,7 @@ public static class Program
     /// The scene is turned round: its run heads along -z, as BossBehaviour takes it (the boss, and what it throws and
     /// drops, are placed by world z ahead of the runner at a smaller z).
     /// </summary>
-    static readonly Quaternion s_SceneTurn = Quaternion.Euler(0f, 180f, 0f);
+    static readonly Quaternion s_SceneTurn = new Quaternion(0f, 1f, 0f, 0f);   // exactly (Euler(0, 180, 0) leaves a float error that puts the lanes off their x)
 
     /// <summary>A new object placed at a local position under its parent (or in the turned scene).</summary>
     static GameObject WorldObject(string name, Transform parent, Vector3 localPosition)
@@ -243,10 +243,22 @@ public static class Program
                 if (state == eSaveRoadState.eSaveRoadState_Coin || state == eSaveRoadState.eSaveRoadState_Prop) build = () => Pickup(name);
                 else if (state == eSaveRoadState.eSaveRoadState_Obstacle) build = () => ObstaclePrefab(name);
                 else if (state == eSaveRoadState.eSaveRoadState_SpecialPrefab) build = () => SpecialPrefab(name);
+                else if (name == "kTPJumpOverLong") build = () => LongJumpPiece(name);
                 else build = () => new GameObject(name);
                 Engine.RegisterPrefab(s_WorldPrefabFolders[(int)state] + name, build);
             }
         }
+    }
+
+    /// <summary>
+    /// The long jump piece: a springboard across its three lanes at its start ("springboard_three", which TrackPiece
+    /// looks up), whose LongBounceLenght carries the runner gliding on over the piece.
+    /// </summary>
+    static GameObject LongJumpPiece(string name)
+    {
+        GameObject go = new GameObject(name);
+        WorldObject("springboard_three", go.transform, new Vector3(0f, 0f, 1f)).AddComponent<LongBounceLenght>().Lenght = 10f;
+        return go;
     }
 
     /// <summary>Pickups whose name is not their BonusItemType's.</summary>
@@ -1048,6 +1060,7 @@ public static class Program
             if (ahead <= 0f || ahead > ShowAhead) continue;
             float ground = o is BossWeaponItem lance && lance.id == (int)BossSkill.Lance ? 1.1f : 0f;   // a lance lands standing
             if (o is BossItemBase && ((Component)o).transform.position.y > ground + 0.2f) kind += ", in the air";
+            if (o is MyBonusItem && HeightOverTrack(((Component)o).transform) > 2f) kind += ", in the air";   // over a springboard's glide, along a zip line's wire
             seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt((Vector3.Dot(to, runner.right) + player.DistanceAlongRight) / 1.7f), -1, 1), kind));
         }
         seen.Sort((a, b) => a.ahead.CompareTo(b.ahead));
@@ -1062,6 +1075,17 @@ public static class Program
         foreach (var r in rows)
             text.AppendLine((Number(r.from) + (r.to > r.from + 0.01f ? "-" + Number(r.to) : "")).PadLeft(15) + " m  " + new[] { "left", "middle", "right" }[r.lane + 1].PadRight(6)
                 + "  " + r.kind + (r.count > 1 ? " x" + r.count : ""));
+    }
+
+    // How high a thing on a track piece is over the piece's path where it lies (0 off a piece).
+    static float HeightOverTrack(Transform t)
+    {
+        TrackPiece[] piece = t.parent != null ? t.parent.GetComponents<TrackPiece>() : new TrackPiece[0];
+        if (piece.Length == 0 || piece[0].GeneratedPath == null || piece[0].GeneratedPath.Count == 0) return 0f;
+        Vector3 near = piece[0].GeneratedPath[0];
+        foreach (Vector3 p in piece[0].GeneratedPath)
+            if (new Vector2(p.x - t.position.x, p.z - t.position.z).sqrMagnitude < new Vector2(near.x - t.position.x, near.z - t.position.z).sqrMagnitude) near = p;
+        return t.position.y - near.y;
     }
 
     // Prints the object when it or an active object below it shows something; returns whether it printed.

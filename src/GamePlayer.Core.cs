@@ -594,6 +594,7 @@ public partial class GamePlayer : MonoBehaviour
         if (CharacterModelx != null)
         {
             CharacterModelx.transform.localEulerAngles = Vector3.zero;
+            CharacterModelx.transform.localPosition = Vector3.zero;   // as a wire or a cart may have left it
         }
 
         PlayerStats player = GameProfile.SharedInstance != null ? GameProfile.SharedInstance.Player : null;
@@ -768,7 +769,27 @@ public partial class GamePlayer : MonoBehaviour
         if (!piece.IsAZipLine && IsHangingFromWire)
         {
             IsHangingFromWire = false;
+            // Off the wire: the model hangs no more, and the jump that grabbed it is over.
+            CharacterModelx.transform.localPosition = Vector3.zero;
+            CharacterModelx.transform.localRotation = Quaternion.identity;
+            ResetSecondFloor();
             doPlayAnimation(AnimType.kZiplineExit, false, true, 0.1f);
+            doPlayAnimation(AnimType.kMyRun, true, true, 0.1f);
+        }
+        // The mine is ridden in a cart, from its entrance to its exit.
+        if (piece.TrackType == TrackPiece.PieceType.kTPMineEntrance && !IsOnMineCart && !IsDead)
+        {
+            IsOnMineCart = true;
+            lastZiplineRotation = 0f;
+            doPlayAnimation(AnimType.kMinecartEnter, false, true, 0.1f);
+            doPlayAnimation(AnimType.kMinecartIdle, true, true, 0.1f);
+        }
+        else if (piece.TrackType == TrackPiece.PieceType.kTPMineExit && IsOnMineCart)
+        {
+            IsOnMineCart = false;
+            CharacterModelx.transform.localPosition = Vector3.zero;
+            CharacterModelx.transform.localRotation = Quaternion.identity;
+            doPlayAnimation(AnimType.kMinecartExit, false, true, 0.1f);
             doPlayAnimation(AnimType.kMyRun, true, true, 0.1f);
         }
     }
@@ -985,9 +1006,20 @@ public partial class GamePlayer : MonoBehaviour
             mLastAimLocation = gameController.CurrentPlayerAimLocation;
         }
 
+        UpdateSecondFloor();
+
+        // A springboard under the runner bounces it the length its LongBounceLenght gives.
+        Transform springboard = OnTrackPiece != null && !IsLongBounce ? OnTrackPiece.GetSpringboard(transform.position, transform.forward, transform.right) : null;
+        if (springboard != null)
+        {
+            LongBounceLenght length = springboard.GetComponent<LongBounceLenght>();
+            PlayerLongBounce(length != null ? length.Lenght : 100f);
+        }
+
         // Where the runner is across the track (ledges and ziplines read it): the lane offset in
-        // Subway mode, the aimed side in Normal mode.
-        if (gameController.CurrentGameMode == GameMode.Subway)
+        // Subway mode, the aimed side in Normal mode and in a cart (which keeps to its rails and
+        // leans to the side aimed at).
+        if (gameController.CurrentGameMode == GameMode.Subway && !IsOnMineCart)
         {
             PlayerXOffset = distanceAlongRight;
         }
@@ -1083,6 +1115,12 @@ public partial class GamePlayer : MonoBehaviour
         {
             return;
         }
+        // Where the zip line's wire can be grabbed (JumpToSecondFloor's segments), the jump goes up to it.
+        if (OnTrackPiece != null && OnTrackPiece.IsAZipLine && currentSegment >= 3 && currentSegment <= 5 && JumpToSecondFloor())
+        {
+            nFinshJumpNum++;
+            return;
+        }
         if (IsSliding)
         {
             StopSliding();
@@ -1132,7 +1170,8 @@ public partial class GamePlayer : MonoBehaviour
             PlayerCollider.center = tempVec3;
             PlayerCollider.radius = 0.3f;
         }
-        doPlayAnimation(AnimType.kMySlide, false, true, 0.1f);
+        IsDucking = IsOnMineCart;   // in a cart the slide is a duck
+        doPlayAnimation(IsDucking ? AnimType.kMinecartDuck : AnimType.kMySlide, false, true, 0.1f);
         SpawnPlayerParticleEffect(PlayerParticleEffect.DustSlide, SlideDuration, true);
     }
 

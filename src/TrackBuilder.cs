@@ -230,6 +230,9 @@ public class TrackBuilder : MonoBehaviour
                 case TrackPiece.PieceType.kTPUpStairsEnd:
                     Straight(definition, StairsHeight, 0f);
                     break;
+                case TrackPiece.PieceType.kTPZipLine:
+                    ZipLine(definition);
+                    break;
                 default:
                     Straight(definition, 0f, 0f);
                     break;
@@ -251,6 +254,20 @@ public class TrackBuilder : MonoBehaviour
             definition.PathLocations.Add(new Vector3(0f, y, step * i));
         }
         definition.EndPosition = new Vector3(0f, 0f, PieceLength);
+    }
+
+    /// <summary>
+    /// The zip line: a long run-up span, then the wire's stretch to its end. Its path is sampled densely (15 points a
+    /// span), so the run-up's segments 3 to 5, where a jump grabs the wire (GamePlayer.JumpToSecondFloor), lie 8 to 16
+    /// along it.
+    /// </summary>
+    private static void ZipLine(TrackPieceTypeDefinition definition)
+    {
+        foreach (float z in new[] { 0f, 40f, 50f, 60f })
+        {
+            definition.PathLocations.Add(new Vector3(0f, 0f, z));
+        }
+        definition.EndPosition = new Vector3(0f, 0f, 60f);
     }
 
     /// <summary>

@@ -208,6 +208,28 @@ public partial class TrackPiece : DynamicElement
         }
     }
 
+    /// <summary>
+    /// The springboard the runner at position (facing forward, right to its right) is on: one across
+    /// the three lanes ("springboard_three"), or one in the runner's lane ("springboard_one"), within
+    /// a metre along the track. Null when there is none.
+    /// </summary>
+    public Transform GetSpringboard(Vector3 position, Vector3 forward, Vector3 right)
+    {
+        foreach (List<Transform> boards in new[] { mSpringboardThreeTrans, mSpringboardOneTrans })
+        {
+            foreach (Transform board in boards)
+            {
+                Vector3 to = board.position - position;
+                if (board.gameObject.activeInHierarchy && Mathf.Abs(Vector3.Dot(to, forward)) < 1f
+                    && (boards == mSpringboardThreeTrans || Mathf.Abs(Vector3.Dot(to, right)) < MaxHorzOffset * 0.5f))
+                {
+                    return board;
+                }
+            }
+        }
+        return null;
+    }
+
     private void RemoveBonusItems()
     {
         for (int i = 0; i < BonusItems.Count; i++)

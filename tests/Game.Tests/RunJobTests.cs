@@ -74,18 +74,92 @@ namespace Game.Tests
             Assert.False(player.IsDead);
         }
 
-        [Fact]
-        public void Level300006PutsAGroupOfBullsOnItsRoadThatOpenTheBullGuide()
+        /// <summary>From the menu to the run of level 300000 + `number` (the ones before passed), its start tip touched away.</summary>
+        static GamePlayer StartLevel(int number)
         {
-            StartGame(passedLevels: 5);
+            StartGame(passedLevels: number - 1);
             Tap("mLevelModeBtn");
             PELRIMEXLevelMapItemMgr map = PELRIMEXLevelMapMgr.Instance.mLevelMapMainUI.mMapItemMgr;
-            Assert.True(UICamera.Tap(map.mDragRoot[0].GetChild(5).GetComponent<PELRIMEXLevelMapItem>().mBackBtn.gameObject));
+            Assert.True(UICamera.Tap(map.mDragRoot[0].GetChild(number - 1).GetComponent<PELRIMEXLevelMapItem>().mBackBtn.gameObject));
             Run(0.5f);
-            Assert.Equal(300006, GameLevelMgr.SharedInstance.LevelToPlay);
+            Assert.Equal(300000 + number, GameLevelMgr.SharedInstance.LevelToPlay);
             Tap("NormalPassBtn");
             Assert.True(RunKit.Frames(() => GameController.SharedInstance.IsWaitLevelStart, 15f));
             RunKit.Swipe(new Vector2(0f, 1f));
+            return GamePlayer.SharedInstance;
+        }
+
+        /// <summary>Runs level 300004 (stairs, the long jump 35, the zip line 44, the mine 28/1/12/1/29) to the first piece of the kind.</summary>
+        static GamePlayer RunLevel300004To(TrackPiece.PieceType type)
+        {
+            GamePlayer player = StartLevel(4);
+            player.mPlayerMaxBlood = player.mPlayerCurrentBlood = 100000;   // no HP runs out on the way
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece != null && player.OnTrackPiece.TrackType == type, 30f));
+            return player;
+        }
+
+        [Fact]
+        public void TheLongJumpPiecesSpringboardBouncesTheRunnerGlidingOverItThroughItsCoins()
+        {
+            GamePlayer player = RunLevel300004To(TrackPiece.PieceType.kTPJumpOverLong);
+            int coins = player.CoinCountTotal;
+            Assert.True(RunKit.Frames(() => player.IsLongBounce, 0.5f));   // its springboard_three, LongBounceLenght 10
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType != TrackPiece.PieceType.kTPJumpOverLong, 3f));
+            Assert.True(player.IsJumping && player.transform.position.y > -0.5f, "y " + player.transform.position.y);
+            Assert.True(RunKit.Frames(() => !player.IsJumping, 3f));
+            Assert.False(player.IsLongBounce || player.IsDead);
+            Assert.Equal(coins + 3, player.CoinCountTotal);
+        }
+
+        [Fact]
+        public void AJumpAtTheZipLinesTakeOffHangsTheRunnerFromTheWireToTheEndThroughItsHighCoins()
+        {
+            GamePlayer player = RunLevel300004To(TrackPiece.PieceType.kTPZipLine);
+            int coins = player.CoinCountTotal;
+            Assert.True(RunKit.Frames(() => player.currentSegment >= 3, 3f));
+            RunKit.Swipe(new Vector2(0f, 1f));
+            Assert.True(player.IsHangingFromWire);
+            Assert.True(RunKit.Frames(() => !player.OnTrackPiece.IsAZipLine, 5f));
+            Assert.Equal(coins + 5, player.CoinCountTotal);   // along the wire, 4 up
+            Assert.False(player.IsHangingFromWire);
+            Assert.Equal(Vector3.zero, player.CharacterModelx.transform.localPosition);
+
+            // Off the wire the run goes on, and the next take-off can be jumped to again.
+            Assert.True(player.JumpToSecondFloor());
+        }
+
+        [Fact]
+        public void TheMineIsRiddenInACartFromItsEntranceToItsExitAndACartOffALedgeFalls()
+        {
+            GamePlayer player = RunLevel300004To(TrackPiece.PieceType.kTPMineEntrance);
+            Assert.True(player.IsOnMineCart);
+            // Its slide-under piece (12): in the cart a slide is a duck that passes the bar.
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineSlideUnder, 5f));
+            int crashes = player.mCrashNum;
+            RunKit.Swipe(new Vector2(0f, -1f));
+            Assert.True(player.IsDucking);
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineExit, 5f));
+            Assert.Equal(crashes, player.mCrashNum);
+            Assert.False(player.IsOnMineCart);
+
+            // No road lays a mine ledge yet: the next mine has its straight made one with floor on the left only. A cart
+            // leaning left rides it; one in the middle falls off it.
+            foreach (bool lean in new[] { true, false })
+            {
+                player = RunLevel300004To(TrackPiece.PieceType.kTPMineEntrance);
+                player.OnTrackPiece.NextTrackPiece.TrackType = TrackPiece.PieceType.kTPMineLedgeLeftMiddle;
+                if (lean) RunKit.Swipe(new Vector2(-1f, 0f));
+                Assert.True(RunKit.Frames(() => player.IsDead || player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineSlideUnder, 3f));
+                Assert.Equal(!lean, player.IsDead);
+                Assert.Equal(lean, player.IsOnMineCart);
+                if (!lean) Assert.Equal(DeathTypes.MineLedge, player.DeathType);
+            }
+        }
+
+        [Fact]
+        public void Level300006PutsAGroupOfBullsOnItsRoadThatOpenTheBullGuide()
+        {
+            StartLevel(6);
 
             // Its fourth piece carries the bull obstacle (ReadlyRoadText), whose driver has BullMgr put three bulls there.
             BullGroup bulls = null;
