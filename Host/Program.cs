@@ -1041,12 +1041,11 @@ public static class Program
         var seen = new List<(float ahead, int lane, string kind)>();
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
         {
-            // (a thrown object's box sits in its model, below the thrown Obstacle)
-            Transform up = o is EnemyColliderType ? ((Component)o).transform : null;
-            while (up != null && up.GetComponents<ObstacleThrow>().Length == 0) up = up.parent;   // (GetComponents adds nothing to a placeholder)
-            Obstacle thrown = up != null ? up.GetComponents<Obstacle>()[0] : null;
-            string kind = o is EnemyColliderType obstacle ? "obstacle " + (thrown != null ? thrown.transform : obstacle.transform.parent).name.Split('(')[0] + ": " + s_Passes[(int)obstacle.colliderType]
-                    + (thrown != null && obstacle.transform.parent.position.y > thrown.transform.position.y + 0.2f ? ", in the air" : "")
+            // (a thrown object's box sits in its model, below the ObstacleThrow; GetComponents adds nothing to a placeholder)
+            Transform thrown = o is EnemyColliderType ? ((Component)o).transform : null;
+            while (thrown != null && thrown.GetComponents<ObstacleThrow>().Length == 0) thrown = thrown.parent;
+            string kind = o is EnemyColliderType obstacle ? "obstacle " + (thrown ?? obstacle.transform.parent).name.Split('(')[0] + ": " + s_Passes[(int)obstacle.colliderType]
+                    + (thrown != null && obstacle.transform.parent.position.y > thrown.position.y + 0.2f ? ", in the air" : "")
                 : o is ObstacleFire ? "thrower " + ((Component)o).name.Split('(')[0]
                 : o is MovingBox ? "mystery box"
                 : o is MyBonusItem pickup ? "pickup " + pickup.BonusType

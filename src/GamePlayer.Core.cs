@@ -593,8 +593,7 @@ public partial class GamePlayer : MonoBehaviour
         mLastAimLocation = GameController.SharedInstance != null ? GameController.SharedInstance.CurrentPlayerAimLocation : GameModeSubwayRoad.Middle;
         if (CharacterModelx != null)
         {
-            CharacterModelx.transform.localEulerAngles = Vector3.zero;
-            CharacterModelx.transform.localPosition = Vector3.zero;   // as a wire or a cart may have left it
+            ResetModelPose();
         }
 
         PlayerStats player = GameProfile.SharedInstance != null ? GameProfile.SharedInstance.Player : null;
@@ -770,8 +769,7 @@ public partial class GamePlayer : MonoBehaviour
         {
             IsHangingFromWire = false;
             // Off the wire: the model hangs no more, and the jump that grabbed it is over.
-            CharacterModelx.transform.localPosition = Vector3.zero;
-            CharacterModelx.transform.localRotation = Quaternion.identity;
+            ResetModelPose();
             ResetSecondFloor();
             doPlayAnimation(AnimType.kZiplineExit, false, true, 0.1f);
             doPlayAnimation(AnimType.kMyRun, true, true, 0.1f);
@@ -787,11 +785,19 @@ public partial class GamePlayer : MonoBehaviour
         else if (piece.TrackType == TrackPiece.PieceType.kTPMineExit && IsOnMineCart)
         {
             IsOnMineCart = false;
-            CharacterModelx.transform.localPosition = Vector3.zero;
-            CharacterModelx.transform.localRotation = Quaternion.identity;
+            ResetModelPose();
             doPlayAnimation(AnimType.kMinecartExit, false, true, 0.1f);
             doPlayAnimation(AnimType.kMyRun, true, true, 0.1f);
         }
+    }
+
+    /// <summary>
+    /// The model back on the runner, as a wire (hanging from the hands) or a cart (tilting on a wheel) may have moved it.
+    /// </summary>
+    private void ResetModelPose()
+    {
+        CharacterModelx.transform.localPosition = Vector3.zero;
+        CharacterModelx.transform.localRotation = Quaternion.identity;
     }
 
     /// <summary>
