@@ -24,11 +24,11 @@ namespace Game.Tests
         {
             Forget<PlayerInfoNetwork>();
             Forget<PlayerInfoDataMgr>();
+            int before = Store.Now;
             PlayKit.LoadTheGame();
             GameController game = GameController.SharedInstance;
-            int before = Store.Now;
 
-            PlayerInfoNetwork.Instance.LoadServerTimeData();
+            // The scene's own request (NetworkDataDriver); one more sent now could answer after the failed one below.
             Assert.True(ServerFixture.RunUntil(() => PlayerInfoDataMgr.Instance.mIsSynSeverData));
             Assert.InRange(PlayerInfoDataMgr.Instance.SynchroServerTime, before, Store.Now + 30);
             Assert.True(game.IsRefreshDayTime);

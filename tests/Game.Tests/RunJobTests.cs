@@ -98,29 +98,38 @@ namespace Game.Tests
             return player;
         }
 
+        /// <summary>
+        /// The coins taken, with the drops: where the server's drop event is on, a piece's coin group may lay a level
+        /// drop in one coin's place (TrackPiece.PackageTrackpieceData, at the level's DropRateConfig rate).
+        /// </summary>
+        static int CoinsAndDrops(GamePlayer player)
+        {
+            return player.CoinCountTotal + player.RDropCount;
+        }
+
         [Fact]
         public void TheLongJumpPiecesSpringboardBouncesTheRunnerGlidingOverItThroughItsCoins()
         {
             GamePlayer player = RunLevel300004To(TrackPiece.PieceType.kTPJumpOverLong);
-            int coins = player.CoinCountTotal;
+            int coins = CoinsAndDrops(player);
             Assert.True(RunKit.Frames(() => player.IsLongBounce, 0.5f));   // its springboard_three, LongBounceLenght 10
             Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType != TrackPiece.PieceType.kTPJumpOverLong, 3f));
             Assert.True(player.IsJumping && player.transform.position.y > -0.5f, "y " + player.transform.position.y);
             Assert.True(RunKit.Frames(() => !player.IsJumping, 3f));
             Assert.False(player.IsLongBounce || player.IsDead);
-            Assert.Equal(coins + 3, player.CoinCountTotal);
+            Assert.Equal(coins + 3, CoinsAndDrops(player));
         }
 
         [Fact]
         public void AJumpAtTheZipLinesTakeOffHangsTheRunnerFromTheWireToTheEndThroughItsHighCoins()
         {
             GamePlayer player = RunLevel300004To(TrackPiece.PieceType.kTPZipLine);
-            int coins = player.CoinCountTotal;
+            int coins = CoinsAndDrops(player);
             Assert.True(RunKit.Frames(() => player.currentSegment >= 3, 3f));
             RunKit.Swipe(new Vector2(0f, 1f));
             Assert.True(player.IsHangingFromWire);
             Assert.True(RunKit.Frames(() => !player.OnTrackPiece.IsAZipLine, 5f));
-            Assert.Equal(coins + 5, player.CoinCountTotal);   // along the wire, 4 up
+            Assert.Equal(coins + 5, CoinsAndDrops(player));   // along the wire, 4 up
             Assert.False(player.IsHangingFromWire);
             Assert.Equal(Vector3.zero, player.CharacterModelx.transform.localPosition);
 

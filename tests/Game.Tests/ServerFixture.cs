@@ -1,11 +1,11 @@
 // The game-server stand-in shared by every test of the run. API:
 //   ServerFixture.Server      the one in-process GameServer.Server, started on first use, kept for the run.
 //                             Change its Store only inside lock (ServerFixture.Server.Store), as requests do.
-//   ServerFixture.Offline()   until disposed, GlobalConfig.SERVER_URL names a port where nothing listens
-//                             (the failure paths); objects that read the address meanwhile keep it.
+//   ServerFixture.Offline()   until disposed, GlobalConfig.SERVER_URL names a port that this process holds and
+//                             nothing listens on (the failure paths); objects that read the address meanwhile keep it.
 //   ServerFixture.RunUntil(done, seconds = 10)  steps the engine, with short real sleeps while WWW replies
 //                             arrive, until done() holds or the real time is up; returns done().
-// GAME_SERVER_URL is set when this assembly loads (a free port chosen then), before GlobalConfig reads it; no other
+// GAME_SERVER_URL is set when this assembly loads (a free port held from then on), before GlobalConfig reads it; no other
 // test code may set it. The device id is one for the run, so the store's player of PlayerInfoDataMgr.g_Udid carries
 // over from test to test.
 using System;
@@ -21,12 +21,13 @@ namespace Game.Tests
     public static class ServerFixture
     {
         static int s_Port;
+        static Socket s_Reserved;
         static GameServer.Server s_Server;
 
         [ModuleInitializer]
         internal static void PointTheGameAtTheServer()
         {
-            s_Port = FreePort();
+            s_Reserved = ReservePort(out s_Port);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + s_Port + "/");
         }
 
@@ -41,6 +42,7 @@ namespace Game.Tests
                         if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") != "http://127.0.0.1:" + s_Port + "/")
                             throw new InvalidOperationException("GAME_SERVER_URL was changed after ServerFixture set it: use ServerFixture.Server only.");
                         GameServer.Server server = new GameServer.Server();
+                        s_Reserved.Dispose();
                         server.Start(s_Port);
                         s_Server = server;
                     }
@@ -51,7 +53,7 @@ namespace Game.Tests
 
         public static IDisposable Offline()
         {
-            return new UrlSwap("http://127.0.0.1:" + FreePort() + "/");
+            return new UrlSwap();
         }
 
         public static bool RunUntil(Func<bool> done, float seconds = 10f)
@@ -66,22 +68,35 @@ namespace Game.Tests
             return true;
         }
 
-        static int FreePort()
+        /// <summary>
+        /// A socket bound to a free loopback port and not listening: no other process (a test run beside this one)
+        /// takes the port while it is held, and a connection to it is refused at once.
+        /// </summary>
+        static Socket ReservePort(out int port)
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            port = ((IPEndPoint)socket.LocalEndPoint).Port;
+            return socket;
         }
 
         sealed class UrlSwap : IDisposable
         {
             readonly string saved = GlobalConfig.SERVER_URL;
+            readonly Socket reserved;
 
-            public UrlSwap(string url) { GlobalConfig.SERVER_URL = url; }
+            public UrlSwap()
+            {
+                int port;
+                reserved = ReservePort(out port);
+                GlobalConfig.SERVER_URL = "http://127.0.0.1:" + port + "/";
+            }
 
-            public void Dispose() { GlobalConfig.SERVER_URL = saved; }
+            public void Dispose()
+            {
+                GlobalConfig.SERVER_URL = saved;
+                reserved.Dispose();
+            }
         }
     }
 }
