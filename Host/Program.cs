@@ -165,7 +165,10 @@ public static class Program
         cameraObject.AddComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI") | 1 << LayerMask.NameToLayer("ui2"));
         cameraObject.AddComponent<GameCamera>();
 
-        WorldObject("Player", null, new Vector3(0f, RunHeight, 0f)).AddComponent<GamePlayer>();
+        // The runner holds the mine cart's back wheels, around which the cart tilts as it leans.
+        GamePlayer player = WorldObject("Player", null, new Vector3(0f, RunHeight, 0f)).AddComponent<GamePlayer>();
+        player.MineWheelBackLeft = WorldObject("MineWheelBackLeft", player.transform, new Vector3(-0.5f, 0f, -0.6f)).transform;
+        player.MineWheelBackRight = WorldObject("MineWheelBackRight", player.transform, new Vector3(0.5f, 0f, -0.6f)).transform;
 
         // The temple: the runner waits at its root, runs out past the start point to the track; the camera turns
         // to the look-at point halfway through the intro.
@@ -1030,8 +1033,9 @@ public static class Program
     static readonly string[] s_Passes = { "", "go round", "go round", "jump", "slide" };
 
     // During a run, what the phone shows of the track ahead, nearest first: distance, lane (the runner's lanes, 1.7
-    // apart) and kind of each obstacle (a thrown one too), thrower, mystery box, pickup, bull, and the boss with what it
-    // throws and drops; a row of the same kind in a lane (coins) is one line.
+    // apart) and kind of each obstacle (a thrown one too), thrower, mystery box, pickup, bull, ledge piece (its lane
+    // the side with floor), and the boss with what it throws and drops; a row of the same kind in a lane (coins) is
+    // one line.
     static void ShowTrack(StringBuilder text)
     {
         GameController game = GameController.SharedInstance;
@@ -1060,7 +1064,17 @@ public static class Program
             float ground = o is BossWeaponItem lance && lance.id == (int)BossSkill.Lance ? 1.1f : 0f;   // a lance lands standing
             if (o is BossItemBase && ((Component)o).transform.position.y > ground + 0.2f) kind += ", in the air";
             if (o is MyBonusItem && HeightOverTrack(((Component)o).transform) > 2f) kind += ", in the air";   // over a springboard's glide, along a zip line's wire
-            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt((Vector3.Dot(to, runner.right) + player.DistanceAlongRight) / 1.7f), -1, 1), kind));
+            // (a cart keeps to the track's middle: the runner stands there, and its lane offset from before the mine is not applied)
+            float across = Vector3.Dot(to, runner.right) + (player.IsOnMineCart ? 0f : player.DistanceAlongRight);
+            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt(across / 1.7f), -1, 1), kind));
+        }
+        // Ledge pieces hold no object: where each starts, and the side that has floor (a cart leans to it).
+        for (TrackPiece piece = player.OnTrackPiece; piece != null; piece = piece.NextTrackPiece)
+        {
+            float ahead = Vector3.Dot(piece.transform.position - runner.position, runner.forward);
+            bool left = TrackBuilder.SharedInstance.IsAnyLeftLedgeType(piece.TrackType);
+            if (piece.IsLedge() && ahead > 0f && ahead <= ShowAhead)
+                seen.Add((ahead, left ? -1 : 1, (piece.IsMine() ? "mine ledge" : "ledge") + ", floor on the " + (left ? "left" : "right")));
         }
         seen.Sort((a, b) => a.ahead.CompareTo(b.ahead));
         var rows = new List<(float from, float to, int lane, string kind, int count)>();
@@ -1070,7 +1084,10 @@ public static class Program
             if (last >= 0 && s.ahead - rows[last].to < 4f) rows[last] = (rows[last].from, s.ahead, s.lane, s.kind, rows[last].count + 1);
             else rows.Add((s.ahead, s.ahead, s.lane, s.kind, 1));
         }
-        text.AppendLine("runner in the " + game.CurrentPlayerAimLocation.ToString().ToLowerInvariant() + " lane; ahead:" + (rows.Count == 0 ? " nothing" : ""));
+        // In a cart, the side it leans to, as the mine's ledges read it.
+        string where = !player.IsOnMineCart ? "in the " + game.CurrentPlayerAimLocation.ToString().ToLowerInvariant() + " lane"
+            : "in a cart, " + (player.PlayerXOffset < -0.1f ? "leaning left" : player.PlayerXOffset > 0.1f ? "leaning right" : "not leaning");
+        text.AppendLine("runner " + where + "; ahead:" + (rows.Count == 0 ? " nothing" : ""));
         foreach (var r in rows)
             text.AppendLine((Number(r.from) + (r.to > r.from + 0.01f ? "-" + Number(r.to) : "")).PadLeft(15) + " m  " + new[] { "left", "middle", "right" }[r.lane + 1].PadRight(6)
                 + "  " + r.kind + (r.count > 1 ? " x" + r.count : ""));

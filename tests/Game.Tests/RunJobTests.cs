@@ -89,7 +89,7 @@ namespace Game.Tests
             return GamePlayer.SharedInstance;
         }
 
-        /// <summary>Runs level 300004 (stairs, the long jump 35, the zip line 44, the mine 28/1/12/1/29) to the first piece of the kind.</summary>
+        /// <summary>Runs level 300004 (stairs, the long jump 35, the zip line 44, the mine 28 1 12 1, its ledges, 1 29) to the first piece of the kind.</summary>
         static GamePlayer RunLevel300004To(TrackPiece.PieceType type)
         {
             GamePlayer player = StartLevel(4);
@@ -138,30 +138,56 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheMineIsRiddenInACartFromItsEntranceToItsExitAndACartOffALedgeFalls()
+        public void TheMineIsRiddenInACartLeaningToEachLedgesFloorAndACartNotLeaningToItFalls()
         {
-            GamePlayer player = RunLevel300004To(TrackPiece.PieceType.kTPMineEntrance);
-            Assert.True(player.IsOnMineCart);
-            // Its slide-under piece (12): in the cart a slide is a duck that passes the bar.
+            // Into the mine from the right lane: the cart keeps to the track's middle, where show lists its bar.
+            GamePlayer player = StartLevel(4);
+            player.mPlayerMaxBlood = player.mPlayerCurrentBlood = 100000;
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece != null && player.OnTrackPiece.NextTrackPiece.TrackType == TrackPiece.PieceType.kTPMineEntrance, 30f));
+            RunKit.Swipe(new Vector2(1f, 0f));
+            Assert.True(RunKit.Frames(() => player.IsOnMineCart, 3f));
+            string shown = Program.Show();
+            Assert.Contains("runner in a cart, leaning right;", shown);
+            Assert.Contains("m  middle  obstacle pelrimex_guangc_daoju02_prefab: slide", shown);
+
+            // Leaning left; on its slide-under piece (12) a slide in the cart is a duck that passes the bar.
+            RunKit.Swipe(new Vector2(-1f, 0f));
+            RunKit.Swipe(new Vector2(-1f, 0f));
             Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineSlideUnder, 5f));
             int crashes = player.mCrashNum;
             RunKit.Swipe(new Vector2(0f, -1f));
             Assert.True(player.IsDucking);
-            Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineExit, 5f));
+            // The road's ledges (37 8 36, 39 9 38): leaning left it rides the left one, then leaning right the right one.
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineLedgeLeftEnd, 8f));
+            RunKit.Swipe(new Vector2(1f, 0f));
+            RunKit.Swipe(new Vector2(1f, 0f));
+            Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineExit, 10f));
             Assert.Equal(crashes, player.mCrashNum);
-            Assert.False(player.IsOnMineCart);
+            Assert.False(player.IsOnMineCart || player.IsDead);
 
-            // No road lays a mine ledge yet: the next mine has its straight made one with floor on the left only. A cart
-            // leaning left rides it; one in the middle falls off it.
-            foreach (bool lean in new[] { true, false })
+            // A cart in the middle falls off the left ledge.
+            player = RunLevel300004To(TrackPiece.PieceType.kTPMineLedgeLeftStart);
+            Assert.True(RunKit.Frames(() => player.IsDead, 3f));
+            Assert.Equal(DeathTypes.MineLedge, player.DeathType);
+            Assert.False(player.IsOnMineCart);
+        }
+
+        [Fact]
+        public void AJumpOnAnOpenLedgeLandsOnItsFloorSideAndFallsOnTheOther()
+        {
+            // Level 300005's right ledge (17 16 27, floor on the right), jumped in the right lane, then in the left one.
+            foreach (bool floor in new[] { true, false })
             {
-                player = RunLevel300004To(TrackPiece.PieceType.kTPMineEntrance);
-                player.OnTrackPiece.NextTrackPiece.TrackType = TrackPiece.PieceType.kTPMineLedgeLeftMiddle;
-                if (lean) RunKit.Swipe(new Vector2(-1f, 0f));
-                Assert.True(RunKit.Frames(() => player.IsDead || player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPMineSlideUnder, 3f));
-                Assert.Equal(!lean, player.IsDead);
-                Assert.Equal(lean, player.IsOnMineCart);
-                if (!lean) Assert.Equal(DeathTypes.MineLedge, player.DeathType);
+                GamePlayer player = StartLevel(5);
+                player.mPlayerMaxBlood = player.mPlayerCurrentBlood = 100000;
+                Assert.True(RunKit.Frames(() => player.OnTrackPiece != null && player.OnTrackPiece.NextTrackPiece.TrackType == TrackPiece.PieceType.kTPLedgeRightStart, 20f));
+                RunKit.Swipe(new Vector2(floor ? 1f : -1f, 0f));
+                Assert.True(RunKit.Frames(() => player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPLedgeRightStart, 5f));
+                RunKit.Swipe(new Vector2(0f, 1f));
+                Assert.True(RunKit.Frames(() => player.IsDead || player.OnTrackPiece.TrackType == TrackPiece.PieceType.kTPLedgeRightEnd, 4f));
+                Assert.Equal(!floor, player.IsDead);
+                if (floor) Assert.False(player.IsJumping);
+                else Assert.Equal(DeathTypes.Ledge, player.DeathType);
             }
         }
 
