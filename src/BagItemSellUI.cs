@@ -44,7 +44,7 @@ public class BagItemSellUI : MonoBehaviour
         {
             ItemBaseData GetItemData = mPlayerStats.GetItemBaseData(mItemThisID);
             // Rechecked against the live stack since it may have changed after the dialog opened.
-            if (mCurrenSellNum <= GetItemData.itemNum)
+            if (GetItemData != null && mCurrenSellNum <= GetItemData.itemNum)
             {
                 // The unit price is rounded before multiplying, so 2.5 coins times 3 pays 9, while
                 // the total label shows 7.5.
