@@ -437,6 +437,10 @@ public class BossNetWork : ISingleton<BossNetWork>
         {
             NetBossPropInfo result = this.GetCurrentBossPropInfo();                 //通过id获得道具伤害
             ArrayList propList = result.prop_list;
+            if (propList == null)
+            {
+                return 0;
+            }
 
             // Every element is cast to NetPropListInfo by the foreach.
             foreach (NetPropListInfo item in propList)
