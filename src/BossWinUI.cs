@@ -101,9 +101,8 @@ public class BossWinUI : MonoBehaviour {
 			{
 				mItems[index].Open();
 				mItems[index].SetIconSprite((PrizeGoodsType)lotteryConfig.itemType, lotteryConfig.itemID, false);
-				// The label shows the configured lotteryNumArr amount while the player is granted
-				// getItemNum, so these two values can differ.
-				mItems[index].SetNumber(data.lotteryNumArr[index], "");
+				// The label shows the getItemNum amount that the player is granted.
+				mItems[index].SetNumber(lotteryConfig.getItemNum, "");
 				index++;
 				player.CommonAddAwardItem((PrizeGoodsType)lotteryConfig.itemType, lotteryConfig.itemID, lotteryConfig.getItemNum);
 			}
