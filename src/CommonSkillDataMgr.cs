@@ -68,7 +68,10 @@ public class CommonSkillDataMgr
 			data.skillID = value.ID;
 			data.tipTime = 3;//起始使用免费次数默认为3
 			data.isCanTip = true;
-			mDicCommonTipTime.Add(data.skillID, data);
+			if (!mDicCommonTipTime.ContainsKey(data.skillID))
+			{
+				mDicCommonTipTime.Add(data.skillID, data);
+			}
 			
 		}
 	}
@@ -172,6 +175,11 @@ public class CommonSkillDataMgr
 			string jsonString = sr.ReadToEnd();
 			
 			Dictionary<string, object> dict = Json.Deserialize(jsonString) as Dictionary<string, object>;
+			if (dict == null)
+			{
+				Init();
+				return;
+			}
 			
 			Dictionary<string, object> data = dict["data"] as Dictionary<string, object>;
 			
@@ -184,5 +192,7 @@ public class CommonSkillDataMgr
 				mDicCommonTipTime.Add(commonTipData.skillID, commonTipData);
 			}
 		}
+		//补充配置中新增的技能
+		Init();
 	}
 }
