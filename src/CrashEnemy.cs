@@ -235,7 +235,7 @@ public class CrashEnemy : MonoBehaviour {
 					endPos.y += yOffset;
 					mCachedTrans.position = endPos;
 				}				
-			}else if( mCEnemyState == eCranshEnemyPosState.Right || mCEnemyState == eCranshEnemyPosState.Nor ){
+			}else if( mCEnemyState == eCranshEnemyPosState.Right ){
 				// During the sideways stage the speed is a fixed 1 unit/s; after that it follows
 				// the player again.
 				mMoveSpeed = mIsFinshOffset ? SetMoveSpeed() : 1;
@@ -494,7 +494,7 @@ public class CrashEnemy : MonoBehaviour {
 				mCurrentDestPos = mCachedTrans.position + rightOffset * mOffSetValue;
 				mMoveDir        = mCurrentDestPos - mCachedTrans.position;
 				mMoveDir        = mMoveDir.normalized;
-				mCEnemyState = eCranshEnemyPosState.Nor;
+				mCEnemyState = eCranshEnemyPosState.Right;
 				mOffsetZ     = other.transform.localScale.z*2;
 				mIsFinshOffset = false;
 			}
