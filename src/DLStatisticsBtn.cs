@@ -106,6 +106,11 @@ public class DLStatisticsBtn
         {
             string startupData = sw.ReadToEnd();
             var startup = Json.Deserialize(startupData) as Dictionary<string, object>;
+            if (startup == null)
+            {
+                ResetData();
+                return;
+            }
             var btndic = startup["DLStatisticsBtn"] as IDictionary<string, object>;
             foreach (var key in btndic.Keys)
             {
