@@ -68,6 +68,7 @@ public class DayTaskItem : MonoBehaviour {
     private void UpdataDayTaskBtn(eDayTaskBtnState state) {
         // Claimed means finished and waiting to be claimed, so the button is enabled. NotClaimed
         // means in progress, so it is disabled.
+        NGUITools.SetActive(mClaimedBtn, true);
         if (state == eDayTaskBtnState.eDayTaskBtnState_Claimed) {
             mClaimedBtn.GetComponent<UIButton>().isEnabled = true;
             NGUITools.SetActive(mFinshClaimedObj, false);
