@@ -321,7 +321,7 @@ public class EndlessRankNetwork : ISingleton<EndlessRankNetwork>
 
 		// A missing description resets the saved flip book to an empty one. Otherwise only the
 		// first description entry is used.
-		if (string.IsNullOrEmpty(ht["description"] as string))
+		if (!(ht["description"] is ArrayList) || (ht["description"] as ArrayList).Count == 0)
 		{
             GameProfile.SharedInstance.mlocalDropBookData = new FlipBookData();
 			GameProfile.SharedInstance.Serialize();
