@@ -73,7 +73,6 @@ public class EntityAwardCheckPanel : MonoBehaviour
         EntityAwardInfo entity = null;
         for (int i = 0; i < len; i++)
         {
-            if (lotIndex >= mLotterys.Count) break;
             lot = lotIndex >= mLotterys.Count ? InstanceLotteryItem() : mLotterys[lotIndex];
             entity = entityList[i] as EntityAwardInfo;
             lot.Open();
