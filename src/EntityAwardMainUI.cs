@@ -148,8 +148,8 @@ public class EntityAwardMainUI : MonoBehaviour
             // previous values.
             if (btns != null && btns.Length == 2)
             {
-                // Both branches assign the same buttons, so slot 0 always goes to the single-draw
-                // button whatever its times value.
+                // The entry with times 1 goes to the single-draw button, the other to the
+                // multi-draw button.
                 if (btns[0].times == 1)
                 {
                     mOneLotteryBtn.SetValue(btns[0], false);
@@ -157,8 +157,8 @@ public class EntityAwardMainUI : MonoBehaviour
                 }
                 else
                 {
-                    mMoreLotteryBtn.SetValue(btns[1], false);
-                    mOneLotteryBtn.SetValue(btns[0], false);
+                    mMoreLotteryBtn.SetValue(btns[0], false);
+                    mOneLotteryBtn.SetValue(btns[1], false);
                 }
             }
         }
