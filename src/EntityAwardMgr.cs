@@ -120,8 +120,11 @@ public class EntityAwardMgr
         {
             string itemText = sr.ReadToEnd();
             Dictionary<string, object> save = Json.Deserialize(itemText) as Dictionary<string, object>;
-            // Expects the "data" wrapper written by SaveLoad.Save and a CommonEntityAward list; a
-            // file lacking either throws.
+            // An empty or cut-off file leaves the list empty.
+            if (save == null)
+                return;
+            // Expects the "data" wrapper written by SaveLoad.Save; a file lacking it throws, and a
+            // missing CommonEntityAward list loads as empty.
             Dictionary<string, object> data = save["data"] as Dictionary<string, object>;
             if (data.ContainsKey("loadmd5"))
             {
@@ -131,7 +134,7 @@ public class EntityAwardMgr
             {
                 LoadBgmd5 = string.Empty;
             }
-            IList<object> tempList = data["CommonEntityAward"] as IList<object>;
+            IList<object> tempList = data.ContainsKey("CommonEntityAward") ? data["CommonEntityAward"] as IList<object> : new List<object>();
             for (int i = 0, imax = tempList.Count; i < imax; ++i)
             {
                 mCommonEntityAwards.Add(new CommonEntityAward(tempList[i] as Dictionary<string, object>));
