@@ -133,6 +133,10 @@ public class GameLeveDataMgr
 		{
 			//更新信息
 			List<LeveRankBaseLocalData> rankDatalist = GetLevelRankDataList(nLevelId);
+			if(null == rankDatalist)
+			{
+				return null;
+			}
 			LeveRankBaseLocalData tRankData = rankDatalist.Find(data=>{return data.uid == myLocalData.uid;});
 			if(null != tRankData)
 			{
@@ -189,9 +193,9 @@ public class GameLeveDataMgr
 	{
 		List<LeveRankBaseLocalData> rankDatalist = null;
 		mDicLeveRankDatas.TryGetValue(nLevelId, out rankDatalist);
-		if(null != rankDatalist)
+		if(null != rankDatalist && rankDatalist.Count > 0)
 		{
-			// Only the first entry's flag is read; an empty list would throw.
+			// Only the first entry's flag is read; an empty list gives false.
 			return rankDatalist[0].bPostMessage;
 		}
 		return false;
