@@ -17,8 +17,8 @@ public partial class GamePlayer : MonoBehaviour
             //计算复活血量
             mResurrectRunDistance += GameController.SharedInstance.deltaTimeRunDistance;
 
-            // Refill grows with distance since revival, not per frame: DropHp is the total owed so
-            // far (5 per distance unit), e.g. 3.2 units gives 16, and the int cast drops the
+            // Refill grows with distance since the last payout: DropHp is the amount owed for that
+            // distance (5 per distance unit), e.g. 3.2 units gives 16, and the int cast drops the
             // fraction.
             int DropHp = (int)(mResurrectRunDistance * 5);
             //恢复血
@@ -39,6 +39,8 @@ public partial class GamePlayer : MonoBehaviour
             else
             {
                 mResurrectAddBlood -= DropHp;
+                if (DropHp >= 1)
+                    mResurrectRunDistance = 0;
             }
 
             // Health is capped at max here because the final payout can push it past
