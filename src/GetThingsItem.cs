@@ -7,14 +7,17 @@ public class GetThingsItem : MonoBehaviour {
 	
 	public void GetThingsItemDataUpdate(GetThingInfoData data)
 	{
-		// Both conditions must hold to return early, so a null label alone still reaches the text
-		// assignment.
+		// Both conditions must hold to return early, so a null label alone still reaches the sprite
+		// update.
 		if (countLable == null && data.count < 0)
 		{
 			return;
 		}
 
-		countLable.text = data.count.ToString();
+		if (countLable != null)
+		{
+			countLable.text = data.count.ToString();
+		}
 
 		// Types outside these cases keep the previous sprite.
 		switch (data.type)
