@@ -114,7 +114,7 @@ public class GunForEnemy : MonoBehaviour
             // attkBulletTime starts equal to preAttTime, so the first bullet fires on the first
             // frame after the delay. For example, attkTime 1 and preAttkBulletNum 4 give one shot
             // every 0.25s.
-            if (attkBulletTime >= preAttTime)
+            if (attkBulletTime >= preAttTime && offsetInterval < preAttkBulletNum)
             {
                 attkBulletTime = 0;
                 //已射击子弹数加1
@@ -123,11 +123,10 @@ public class GunForEnemy : MonoBehaviour
                 //设置枪火为活动状态
                 SetDisableGunEffects(true);
             }
-            else if(attkBulletTime>0.2f)
+            else if(attkBulletTime>0.2f || attkBulletTime >= preAttTime)
             {
-                // The finish check only runs in the part of the gap after 0.2s. If preAttTime is
-                // 0.2 or less, it is never reached and the burst keeps firing past the bullet
-                // count.
+                // The finish check runs in the part of the gap after 0.2s, or once the gap has
+                // passed when the bullet count is already reached.
                 if (offsetInterval >= preAttkBulletNum)
                 {
                     //执行攻击结束代理
