@@ -196,16 +196,15 @@ public class Hashtable2Bean
         }
         if (value is string)
         {
-            return "\"" + value + "\"";
+            return "\"" + ((string)value).Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r") + "\"";
         }
        System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 
         Type type = value.GetType();
         if (value is double || value is bool || value is int || value is float || value is long)
         {
-            // Numbers use the current culture's ToString, so a comma decimal separator would yield
-            // invalid JSON.
-            return value.ToString();
+            // Numbers use the invariant culture, so the decimal separator is always a point.
+            return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (type.IsArray)
         {
