@@ -160,10 +160,9 @@ public class JSONReader
                     {
                         ArrayList array = new ArrayList();
 
-                        // Reached only when the value is neither scalar nor array; a decoded
-                        // Hashtable is not an IDictionary<string, object>, so this usually gives
-                        // an empty list.
-                        IDictionary<string, object> dic = valueTemp as IDictionary<string, object>;
+                        // Reached only when the value is neither scalar nor array; the values of a
+                        // decoded table become the list elements.
+                        IDictionary dic = valueTemp as IDictionary;
                         if (dic == null)
                         {
                             UnityEngine.Debug.LogError("child type is null:" + cType);
@@ -171,9 +170,9 @@ public class JSONReader
                         }
                         else
                         {
-                            foreach (var item in dic)
+                            foreach (var itemValue in dic.Values)
                             {
-                                array.Add(item.Value);
+                                array.Add(itemValue);
                             }
                             ArrayList arr2 = GetArrayFromRawArrayWithType(array, cType);
                             info.SetValue(result, arr2, null);
