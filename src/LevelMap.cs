@@ -206,7 +206,7 @@ public class LevelMap : MonoBehaviour
         foreach (PointData item in pointDataList )
         {
             // Only switches points to open; points are never set back to locked here.
-            if (item.LevelId < nCurrentLevelId)
+            if (item.LevelId > 0 && item.LevelId < nCurrentLevelId)
             {
                 item.UpdatePointStatus(true);
             }
