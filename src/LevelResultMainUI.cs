@@ -386,7 +386,7 @@ public class LevelResultMainUI : MonoBehaviour
 	static public int GetTotalScore(int addScorePercent,int basisScore = 0)
 	{
         int score = basisScore == 0 ? GamePlayer.SharedInstance.Score : basisScore;
-		score = (int)(score * (10000 + addScorePercent) / 10000.0f);
+		score = (int)((long)score * (10000 + addScorePercent) / 10000.0f);
 		return score;
 	}
 
@@ -471,9 +471,9 @@ public class LevelResultMainUI : MonoBehaviour
             PrewarPropsEffectValue = playStat.mPrewarPropsDataMgr.PrewarPropsEffectValue(PrewarPropEffectType.ScoreAdd_2);
         }
 
-        if (Proptate.TryGetValue(PrewarPropEffectType.ScoreAdd_0, out value) && value)
+        if (Proptate.TryGetValue(PrewarPropEffectType.Super_ScoreAdd_0, out value) && value)
         {
-            PrewarPropsEffectValue = playStat.mPrewarPropsDataMgr.PrewarPropsEffectValue(PrewarPropEffectType.ScoreAdd_0);
+            PrewarPropsEffectValue = playStat.mPrewarPropsDataMgr.PrewarPropsEffectValue(PrewarPropEffectType.Super_ScoreAdd_0);
             
         }
         if (Proptate.TryGetValue(PrewarPropEffectType.Super_ScoreAdd_1, out value) && value)
