@@ -261,6 +261,7 @@ public class LevelRewardUI : MonoBehaviour {
                     }
                     prizeData = prizeListInfo[i];
                     string strName = string.Empty;
+                    int nAddCoin = 0;
                     if (prizeData.eGoodsType == PrizeGoodsType.PrizeGoods_Item)
                     {
                         ItemData config = null;
@@ -272,6 +273,7 @@ public class LevelRewardUI : MonoBehaviour {
                             if (config.nItemType == 1)
                             {
                                 coin = GamePlayer.SharedInstance.CoinCountTotal;
+                                nAddCoin = coin;
                                 nCoinAddPos = nAwardCount - 1;
                             }
                         }
@@ -283,7 +285,7 @@ public class LevelRewardUI : MonoBehaviour {
                     }
                     
                     mAwardItemLst[i].SetIconSprite(prizeData.eGoodsType, prizeData.nGoodsId, false);
-                    mAwardItemLst[i].SetNumber(prizeData.nGoodsNum + coin, strName);
+                    mAwardItemLst[i].SetNumber(prizeData.nGoodsNum + nAddCoin, strName);
                     ++index;
                 }
                 //显示铜钱
