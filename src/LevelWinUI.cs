@@ -96,7 +96,7 @@ public class LevelWinUI : MonoBehaviour {
         int nScorePercent = LevelResultMainUI.AddScorePercent();
         toatalScore = LevelResultMainUI.GetTotalScore(nScorePercent);
         // A quarter of the total per frame. For example, 1000 advances 250 per frame.
-        nScoreAddNum = toatalScore / 4;
+        nScoreAddNum = Mathf.Max(1, toatalScore / 4);
         scoreCountdown = 0;
 
         // 10 points per remaining blood. For example, 7 blood gives 70.
