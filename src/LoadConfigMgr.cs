@@ -139,7 +139,7 @@ public class LoadConfigMgr
 	private float GetFloat(string text)
 	{
 		float fData = 0f;
-		if (!float.TryParse (text, out fData))
+		if (!float.TryParse (text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fData))
 		{
 			Debug.LogError("string to float is error = " + text);
 			fData = 0f;
