@@ -74,9 +74,10 @@ public class LoadServerConfig : ISingleton<LoadServerConfig> {
             }
             foreach (object objData in dataArrayList)
             {
-                // Entries that fail the cast are added as null, so lookups may meet null elements.
+                // Entries that fail the cast are skipped, so lookups never meet null elements.
                 ServerCharacterData serverData = objData as ServerCharacterData;
-                CharacterServerDataList.Add(serverData);
+                if (serverData != null)
+                    CharacterServerDataList.Add(serverData);
             }
         }
     }
