@@ -62,7 +62,7 @@ public class LotteryPrizeItemUI : MonoBehaviour
             float deltaTime = Time.deltaTime;
             //位移
             transform.localPosition = currPos;
-            transform.localScale = _flyPathCurve.Evaluate(dAddUpTime / dFlyDuration) * Vector3.one;
+            transform.localScale = _scaleCurve.Evaluate(dAddUpTime / dFlyDuration) * Vector3.one;
             //累加时间
             dAddUpTime += deltaTime;
             // Each frame adds deltaTime / duration of dAllRotation. Over a 2 s flight with
