@@ -92,6 +92,7 @@ public class MovingBox : MonoBehaviour {
 		if (CachedTrans ==null)
 			CachedTrans = transform;
 		CurentOnPiece = curOnPiece;
+		currentSegment = 0;
 		MoveSpeed = moveSpeed;
 		CachedTrans.position = position;
 		
