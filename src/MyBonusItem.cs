@@ -160,9 +160,14 @@ public class MyBonusItem : MonoBehaviour
                     break;
                 case BonusItemType.Boost:
                     {
-                        // defaultBoostDistance is only set when the player picks up a boost, so
-                        // the enemy gets whatever value was stored last.
-                        ISingleton<PVPEnemyAI>.Instance.AddBoost(defaultBoostDistance);
+                        // Same distance the player would get from this boost.
+                        float boostDistance = 500;
+                        PropBaseData data = PropDataMgr.Instance.GetPropBaseData(nPropID);
+                        if (data != null)
+                        {
+                            boostDistance = data.nPropFunctionValue;
+                        }
+                        ISingleton<PVPEnemyAI>.Instance.AddBoost(boostDistance);
                     }
                     break;
             }
@@ -301,7 +306,7 @@ public class MyBonusItem : MonoBehaviour
                 // Boost length in seconds. For example, 500 units at a max run velocity of 20
                 // gives 25.
                 float effectTime = defaultBoostDistance / GamePlayer.SharedInstance.getModfiedMaxRunVelocity();
-                float timeliness = GamePlayer.SharedInstance.PropTimeliness((ePropFuctionType)propData.nPropFunctionType, effectTime);
+                float timeliness = GamePlayer.SharedInstance.PropTimeliness(propData != null ? (ePropFuctionType)propData.nPropFunctionType : ePropFuctionType.ePropFuctionType_Boost, effectTime);
                 IngameUIMgr.Instance.ShowPropEffectsUI(ePropFuctionType.ePropFuctionType_Boost, PrizeGoodsType.PrizeGoods_Item, nPropID, timeliness);
             }
             else if (BonusType == BonusItemType.Vacuum)
@@ -315,7 +320,7 @@ public class MyBonusItem : MonoBehaviour
                 GamePlayer.SharedInstance.StartVacuum(effectTime);
                 AudioManager.SharedInstance.PlaySound(AudioManager.Sound_List.pickup_Magnet, false, 1.0f, 1f, false);
                 GamePlayer.SharedInstance.SpawnPlayerParticleEffect(PlayerParticleEffect.GetProp, 1, true);
-                float timeliness = GamePlayer.SharedInstance.PropTimeliness((ePropFuctionType)propData.nPropFunctionType, effectTime);
+                float timeliness = GamePlayer.SharedInstance.PropTimeliness(propData != null ? (ePropFuctionType)propData.nPropFunctionType : ePropFuctionType.ePropFuctionType_Vacuum, effectTime);
                 IngameUIMgr.Instance.ShowPropEffectsUI(ePropFuctionType.ePropFuctionType_Vacuum, PrizeGoodsType.PrizeGoods_Item, nPropID, timeliness);
             }
             else if (BonusType == BonusItemType.Shield)
@@ -329,7 +334,7 @@ public class MyBonusItem : MonoBehaviour
 
                 AudioManager.SharedInstance.PlaySound(AudioManager.Sound_List.pickup_shield, false, 1.0f, 1f, false);
 
-                float timeliness = GamePlayer.SharedInstance.PropTimeliness((ePropFuctionType)propData.nPropFunctionType, GameProfile.SharedInstance.GetShieldDurationBoost());
+                float timeliness = GamePlayer.SharedInstance.PropTimeliness(propData != null ? (ePropFuctionType)propData.nPropFunctionType : ePropFuctionType.ePropFuctionType_Shield, GameProfile.SharedInstance.GetShieldDurationBoost());
                 IngameUIMgr.Instance.ShowPropEffectsUI(ePropFuctionType.ePropFuctionType_Shield, PrizeGoodsType.PrizeGoods_Item, nPropID, timeliness);
             }
             else if (BonusType == BonusItemType.Gem)
@@ -421,7 +426,7 @@ public class MyBonusItem : MonoBehaviour
                 AudioManager.SharedInstance.PlaySound(AudioManager.Sound_List.PickUp_Prop, false, 1f, 1f, false);
                 GamePlayer.SharedInstance.SpawnPlayerParticleEffect(PlayerParticleEffect.GetProp, 1, true);
 
-                float timeliness = GamePlayer.SharedInstance.PropTimeliness((ePropFuctionType)propData.nPropFunctionType, effectTime);
+                float timeliness = GamePlayer.SharedInstance.PropTimeliness(propData != null ? (ePropFuctionType)propData.nPropFunctionType : ePropFuctionType.ePropFuctionType_RunningShoes, effectTime);
                 IngameUIMgr.Instance.ShowPropEffectsUI(ePropFuctionType.ePropFuctionType_RunningShoes, PrizeGoodsType.PrizeGoods_Item, nPropID, timeliness);
 
                 IngameUIMgr.Instance.mIngameMainUI.OnShowShoeEffect(transform.position,true);
@@ -519,16 +524,16 @@ public class MyBonusItem : MonoBehaviour
                             // Cleared so that a pooled instance reused later acts as a normal
                             // track item.
                             mIsCreateDrop = false;
-                            mPrefabPool = null;
                             PreLoadTrackBuilder.OnDespawnPrefab(saveState, mPrefabPool, this.transform);
+                            mPrefabPool = null;
                         }
                         else
                         {
                             eSaveRoadState saveState = eSaveRoadState.eSaveRoadState_Prop;
                             this.transform.localScale = Vector3.one;
                             mIsCreateDrop = false;
-                            mPrefabPool = null;
                             PreLoadTrackBuilder.OnDespawnPrefab(saveState, mPrefabPool, this.transform);
+                            mPrefabPool = null;
                         }
 
                     }
@@ -579,8 +584,8 @@ public class MyBonusItem : MonoBehaviour
                             {
                                 if (mPrefabPool != null)
                                 {
-                                    mPrefabPool = null;
                                     PreLoadTrackBuilder.OnDespawnPrefab(eSaveRoadState.eSaveRoadState_Prop, mPrefabPool, mChildBonusItem.transform);
+                                    mPrefabPool = null;
                                 }
                             }
                         }
@@ -610,6 +615,7 @@ public class MyBonusItem : MonoBehaviour
             mRotationTrans.localRotation = this.mScrRotation;
         }
         this.IsMagnetized = false;
+        this.bCheckedPvpEnemy = false;
     }
 
     /// <summary>
