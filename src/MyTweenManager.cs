@@ -41,7 +41,7 @@ public class MyTweenManager : ISingleton<MyTweenManager> {
                 factor += Time.deltaTime / duration;
                 factor = Mathf.Clamp01(factor);
                 float angle = 0f;
-                angle = Mathf.Lerp(1.5f * Mathf.PI, 2f * Mathf.PI, factor);
+                angle = Mathf.Lerp(1f * Mathf.PI, 2f * Mathf.PI, factor);
                 float cosFactor = (Mathf.Cos(angle) * 0.5f + 0.5f);
                 // The rotation is reset each frame so Rotate applies the eased fraction of the
                 // whole angle instead of accumulating.
