@@ -717,10 +717,10 @@ public class NewEnemy : MonoBehaviour
         liveTime = const_f_livetime;
         waitTime = const_f_waittime;
         CurrentState = NewEnemyState.Wait;
-        // Reads data before the null check below, so a null data throws here.
-        enemyType = data.nEnemyType;
+        // Reads data only inside the null check below.
         if (data != null)
         {
+            enemyType = data.nEnemyType;
             enemyID = data.nEnemyID;
             InitHP = EnemyDataMgr.CalculateEnemeyHp(data);
             attkIntervaltime = EnemyDataMgr.CalculateEnemyAttkInterval(data);
@@ -740,7 +740,10 @@ public class NewEnemy : MonoBehaviour
             enemyGun.Hurt = this.bulleyHurt;
             // nAttkWaitTime is divided by 10000. A value of 15000 gives a 1.5 s delay before the
             // gun starts.
-            enemyGun.StartAfterTime = ((float)data.nAttkWaitTime) / 10000.0f;
+            if (data != null)
+            {
+                enemyGun.StartAfterTime = ((float)data.nAttkWaitTime) / 10000.0f;
+            }
             enemyGun.attkTime = 2f;
             enemyGun.preAttkBulletNum = this.bulleyNum;
         }
@@ -971,8 +974,8 @@ public class NewEnemy : MonoBehaviour
                 }
             }
 
-            // Death needs HP below zero. An enemy at exactly 0 HP stays alive.
-            if (CurrentHP < 0)
+            // Death needs HP at or below zero.
+            if (CurrentHP <= 0)
             {
                 // Despawned before the drop event. CachedTrans is still passed in, so handlers get
                 // the despawned transform.
