@@ -58,6 +58,12 @@ public class NewTrackDataMgr
                         }
                     }
                 }
+                // When the current path is the only one of this type, it may come again.
+                if (mEnlessPathPelrimex.Count <= 0 && mDictionary.ContainsKey(mCurrentPathID)
+                    && mDictionary[mCurrentPathID].nTrackType == (int)mEnlessTrackType)
+                {
+                    mEnlessPathPelrimex.Add(mCurrentPathID);
+                }
             }
             // Random.Range with ints excludes the upper bound. An empty list throws here.
             mCurrentPathID = mEnlessPathPelrimex[UnityEngine.Random.Range(0, mEnlessPathPelrimex.Count)];
