@@ -72,6 +72,7 @@ public class FrameAnimation : MonoBehaviour
 	{
 		NGUITools.SetActive (gameObject, true);
 		this.onFinish = onFinish;
+		StopAllCoroutines ();
 		StartCoroutine (PlayNextFrame ());
 	}
 	
