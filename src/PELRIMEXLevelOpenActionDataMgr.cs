@@ -134,8 +134,8 @@ public class PELRIMEXLevelOpenActionDataMgr {
 	/// <summary>
 	/// Called when a level is passed. Every entry with openFuctionState 1 and openFuctionValue
 	/// equal to levelID becomes open and first-open. Only the first one with a nonzero skipState
-	/// becomes the pending guide; later ones are logged. The file is written only if some match had
-	/// a nonzero skipState.
+	/// becomes the pending guide; later ones are logged. The file is written if any entry
+	/// matched.
 	/// </summary>
 	public void PassLevelTriggerOpenAction(int levelID)
 	{
@@ -145,11 +145,11 @@ public class PELRIMEXLevelOpenActionDataMgr {
 		bool isOpenFunc = false;
 		foreach (LevelOpenActionData tLevelOpenData in mLevelOpenActionData.Values)
 		{
-			if (tLevelOpenData.configData.openFuctionState == 1 && tLevelOpenData.configData.openFuctionValue == levelID)
+			if (tLevelOpenData.configData != null && tLevelOpenData.configData.openFuctionState == 1 && tLevelOpenData.configData.openFuctionValue == levelID)
 			{
+				isOpenFunc = true;
 				if (tLevelOpenData.configData.skipState != 0)
 				{
-					isOpenFunc = true;
 					if (!isSkip)
 					{
 						tLevelOpenData.isCanGuide = true;
@@ -211,15 +211,15 @@ public class PELRIMEXLevelOpenActionDataMgr {
 			LevelOpenActionData tBossAction = GetOpenFuctionValue(eFuctionAction.eFuctionAction_Boss);
 			LevelOpenActionData tPkAction = GetOpenFuctionValue(eFuctionAction.eFuctionAction_Pk);
 			// The circle shows if either Boss or PK is open and still marked first-open.
-			isFind = ((tBossAction.isOpen && tBossAction.isFristOpen) || (tPkAction.isOpen  && tPkAction.isFristOpen));
+			isFind = ((tBossAction != null && tBossAction.isOpen && tBossAction.isFristOpen) || (tPkAction != null && tPkAction.isOpen  && tPkAction.isFristOpen));
 			break;
 		case eGuideCircleState.eGuideCircleState_PlayBoss:
 			LevelOpenActionData tPlayBossAction = GetOpenFuctionValue(eFuctionAction.eFuctionAction_Boss);
-			isFind = (tPlayBossAction.isOpen && tPlayBossAction.isFristOpen);
+			isFind = (tPlayBossAction != null && tPlayBossAction.isOpen && tPlayBossAction.isFristOpen);
 			break;
 		case eGuideCircleState.eGuideCircleState_PlayPk:
 			LevelOpenActionData tPlayPkAction = GetOpenFuctionValue(eFuctionAction.eFuctionAction_Pk);
-			isFind = (tPlayPkAction.isOpen  && tPlayPkAction.isFristOpen);
+			isFind = (tPlayPkAction != null && tPlayPkAction.isOpen  && tPlayPkAction.isFristOpen);
 			break;
 		// Always false.
 		case eGuideCircleState.eGuideCircleState_CheckPkFight:
@@ -521,8 +521,8 @@ public class PELRIMEXLevelOpenActionDataMgr {
 		string path = Application.persistentDataPath + Path.DirectorySeparatorChar + "OpenActionData.txt";
 		if (!File.Exists(path))
 		{
-			// Init runs only when there is no file, so config entries missing from an existing
-			// file are never added.
+			// Init runs only when there is no file; config entries missing from an existing
+			// file are added after it is loaded.
 			Init();
 			return;
 		}
@@ -533,6 +533,11 @@ public class PELRIMEXLevelOpenActionDataMgr {
 			string input = sr.ReadToEnd();
 			
 			var decryped = Json.Deserialize(input) as Dictionary<string, object>;
+			if (decryped == null)
+			{
+				Init();
+				return;
+			}
 			Dictionary<string, object> data = decryped["data"] as Dictionary<string, object>;
 			IList<object> listData = data["OpenActionData"] as IList<object>;
 			
@@ -540,6 +545,17 @@ public class PELRIMEXLevelOpenActionDataMgr {
 			{
 				LevelOpenActionData newData = new LevelOpenActionData(listData[i] as Dictionary<string, object>);
 				mLevelOpenActionData.Add(newData.actionID, newData);
+			}
+		}
+		
+		LoadConfigMgr.Instance.LoadDicLevelOpenActionConfigData();
+		foreach (var tData in LoadConfigMgr.Instance.mLevelOpenFuctionDateConfig.Values)
+		{
+			if (!mLevelOpenActionData.ContainsKey(tData.actionID))
+			{
+				LevelOpenActionData tNewData = new LevelOpenActionData(tData);
+				tNewData.isOpen = GameLevelMgr.SharedInstance.IsLevelOpen(tNewData.configData.openFuctionValue);
+				mLevelOpenActionData.Add(tData.actionID, tNewData);
 			}
 		}
 	}
