@@ -28,6 +28,8 @@ public class PELRIMEXPrewarBoxHandle : MonoBehaviour
 	/// </summary>
 	public void PlayOpenBox() {
 
+		StopAllCoroutines ();
+
 		if (currentMysteryItem != null) {
 			Destroy (currentMysteryItem);
 			currentMysteryItem = null;
