@@ -30,7 +30,7 @@ public class PELRIMEXTollgateTaskItem : MonoBehaviour
 	void OnClickClaimedBtn(GameObject go)
 	{
 		PlayerStats player = GameProfile.SharedInstance.Player;
-		if(player != null)
+		if(player != null && mTollgateTaskBaseData != null && mTollgateTaskBaseData.eTaskState == eTollgateTaskState.eTollgateTaskState_Claimed)
 		{
 			// The state is marked collected before the awards are granted. The whole result is
 			// saved together below.
@@ -82,11 +82,13 @@ public class PELRIMEXTollgateTaskItem : MonoBehaviour
 		// Claimed means finished and collectable, so only this state enables the button.
 		if(state == eTollgateTaskState.eTollgateTaskState_Claimed)
 		{
+			NGUITools.SetActive(mClaimedBtn,true);
 			mClaimedBtn.GetComponent<UIButton>().isEnabled = true;
 			NGUITools.SetActive(mFinshClaimedObj,false);
 		}
 		else if(state == eTollgateTaskState.eTollgateTaskState_NotClaimed)
 		{
+			NGUITools.SetActive(mClaimedBtn,true);
 			mClaimedBtn.GetComponent<UIButton>().isEnabled = false;
 			NGUITools.SetActive(mFinshClaimedObj,false);
 		}
