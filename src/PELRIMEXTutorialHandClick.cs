@@ -25,6 +25,7 @@ public class PELRIMEXTutorialHandClick : MonoBehaviour
 	}
 
 	GameObject mCurrentObj;
+	UIPanel mAddedPanel;
 
 	void Awake()
 	{
@@ -36,6 +37,9 @@ public class PELRIMEXTutorialHandClick : MonoBehaviour
 		// same frame leaves the target untouched.
 		yield return new WaitForEndOfFrame();
 
+		// A second Open on the same target keeps the panel that the first one added.
+		if(mCurrentObj!=go)
+			mAddedPanel = null;
 		mCurrentObj = go;
 		if(go!=null)
 		{
@@ -43,6 +47,7 @@ public class PELRIMEXTutorialHandClick : MonoBehaviour
 			if(panel==null)
 			{
 				panel = go.AddComponent<UIPanel>();
+				mAddedPanel = panel;
 				//默认值
 				panel.renderQueue = UIPanel.RenderQueue.StartAt;
 				panel.startingRenderQueue = 6000;//比较大确保在右边UI的前面
@@ -85,9 +90,11 @@ public class PELRIMEXTutorialHandClick : MonoBehaviour
 		NGUITools.SetActive(gameObject, false);
 		if(mCurrentObj!=null)
 		{
-			UIPanel panel = mCurrentObj.GetComponent<UIPanel>();
-			// Removes the target's UIPanel so it returns to its normal draw order.
-			Destroy( panel );
+			UIPanel panel = mAddedPanel;
+			mAddedPanel = null;
+			// Removes the UIPanel added by Open so the target returns to its normal draw order.
+			if(panel!=null)
+				Destroy( panel );
 		}
 	}
 
