@@ -342,13 +342,13 @@ public class PVPLocalData : ISingleton<PVPLocalData>
         }
         else
         {
-            PVPLevel levelData = new PVPLevel();
+            PVPLevel levelData = mPVPLevelConfig[pvpLevel];
             // The loop only advances while experience strictly exceeds the current need, so
-            // experience equal to the need stays at the current level. The first pass compares
-            // against a fresh PVPLevel rather than the configured entry for the current level;
-            // later passes read mPVPLevelConfig[pvpLevel], which throws if a level between the
+            // experience equal to the need stays at the current level. Each pass compares
+            // against the configured entry for the current level and stops at maxLevel;
+            // reading mPVPLevelConfig[pvpLevel] throws if a level between the
             // current one and maxLevel has no entry.
-            while (pvpExperience > levelData.expNeed)
+            while (pvpExperience > levelData.expNeed && pvpLevel < maxLevel)
             {
                 pvpExperience -= levelData.expNeed;
                 pvpLevel++;
