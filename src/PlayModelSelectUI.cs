@@ -72,14 +72,14 @@ public class PlayModelSelectUI : MonoBehaviour {
         {
             mHighGameType = playerStats.nHighestGameType;
 
-            // Lock visuals are set only when the highest type equals Normal. For any other value,
-            // the locks, buttons and labels keep their current state.
+            // Locks and buttons follow the highest type on every refresh. Condition labels are set only
+            // when the highest type equals Normal; for any other value, the labels keep their current state.
+            NGUITools.SetActive(mFastLockObj, mHighGameType < GameType.GameType_Fast);
+            NGUITools.SetActive(mDiffLockObj, mHighGameType < GameType.GameType_Diff);
+            mFastModelBtn.GetComponent<UIImageButton>().isEnabled = mHighGameType >= GameType.GameType_Fast;
+            mDiffModelBtn.GetComponent<UIImageButton>().isEnabled = mHighGameType >= GameType.GameType_Diff;
             if (mHighGameType == GameType.GameType_Nomal)
             {
-                NGUITools.SetActive(mFastLockObj, true);
-                NGUITools.SetActive(mDiffLockObj, true);
-                mFastModelBtn.GetComponent<UIImageButton>().isEnabled = false;
-                mDiffModelBtn.GetComponent<UIImageButton>().isEnabled = false;
 
                 ModelUnLockConditionData fastModelData = null;
                 // If no unlock condition is configured for a mode, its label is cleared.
