@@ -132,8 +132,8 @@ public class PlayerBagMainUI : MonoBehaviour
         int mMyBagItemNum = GameProfile.SharedInstance.Player.validItemDataNum;
 
 
-        // Integer division: 25 items gives 2 pages, 5 items gives 0, which shows "1/0".
-        mMaxPage = mMyBagItemNum / 12;//这个宽高为4*3
+        // Rounded up: 25 items gives 3 pages, 5 items gives 1.
+        mMaxPage = (mMyBagItemNum + 11) / 12;//这个宽高为4*3
         UpdataBagItem();
         UpdataPageLabel();
         mItemTipUI.CloseItemTipUI();
