@@ -1,6 +1,5 @@
 /// <summary>
-/// Values run from 0 in order; the explicit 23 on JumpBullt equals the implicit value it would take
-/// after Quiz at 22.
+/// Values run from 0 in order; JumpBullt takes the implicit value after Quiz at 23.
 /// </summary>
 public enum PlayerParticleEffect
 {
@@ -28,5 +27,5 @@ public enum PlayerParticleEffect
 	GetBox,
 	GetBox_LevelEnd,
 	Quiz,
-	JumpBullt = 23
+	JumpBullt
 }
