@@ -110,14 +110,14 @@ public class PrewarPropsDataMgr {
 
 			if (tempProps != null) {
 
-				if (tempProps.nPropsNum > 0) {
+				if (tempProps.nPropsNum > 0 && tempProps.configData.nFunctionNum != 1) {
 
 					nPropsNumCost ++;
 				}
 			}
 
-			// ChangePropsCount may also add to nPropsNumCost for single-function items, so one
-			// owned item can be counted twice.
+			// ChangePropsCount adds to nPropsNumCost for single-function items, so those are
+			// counted there rather than above.
 			ChangePropsCount (item.nPropsID, -1);
 		}
 
