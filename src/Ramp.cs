@@ -68,7 +68,7 @@ public class Ramp : ScriptableObject
             u = p>0.5f?1:0;
         }
         Color m = Color.Lerp( A.color, B.color, u );
-        m.a = A.color.a + B.color.a * u;
+        m.a = Mathf.Lerp( A.color.a, B.color.a, u );
         return m;
     }
 }
