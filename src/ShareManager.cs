@@ -49,6 +49,7 @@ public class ShareManager : MonoBehaviour
         // The score is read when the dialog opens, and shareText is formatted with it on every
         // share.
         score = LevelResultMainUI.Instance.toatalScore;
+        onShare = null;
         preUI = prePage;
 		NGUITools.SetActive(logo,false);
 		NGUITools.SetActive(panel,true);
@@ -67,6 +68,7 @@ public class ShareManager : MonoBehaviour
 	public void OpenOnPause(GameObject prePage)
 	{
         score = GamePlayer.SharedInstance.Score;
+        onShare = null;
         preUI = prePage;
 		NGUITools.SetActive(logo,true);
 		NGUITools.SetActive(panel,false);
@@ -80,8 +82,7 @@ public class ShareManager : MonoBehaviour
 	
 	public void OpenOnAchievement(GameObject prePage, int level, string iconName, string achievementName, string description, string evaluate, Action onShare = null)
 	{
-		// Only this entry point assigns onShare. Open and OpenOnPause keep whatever callback was
-		// stored last.
+		// Only this entry point assigns a callback to onShare. Open and OpenOnPause clear it.
 		this.onShare = onShare;
 		shareAchievementPanel.SetValue(level, iconName, achievementName, description, evaluate);
 		preUI = prePage;
