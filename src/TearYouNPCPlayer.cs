@@ -77,6 +77,7 @@ public class TearYouNPCPlayer : MonoBehaviour
 
     private float cameraOrigDistance;
     private float cameraOrigHeight;
+    private bool cameraOrigCaptured = false;
 
     private TearYouNPCState mCurrentState;
     public TearYouNPCState CurrentState
@@ -925,6 +926,7 @@ public class TearYouNPCPlayer : MonoBehaviour
                 if (distanceFromGround <= 0.0f)
                 {
                     IsJumping = false;
+                    shouldfalldown = false;
                     doPlayAnimation(GamePlayer.AnimType.kMyRun, false);
                     return;
                 }
@@ -1092,6 +1094,7 @@ public class TearYouNPCPlayer : MonoBehaviour
     {
         cameraOrigDistance = GameCamera.SharedInstance.RunFollowDistance;
         cameraOrigHeight = GameCamera.SharedInstance.RunFollowHeight;
+        cameraOrigCaptured = true;
         GameCamera.SharedInstance.RunFollowDistance = distance;
         GameCamera.SharedInstance.RunFollowHeight = height;
     }
@@ -1101,6 +1104,10 @@ public class TearYouNPCPlayer : MonoBehaviour
     /// </summary>
     public void resetCamera()
     {
+        if (!cameraOrigCaptured)
+        {
+            return;
+        }
         GameCamera.SharedInstance.RunFollowDistance = cameraOrigDistance;
         GameCamera.SharedInstance.RunFollowHeight = cameraOrigHeight;
     }
