@@ -603,7 +603,7 @@ public partial class TrackPiece : DynamicElement
         // The side is decided on the ground plane: y is flattened on both vectors before the dot
         // product with the piece's right axis. An exactly zero dot product counts as the middle
         // lane.
-        Vector3 tChangeDirector = tempPiece.transform.position - trans.position;
+        Vector3 tChangeDirector = trans.position - tempPiece.transform.position;
 		tChangeDirector.y = 0;
 		tChangeDirector.Normalize();
 
@@ -715,7 +715,7 @@ public partial class TrackPiece : DynamicElement
         }
         Vector3 cStartPos = trackPiece.transform.position + cVecNULL;
         pos = pos + cVecNULL;
-        int tIndex = FindVecListIndexByPos(pos, tCompareList, cStartPos);
+        int tIndex = Mathf.Max(0, FindVecListIndexByPos(pos, tCompareList, cStartPos));
         Vector3 tSrcPos = tCompareList[tIndex];
         Vector3 tDestPos = tSrcPos;
         Vector3 tSrcPos11 = Vector3.zero;
