@@ -499,8 +499,7 @@ public class TrackSegment : ScriptableObject {
 
     //---------------------------------------------------------------------------------------------
     public static Dictionary<SegmentType, List<TrackPiece.PieceType>> SegmentTable {
-        // Lazy initialisation. After this getter, lookups are safe, but QueueSegmentWithDifficulty
-        // reads mDifficultyBySegmentType directly and depends on this having run first.
+        // Lazy initialisation. After this getter, lookups are safe.
         get {
             if(mSegmentTable == null) {
                 PopulateSegmentDictionary();
@@ -565,8 +564,12 @@ public class TrackSegment : ScriptableObject {
     public static void QueueSegmentWithDifficulty(SegmentDifficulty difficulty, List<TrackPiece.PieceType> queueList)
     {
         List<int> matchedSegmentType = new List<int>();
-        // Reads the difficulty list without going through SegmentTable, so it throws if
+        // Reads the difficulty list directly, so the tables are populated first if
         // SegmentTable was never accessed beforehand.
+        if (mSegmentTable == null || mDifficultyBySegmentType == null)
+        {
+            PopulateSegmentDictionary();
+        }
         for (int i = 0; i < (int)SegmentType.Total; i++)
         {
             if (mDifficultyBySegmentType[i] == difficulty)    
