@@ -46,28 +46,28 @@ public class UIDialogMgr : MonoBehaviour {
         // Touch branches form one else-if chain, so at most one hint closes per frame even when
         // several are showing. Each one resets InputController so the dismissing tap is not also
         // read as game input.
-        if (Input.touchCount > 0 && GameController.SharedInstance.IsWaitLevelStart)
+        if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && GameController.SharedInstance.IsWaitLevelStart)
         {
             IngameUIMgr.Instance.CloseLevelStartTipUI();
             GameController.SharedInstance.InputController.Reset();
         }
-        else if (Input.touchCount > 0 && IngameMainUI.Instance != null && IngameMainUI.Instance.IsShowTiTongNewbieGuide)
+        else if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && IngameMainUI.Instance != null && IngameMainUI.Instance.IsShowTiTongNewbieGuide)
         {
             IngameMainUI.Instance.FinishTiTongNewbieGuide();
             GameController.SharedInstance.InputController.Reset();
         }
-        else if (Input.touchCount > 0 && IngameMainUI.Instance != null && IngameMainUI.Instance.IsShowFatWomanNewbieGuide)
+        else if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && IngameMainUI.Instance != null && IngameMainUI.Instance.IsShowFatWomanNewbieGuide)
         {
             IngameMainUI.Instance.FinishFatWomanNewbieGuide();
             GameController.SharedInstance.InputController.Reset();
         }
-        else if (Input.touchCount > 0 && PELRIMEXNewbieGuideMgr.Instance != null && PELRIMEXNewbieGuideMgr.Instance.mPELRIMEXNewbieGuideUI != null 
+        else if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && PELRIMEXNewbieGuideMgr.Instance != null && PELRIMEXNewbieGuideMgr.Instance.mPELRIMEXNewbieGuideUI != null 
             && PELRIMEXNewbieGuideMgr.Instance.mPELRIMEXNewbieGuideUI.bShowingTearGuide)
         {
             PELRIMEXNewbieGuideMgr.Instance.ClosePELRIMEXNewbieGuideUI();
             GameController.SharedInstance.InputController.Reset();
         }
-        else if (Input.touchCount > 0 && PELRIMEXNewbieGuideMgr.Instance != null && PELRIMEXNewbieGuideMgr.Instance.mPELRIMEXNewbieGuideUI != null
+        else if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && PELRIMEXNewbieGuideMgr.Instance != null && PELRIMEXNewbieGuideMgr.Instance.mPELRIMEXNewbieGuideUI != null
         && PELRIMEXNewbieGuideMgr.Instance.mPELRIMEXNewbieGuideUI.gameObject.activeSelf)
         {
             PELRIMEXNewbieGuideMgr.Instance.CloseBullGuide();
