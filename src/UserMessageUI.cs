@@ -105,7 +105,7 @@ public class UserMessageUI : MonoBehaviour {
 	}
 	private bool IsValidPhone(string stringPhone)
 	{
-		bool ret = System.Text.RegularExpressions.Regex.IsMatch(stringPhone, @"^[1]+[3,5,4,8]+\d{9}$")||System.Text.RegularExpressions.Regex.IsMatch(stringPhone, @"^(\d{3,4}-)?\d{7,8}$");
+		bool ret = System.Text.RegularExpressions.Regex.IsMatch(stringPhone, @"^1[3-9]\d{9}$")||System.Text.RegularExpressions.Regex.IsMatch(stringPhone, @"^(\d{3,4}-)?\d{7,8}$");
 		if (stringPhone.Length <= 0)
 		{
 			ret = false;
