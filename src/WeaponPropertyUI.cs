@@ -324,7 +324,7 @@ public class WeaponPropertyUI : MonoBehaviour
 
         // The page for the equipped weapon is resolved after InitPage, because it searches the
         // check list that InitPage fills.
-        mCurrentPage = GetWeaponPage(charStats.weaponId);
+        mCurrentPage = Mathf.Max(1, GetWeaponPage(charStats.weaponId));
 
         UpdataWeaponPropertyUI(mCurrentPage);
     }
