@@ -605,7 +605,8 @@ public class WndCharacterSelectUI : UIBase
         UpdateAwardTipsNum();
         UpdateCharacterTipsNum();
         SetSignInButtonEffectState();
-        mTestAddMoneyButton.SetActive(false);
+        if (mTestAddMoneyButton != null)
+            mTestAddMoneyButton.SetActive(false);
 
         UpdatePrizeActivityTex();//更新限时抽奖活动按钮
 
