@@ -57,7 +57,7 @@ public class WndPropUI : MonoBehaviour {
                         PropItem item = PropItemList[index];
                         item.PropItemDataUpdate(data);                        
 
-                        Vector3 newPos = Root.position;
+                        Vector3 newPos = item.transform.parent.InverseTransformPoint(Root.position);
                         newPos.y += mOffsetY * index;
                         item.transform.localPosition = newPos;
                         index++;
