@@ -1296,11 +1296,10 @@ public class NPCPlayer : MonoBehaviour
 		waitTime = const_f_waittime;
 		
 		CurrentState = NPCPlayerState.Wait;
-		enemyType = data.nEnemyType;
-		// data.nEnemyType is read above this check, so a null data throws before the guard, and
-		// nAttkWaitTime is read again below it.
+		// Reads data only inside the null checks.
 		if(data != null)
 		{
+			enemyType = data.nEnemyType;
 			enemyID = data.nEnemyID;
 			InitHP = EnemyDataMgr.CalculateEnemeyHp(data);
 			attkIntervaltime = EnemyDataMgr.CalculateEnemyAttkInterval(data);
@@ -1323,7 +1322,10 @@ public class NPCPlayer : MonoBehaviour
 			enemyGun.Hurt = bulleyHurt;
 			// nAttkWaitTime is divided by 10000, e.g. 25000 gives a 2.5 second delay before the
 			// gun starts.
-			enemyGun.StartAfterTime = data.nAttkWaitTime / 10000f;
+			if(data != null)
+			{
+				enemyGun.StartAfterTime = data.nAttkWaitTime / 10000f;
+			}
 			enemyGun.attkTime = 2f;
 			enemyGun.preAttkBulletNum = bulleyNum;
 		}
@@ -1404,8 +1406,8 @@ public class NPCPlayer : MonoBehaviour
 				}
 			}
 
-			// Only a strictly negative value despawns, so HP of exactly zero leaves the NPC alive.
-			if(CurrentHP < 0)
+			// HP at or below zero despawns.
+			if(CurrentHP <= 0)
 			{
 				unSpawn();
 				if(onDeathDropItem != null)
@@ -1669,6 +1671,7 @@ public class NPCPlayer : MonoBehaviour
 				if(distanceFromGround <= 0)
 				{
 					IsJumping = false;
+					shouldfalldown = false;
 					doPlayAnimation(GamePlayer.AnimType.kMyRun, false, true, 0.1f);
 					return ;
 				}
