@@ -122,7 +122,7 @@ public class RoadblockAinmationControl : MonoBehaviour {
 		{
 			GameModeSubwayRoad gameMode=TrackPiece.GetChangeTrackState(transform,mOnTrackPiece);
 			int nextIndex = TrackPiece.FindTransIndexByPos (transform.position, mOnTrackPiece, gameMode);
-			mTrackPieceIndex = nextIndex;
+			mTrackPieceIndex = Mathf.Max(0, nextIndex);
 			return true;
 		}
 		return false;
