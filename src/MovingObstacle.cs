@@ -36,6 +36,7 @@ public class MovingObstacle : MovingBox {
 	public void SpwawnBull(TrackPiece curOnPiece, Vector3 position, float moveSpeed, GameModeSubwayRoad curOnSubway)
 	{
 		CurentOnPiece = curOnPiece;
+		currentSegment = 0;
 		transform.position = position;
 		MoveSpeed = moveSpeed;
 		switch(curOnSubway)
