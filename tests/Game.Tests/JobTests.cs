@@ -290,6 +290,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRealPrizeLotterysSingleDrawButtonTakesTheSingleDrawWhenTheServerSendsTheTwelveDrawsFirst()
+        {
+            GameServer.Store store = ServerFixture.Server.Store;
+            int[] buttons = store.LotteryButtons[3];
+            lock (store) store.LotteryButtons[3] = new[] { 12, 10, 1, 1 };
+            try
+            {
+                StartGame(passedLevels: 10);
+                Tap("mEntityLotteryBtn");
+                Assert.True(ServerFixture.RunUntil(() => IsOpen("mEntityLotteryMainUI/mAwardCheckBtn")));
+                EntityAwardMainUI lottery = GameObject.Find("mEntityLotteryMainUI").GetComponent<EntityAwardMainUI>();
+                Assert.Equal(1, lottery.mOneLotteryBtn.info.cost_count);
+                Assert.Equal(10, lottery.mMoreLotteryBtn.info.cost_count);
+            }
+            finally
+            {
+                lock (store) store.LotteryButtons[3] = buttons;
+            }
+        }
+
+        [Fact]
         public void ThePkBoardsBackLeadsToThePkPageAsItsButtonDoes()
         {
             StartGame(passedLevels: 5);

@@ -166,6 +166,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFeatureThatALevelPassOpensWithoutAGuideStaysOpenAfterARestart()
+        {
+            // A first pass of level 300002 opens the lottery with its free first draw (no guide in
+            // LevelOpenAction.csv), as GameLevelMgr does.
+            PELRIMEXLevelOpenActionDataMgr.Instance.PassLevelTriggerOpenAction(300002);
+
+            Engine.Reset();
+            PlayKit.ForgetProfile();
+            PlayKit.LoadTheGame();
+            LevelOpenActionData lottery = PELRIMEXLevelOpenActionDataMgr.Instance.GetOpenFuctionValue(eFuctionAction.eFuctionAction_Lottery);
+            Assert.True(lottery.isOpen);
+            Assert.True(lottery.isFristOpen);
+        }
+
+        [Fact]
         public void SoundAndEffectsSwitchedOffInSettingsStayOffAfterARestart()
         {
             Assert.True(UICamera.Tap(MainScreen.mSettingBtn));

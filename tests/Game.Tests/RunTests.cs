@@ -48,6 +48,7 @@ namespace Game.Tests
             int score = player.Score;
             int total = LevelResultMainUI.GetTotalScore(LevelResultMainUI.AddScorePercent(), score);
             Assert.True(total > score);
+            Assert.Equal(360000, LevelResultMainUI.GetTotalScore(2000, 300000));   // a long run's score with a 20% bonus
             Run(0.1f);
             Assert.True(UICamera.Tap(offer.mCloseBtn));
             LevelResultMainUI result = LevelResultUIMgr.Instance.mLevelResultUI;
@@ -126,6 +127,16 @@ namespace Game.Tests
             Assert.Equal(crashes + 2, player.mCrashNum);
             Assert.Equal(0, player.mPlayerCurrentBlood);
             Assert.True(RunKit.Frames(() => WndResurrectUIMgr.Instance.GetIsActive(), player.DeathShowTime + 0.5f));
+
+            // A drink brings the runner back, and its HP refills as it runs: 5 a metre, less the
+            // fraction that each payout drops.
+            GameProfile.SharedInstance.Player.resurgenceEnergy = 1;
+            Run(0.1f);
+            Assert.True(UICamera.Tap(WndResurrectUIMgr.Instance.mWndResurrectUI.mResurrectBtn));
+            float revived = game.DistanceTraveled;
+            Run(1f);
+            int refill = (int)(5 * (game.DistanceTraveled - revived));
+            Assert.InRange(player.mPlayerCurrentBlood, refill * 3 / 4, refill);
         }
 
         [Fact]
@@ -164,6 +175,7 @@ namespace Game.Tests
             });
 
             Assert.Equal(1300, player.mPlayerMaxBlood);
+            Assert.Equal(1, player.mScorAddition);   // one prop used, counted once
             Assert.Equal("1300/1300", GameObject.Find("mHeadHpLabel").GetComponent<UILabel>().text);
         }
 
