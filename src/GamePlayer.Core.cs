@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 玩家类: the state of the runner and the actions that GamePlayer.cs, .2.cs and .3.cs and the rest
+/// 玩家类: the state of the runner and the actions that GamePlayer.cs, .Update.cs and .SpecialMoves.cs and the rest
 /// of the game call (movement along the track, lanes, jump, slide, crash and death, power-ups,
 /// scores and counters).
 /// </summary>
@@ -40,7 +40,7 @@ public partial class GamePlayer : MonoBehaviour
 
     #region 常量
 
-    // Lanes: Left is -1.7, Middle 0, Right +MaxOffsetX (see GamePlayer.2.cs).
+    // Lanes: Left is -1.7, Middle 0, Right +MaxOffsetX (see GamePlayer.Update.cs).
     public float MaxOffsetX = 1.7f;
     // Gravity while on the ground; Update doubles it in the air.
     public float PlayerGravity = -15f;
@@ -212,7 +212,7 @@ public partial class GamePlayer : MonoBehaviour
     public Vector3 PlayerVelocity = Vector3.zero;
     public float CurrentJumpVelocity = 0f;
 
-    // Sideways offset (Subway lanes) or correction (Normal mode); see GamePlayer.2.cs.
+    // Sideways offset (Subway lanes) or correction (Normal mode); see GamePlayer.Update.cs.
     public float distanceAlongRight = 0f;
     public float PlayerXOffset = 0f;
     public TransferDirection CurrentTransferDir = TransferDirection.None;

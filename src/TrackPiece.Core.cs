@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The part of TrackPiece that TrackPiece.cs and TrackPiece.2.cs rely on: the piece kinds, the
+/// The part of TrackPiece that TrackPiece.cs and TrackPiece.Packages.cs rely on: the piece kinds, the
 /// drop switches the rank service writes, the type checks over TrackType, and building a piece's
 /// mesh and path from its type.
 /// </summary>
