@@ -124,6 +124,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheNextDaysTaskOnTheRowOfAClaimedOneIsClaimedThere()
+        {
+            StartGame();
+            DayTaskDataMgr tasks = GameProfile.SharedInstance.Player.mDayTaskDataMgr;
+            Finish(tasks.UnFinshDayTaskDatas[0]);
+            Tap("mGoodyBagBtn");
+            Tap("mDaytaskCheckbox");
+            Tap("DayTaskItem(Clone)/mClaimedBtn");   // the finished one sorts first; claimed, its row goes last
+            Assert.Single(tasks.FinshDayTaskDatas);
+
+            // A new day draws new tasks; finished, each row offers its claim.
+            tasks.RefreshData();
+            tasks.UnFinshDayTaskDatas.ForEach(Finish);
+            Tap("mAchieveCheckbox");
+            Tap("mDaytaskCheckbox");
+            DayTaskItem[] rows = GameObject.Find("mDayTaskMainUI").GetComponentsInChildren<DayTaskItem>();
+            Assert.Equal(tasks.UnFinshDayTaskDatas.Count, rows.Length);
+            Assert.All(rows, row => Assert.True(row.mClaimedBtn.activeSelf && row.mClaimedBtn.GetComponent<UIButton>().isEnabled));
+        }
+
+        static void Finish(DayTaskBaseData task)
+        {
+            task.nCurrentTimes = task.nTotleTimes;
+            task.eTaskState = eDayTaskState.eDayTaskState_Finsh;
+        }
+
+        [Fact]
         public void AnUnlockedCharactersThemeIsBoughtWithItsDiamonds()
         {
             StartGame(player: player => player.specialCurrencyCount = 150);
