@@ -128,6 +128,8 @@ namespace Game.Tests
         {
             StartGame();
             DayTaskDataMgr tasks = GameProfile.SharedInstance.Player.mDayTaskDataMgr;
+            LoadConfigMgr.Instance.LoadDicDayTaskData();   // the day's draw, as RefreshDayData makes it
+            tasks.RefreshData();
             Finish(tasks.UnFinshDayTaskDatas[0]);
             Tap("mGoodyBagBtn");
             Tap("mDaytaskCheckbox");
