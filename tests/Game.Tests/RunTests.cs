@@ -128,15 +128,15 @@ namespace Game.Tests
             Assert.Equal(0, player.mPlayerCurrentBlood);
             Assert.True(RunKit.Frames(() => WndResurrectUIMgr.Instance.GetIsActive(), player.DeathShowTime + 0.5f));
 
-            // A drink brings the runner back, and its HP refills as it runs: 5 a metre, less the
-            // fraction that each payout drops.
+            // A drink brings the runner back with a refill of its missing HP, paid as it runs: 5 a
+            // metre, less the fraction that each payout drops (a drop picked up meanwhile adds its own).
             GameProfile.SharedInstance.Player.resurgenceEnergy = 1;
             Run(0.1f);
             Assert.True(UICamera.Tap(WndResurrectUIMgr.Instance.mWndResurrectUI.mResurrectBtn));
             float revived = game.DistanceTraveled;
             Run(1f);
             int refill = (int)(5 * (game.DistanceTraveled - revived));
-            Assert.InRange(player.mPlayerCurrentBlood, refill * 3 / 4, refill);
+            Assert.InRange(player.mPlayerMaxBlood - player.mResurrectAddBlood, refill * 3 / 4, refill);
         }
 
         [Fact]
