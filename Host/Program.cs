@@ -63,7 +63,7 @@ public static class Program
     public static void BuildFirstScene()
     {
         Camera uiCamera;
-        GameObject uiRoot = NewUIRoot(out uiCamera);
+        NewUIRoot(out uiCamera);
         Transform screen = uiCamera.transform;
 
         GameObject logo1 = Logo(screen, "Logo1", "logo1");
@@ -108,11 +108,9 @@ public static class Program
         controllers.Add(atlas);
         foreach (GameObject c in controllers) c.SetActive(false);
 
-        GameObject netData = new GameObject("LoadingNetDataMgr");
-        netData.AddComponent<LoadingNetDataMgr>();
+        new GameObject("LoadingNetDataMgr").AddComponent<LoadingNetDataMgr>();
 
-        GameObject logoMgrObject = new GameObject("ShowLogoMgr");
-        ShowLogoMgr logoMgr = logoMgrObject.AddComponent<ShowLogoMgr>();
+        ShowLogoMgr logoMgr = new GameObject("ShowLogoMgr").AddComponent<ShowLogoMgr>();
         logoMgr.IsUse360Logo = true;
         logoMgr.showLogo1 = logo1;
         logoMgr.showLogo2 = logo2;
@@ -125,11 +123,10 @@ public static class Program
     public static void BuildTheGame()
     {
         Camera uiCamera;
-        GameObject uiRoot = NewUIRoot(out uiCamera);
+        NewUIRoot(out uiCamera);
 
         // The dialogs' parent is the UI camera; UIDialogMgr sits among them (DestroyAllUI spares it).
-        GameObject dialogMgrObject = Child(uiCamera.transform, "UIDialogMgr");
-        UIDialogMgr dialogMgr = dialogMgrObject.AddComponent<UIDialogMgr>();
+        UIDialogMgr dialogMgr = Child(uiCamera.transform, "UIDialogMgr").AddComponent<UIDialogMgr>();
         dialogMgr.mUICamer = uiCamera;
         dialogMgr.mUIRoot = uiCamera.transform;
 
@@ -1066,7 +1063,7 @@ public static class Program
             if (o is MyBonusItem && HeightOverTrack(((Component)o).transform) > 2f) kind += ", in the air";   // over a springboard's glide, along a zip line's wire
             // (a cart keeps to the track's middle: the runner stands there, and its lane offset from before the mine is not applied)
             float across = Vector3.Dot(to, runner.right) + (player.IsOnMineCart ? 0f : player.DistanceAlongRight);
-            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt(across / 1.7f), -1, 1), kind));
+            seen.Add((ahead, Mathf.Clamp(Mathf.RoundToInt(across / TrackPiece.MaxHorzOffset), -1, 1), kind));
         }
         // Ledge pieces hold no object: where each starts, and the side that has floor (a cart leans to it).
         for (TrackPiece piece = player.OnTrackPiece; piece != null; piece = piece.NextTrackPiece)
@@ -1096,10 +1093,10 @@ public static class Program
     // How high a thing on a track piece is over the piece's path where it lies (0 off a piece).
     static float HeightOverTrack(Transform t)
     {
-        TrackPiece[] piece = t.parent != null ? t.parent.GetComponents<TrackPiece>() : new TrackPiece[0];
-        if (piece.Length == 0 || piece[0].GeneratedPath == null || piece[0].GeneratedPath.Count == 0) return 0f;
-        Vector3 near = piece[0].GeneratedPath[0];
-        foreach (Vector3 p in piece[0].GeneratedPath)
+        TrackPiece[] pieces = t.parent != null ? t.parent.GetComponents<TrackPiece>() : new TrackPiece[0];
+        if (pieces.Length == 0 || pieces[0].GeneratedPath == null || pieces[0].GeneratedPath.Count == 0) return 0f;
+        Vector3 near = pieces[0].GeneratedPath[0];
+        foreach (Vector3 p in pieces[0].GeneratedPath)
             if (new Vector2(p.x - t.position.x, p.z - t.position.z).sqrMagnitude < new Vector2(near.x - t.position.x, near.z - t.position.z).sqrMagnitude) near = p;
         return t.position.y - near.y;
     }

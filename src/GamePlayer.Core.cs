@@ -40,8 +40,8 @@ public partial class GamePlayer : MonoBehaviour
 
     #region 常量
 
-    // Lanes: Left is -1.7, Middle 0, Right +MaxOffsetX (see GamePlayer.Update.cs).
-    public float MaxOffsetX = 1.7f;
+    // Lanes: Left is -MaxOffsetX, Middle 0, Right +MaxOffsetX (see GamePlayer.Update.cs).
+    public float MaxOffsetX = TrackPiece.MaxHorzOffset;
     // Gravity while on the ground; Update doubles it in the air.
     public float PlayerGravity = -15f;
     public float PlayerGravityFastDown = -60f;

@@ -11,12 +11,6 @@ public class InputController
 {
     public float SwipeDistance = 40f;
 
-    // Unity's codes of the arrow keys.
-    private const KeyCode UpArrow = (KeyCode)273;
-    private const KeyCode DownArrow = (KeyCode)274;
-    private const KeyCode RightArrow = (KeyCode)275;
-    private const KeyCode LeftArrow = (KeyCode)276;
-
     private bool mIsTracking = false;
     private bool mHasSwiped = false;
     private int mFingerId = -1;
@@ -35,19 +29,19 @@ public class InputController
     /// </summary>
     public SwipeDir ReadSwipe()
     {
-        if (Input.GetKeyDown(LeftArrow))
+        if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             return SwipeDir.Left;
         }
-        if (Input.GetKeyDown(RightArrow))
+        if (Input.GetKeyDown(KeyCode.RightArrow))
         {
             return SwipeDir.Right;
         }
-        if (Input.GetKeyDown(UpArrow))
+        if (Input.GetKeyDown(KeyCode.UpArrow))
         {
             return SwipeDir.Up;
         }
-        if (Input.GetKeyDown(DownArrow))
+        if (Input.GetKeyDown(KeyCode.DownArrow))
         {
             return SwipeDir.Down;
         }

@@ -54,7 +54,7 @@ public class MysteryBoxUIPanel : MonoBehaviour
         NGUITools.SetActive(gameObject, true);
 
         // Fuben mode uses box type 2 (RewardManager keeps a level's caught boxes there); every other mode uses type 0.
-        type = (Mystery_Box_Prop.MYSTERY_BOX_TYPE)((GameController.SharedInstance.mPlayGameMode == ePlayGameMode.ePlayGameMode_Fuben) ? 2 : 0);
+        type = GameController.SharedInstance.mPlayGameMode == ePlayGameMode.ePlayGameMode_Fuben ? Mystery_Box_Prop.MYSTERY_BOX_TYPE.cached_noraml_fuben : Mystery_Box_Prop.MYSTERY_BOX_TYPE.cached_normal_box;
 
         // Prize containers left from an earlier open are destroyed before the data is rebuilt.
         if (prizeContainerList != null)

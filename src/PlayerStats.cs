@@ -892,7 +892,7 @@ public class PlayerStats
 	/// </summary>
 	public void RefreshDayData()
 	{
-		int today = (PlayerInfoDataMgr.Instance.SynchroServerTime - (int)GameController.SharedInstance.initialTimestamp) / 86400;
+		int today = (PlayerInfoDataMgr.Instance.SynchroServerTime - GameController.SharedInstance.initialTimestamp) / 86400;
 		if (today == mRefreshDay)
 		{
 			return;

@@ -28,8 +28,7 @@ public static class UIUpdateItemUtility
         {
             if (i >= items.Count)
             {
-                GameObject go = NGUITools.AddChild(root.gameObject, itemPrefab);
-                items.Add(go.GetComponent<TItem>());
+                items.Add(NGUITools.AddChild(root.gameObject, itemPrefab).GetComponent<TItem>());
             }
             items[i].Setup(datas[i]);
         }

@@ -22,17 +22,17 @@ namespace GameServer
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                string[] word = line.Trim().Split(' ', 6, StringSplitOptions.RemoveEmptyEntries);
-                if (word.Length == 2 && word[0] == "cdkey")
+                string[] words = line.Trim().Split(' ', 6, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 2 && words[0] == "cdkey")
                 {
-                    Console.WriteLine("CD key added: " + server.Store.AddCdKey(word[1]));
+                    Console.WriteLine("CD key added: " + server.Store.AddCdKey(words[1]));
                 }
-                else if (word.Length == 6 && word[0] == "mail")
+                else if (words.Length == 6 && words[0] == "mail")
                 {
-                    Mail mail = server.Store.AddMail(word[1] == "*" ? null : word[1], word[5], word[5], new Prize(int.Parse(word[2]), int.Parse(word[3]), int.Parse(word[4])));
+                    Mail mail = server.Store.AddMail(words[1] == "*" ? null : words[1], words[5], words[5], new Prize(int.Parse(words[2]), int.Parse(words[3]), int.Parse(words[4])));
                     Console.WriteLine("Mail " + mail.Id + " added.");
                 }
-                else if (word.Length > 0)
+                else if (words.Length > 0)
                 {
                     Console.WriteLine("Commands: cdkey <KEY> | mail <uid|*> <prize_type> <prize_id> <count> <title>");
                 }

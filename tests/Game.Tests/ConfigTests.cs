@@ -28,8 +28,7 @@ namespace Game.Tests
         [Fact]
         public void PreloadFillsEveryTableFromResources()
         {
-            GameObject go = new GameObject("PreLoad");
-            ConfigPreLoad preload = go.AddComponent<ConfigPreLoad>();
+            ConfigPreLoad preload = new GameObject("PreLoad").AddComponent<ConfigPreLoad>();
             preload.StartCoroutine(preload.StartPreLoad());
             Run(0.1f);
 

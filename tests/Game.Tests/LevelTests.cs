@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class LevelTests : EngineTest
     {
-        const int FirstLevel = 300001;
+        const int FirstLevel = GlobalConfig.g_FirstLevelId;
 
         [Fact]
         public void ANewPlayerRunsLevel300001FromTheMenuThroughTheWindQteToItsStarsAndPrizesAndTheNextLevelOpens()
@@ -74,7 +74,7 @@ namespace Game.Tests
             Assert.True(MapItem(map, 2).mBackBtn.isEnabled);
             Assert.False(MapItem(map, 3).mBackBtn.isEnabled);
             LevelOpenActionData endless = PELRIMEXLevelOpenActionDataMgr.Instance.GetOpenFuctionValue(eFuctionAction.eFuctionAction_Endless);
-            Assert.Equal(300003, endless.configData.openFuctionValue);
+            Assert.Equal(GlobalConfig.g_EndlessModeOpenLevelId, endless.configData.openFuctionValue);
             Assert.False(endless.isOpen);
 
             // Back to the menu.
@@ -182,7 +182,7 @@ namespace Game.Tests
             Assert.True(RunKit.Frames(() => Application.loadedLevelName == Program.GameScene, 30f));
             Engine.Run(0.1f);
             WndCharacterSelectUI menu = WndCharacterSelectUIMgr.Instance.mWndCharacterSelectUI;
-            Assert.Equal(10, GameProfile.SharedInstance.Player.energyCount);
+            Assert.Equal(PlayerStats.g_MaxEnergyCount, GameProfile.SharedInstance.Player.energyCount);
             Assert.True(UICamera.Tap(menu.mLevelModeBtn));
             Engine.Run(0.5f);
             PELRIMEXLevelMapItemMgr map = PELRIMEXLevelMapMgr.Instance.mLevelMapMainUI.mMapItemMgr;

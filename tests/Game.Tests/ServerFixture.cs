@@ -62,7 +62,7 @@ namespace Game.Tests
             while (!done())
             {
                 if (clock.Elapsed.TotalSeconds > seconds) return false;
-                Engine.Step(1f / 30f);
+                Engine.Step(Program.Dt);
                 Thread.Sleep(2);
             }
             return true;
