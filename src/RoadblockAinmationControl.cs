@@ -164,6 +164,7 @@ public class RoadblockAinmationControl : MonoBehaviour {
 			mMoveDir = mNextPos.normalized;
 
 			mMoveDestDistance = mNextPos.magnitude;
+			mTrackPieceIndex++;
 		}
 		else if(mMoveForPlayer == eMoveForPlayer.eMoveForPlayer_Reverse)
 		{
@@ -184,6 +185,7 @@ public class RoadblockAinmationControl : MonoBehaviour {
 			mMoveDir = mNextPos.normalized;
 			
 			mMoveDestDistance = mNextPos.magnitude;
+			mTrackPieceIndex--;
 		}
 	}
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -215,6 +217,42 @@ namespace Game.Tests
             Run(0.1f);
             lobbed = next.GetComponentInChildren<ObstacleThrow>().transform.Find("MyChild");
             Assert.True(RunKit.Frames(() => lobbed.gameObject.activeSelf, 3f));
+        }
+
+        [Fact]
+        public void ARoadblockThatMovesAlongTheTrackTakesEachPathSegmentInTurnAndGoesOnToTheNextPiece()
+        {
+            TrackPiece first = new GameObject("first").AddComponent<TrackPiece>();
+            TrackPiece second = new GameObject("second").AddComponent<TrackPiece>();
+            first.GeneratedPath = new List<Vector3> { Vector3.zero, new Vector3(0f, 0f, 5f), new Vector3(5f, 0f, 10f) };
+            second.GeneratedPath = new List<Vector3> { new Vector3(5f, 0f, 10f), new Vector3(10f, 0f, 10f) };
+            first.NextTrackPiece = second;
+            second.PreviousTrackPiece = first;
+            RoadblockAinmationControl block = new GameObject("block").AddComponent<RoadblockAinmationControl>();
+            FieldInfo dir = typeof(RoadblockAinmationControl).GetField("mMoveDir", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            // The player's way: the first piece's two segments, then the next piece's.
+            block.mOnTrackPiece = first;
+            block.mMoveForPlayer = eMoveForPlayer.eMoveForPlayer_Same;
+            Vector3[] ahead = { Vector3.forward, new Vector3(1f, 0f, 1f).normalized, Vector3.right };
+            foreach (Vector3 expected in ahead)
+            {
+                block.CalculateMove();
+                Assert.Equal(expected, (Vector3)dir.GetValue(block));
+            }
+            Assert.Same(second, block.mOnTrackPiece);
+
+            // Against it: back from the second piece's start to the first piece's last segment, then its first.
+            block.mMoveForPlayer = eMoveForPlayer.eMoveForPlayer_Reverse;
+            block.CalculateMove();
+            Assert.Equal(Vector3.left, (Vector3)dir.GetValue(block));
+            Vector3[] back = { new Vector3(-1f, 0f, -1f).normalized, Vector3.back };
+            foreach (Vector3 expected in back)
+            {
+                block.CalculateMove();
+                Assert.Equal(expected, (Vector3)dir.GetValue(block));
+            }
+            Assert.Same(first, block.mOnTrackPiece);
         }
     }
 }
