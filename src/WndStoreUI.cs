@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Open deactivates the object and Close activates it, so the method names are the reverse of what
-/// each call does.
+/// Open activates the object and Close deactivates it.
 /// </summary>
 public class WndStoreUI : MonoBehaviour {
 
@@ -11,12 +10,12 @@ public class WndStoreUI : MonoBehaviour {
 		
     public void OpenWndStoreUI()
     {
-        NGUITools.SetActive(this.gameObject, false);
+        NGUITools.SetActive(this.gameObject, true);
     }
 	
 	public void CloseWndStoreUI()
 	{
-        NGUITools.SetActive(this.gameObject, true);
+        NGUITools.SetActive(this.gameObject, false);
 	}
 }
 

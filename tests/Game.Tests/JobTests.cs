@@ -124,6 +124,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOldStoreWindowShowsWhenItsManagerOpensItAndHidesWhenItClosesIt()
+        {
+            StartGame();
+            WndStoreUI store = WndStoreUIMgr.Instance.mWndStoreUI;
+            WndStoreUIMgr.Instance.OpenWndStoreUI();
+            Assert.True(store.gameObject.activeSelf);
+            WndStoreUIMgr.Instance.CloseWndStoreUI();
+            Assert.False(store.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TheNextDaysTaskOnTheRowOfAClaimedOneIsClaimedThere()
         {
             StartGame();
