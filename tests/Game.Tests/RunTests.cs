@@ -242,11 +242,9 @@ namespace Game.Tests
             }
             Assert.Same(second, block.mOnTrackPiece);
 
-            // Against it: back from the second piece's start to the first piece's last segment, then its first.
+            // Against it: back along the second piece's segment, then the first piece's last segment and its first.
             block.mMoveForPlayer = eMoveForPlayer.eMoveForPlayer_Reverse;
-            block.CalculateMove();
-            Assert.Equal(Vector3.left, (Vector3)dir.GetValue(block));
-            Vector3[] back = { new Vector3(-1f, 0f, -1f).normalized, Vector3.back };
+            Vector3[] back = { Vector3.left, new Vector3(-1f, 0f, -1f).normalized, Vector3.back };
             foreach (Vector3 expected in back)
             {
                 block.CalculateMove();
